@@ -428,7 +428,7 @@ namespace AWS
             setProgress("{{Waiting for removed files sync}}...", 95, false);
 
             // Delete remote files, which have not been stored locally
-            List<FileRecord> removedRecords = FileRecord.getRemoved();
+            List<FileRecord> removedRecords = FileRecord.getRemoved().ToList();
             // A removed value of 1 means deleted locally but still remote. The S3 delete is
             // started without awaiting it, and the record is set to 2 so it is not sent again. A
             // local file is deleted only if no available record matched it in the loop above.
@@ -494,7 +494,7 @@ namespace AWS
 
         private static void retrieveRemoteFiles(List<FileRecord> remoteObjects)
         {
-            List<FileRecord> records = FileRecord.getAllAvailableFiles();
+            List<FileRecord> records = FileRecord.getAllAvailableFiles().ToList();
             foreach (FileRecord record in records)
             {
                 remoteObjects.Add(record);

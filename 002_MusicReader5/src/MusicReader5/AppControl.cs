@@ -1,11 +1,9 @@
-using AlteLorAPI;
 using AWS;
 using Android.App;
 using Android.Content;
 using Android.OS;
 using Java.IO;
 using MusicReader5_DB;
-using MusicReader5_UPDATES;
 using System;
 
 namespace MusicReader5

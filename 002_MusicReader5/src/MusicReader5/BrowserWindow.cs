@@ -3,7 +3,6 @@ using System.Net;
 using System.Threading.Tasks;
 using System.Timers;
 using COMMON.COMMON;
-using COMMON.COMMON.AWS;
 using COMMON.UI;
 using MusicReader5;
 using MusicReader5_DB;

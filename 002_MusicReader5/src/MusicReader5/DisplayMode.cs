@@ -3,8 +3,8 @@ using Cocos2D;
 using MusicReader5_DB;
 using MusicReader_Common.COMMON;
 using MusicReader_Common.COMMON.UTILS;
-using MusicReader5.COMMON.UI;
-using MusicReader5.COMMON.VIEW.DisplayMode.Controllers;
+using COMMON.UI;
+using COMMON.VIEW.DisplayMode.Controllers;
 using System.Threading;
 using System.Threading.Tasks;
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Cocos2D;
 using Microsoft.Xna.Framework;
 using MusicReader5_DB;
-using MusicReader5_Musicxml;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework.Input;
 
@@ -43,7 +42,7 @@ namespace MusicReader5
         /// Editing on gives all views touches and takes them away from the main scene. Editing off
         /// reverses this.
         /// </summary>
-        public static void enableEdit(Boolean on, Boolean menuActive)
+        public static void enableEdit(Boolean on, Boolean menuActive = false)
         {
             editMenuActivated = (on && menuActive);
             foreach (DrawingsView dv in list)
@@ -347,7 +346,7 @@ namespace MusicReader5
                             // The half-width is rounded up. Example: thickness 6 gives ceil(2.5) =
                             // 3 pixels on each side.
                             float offSet = (float)Math.Ceiling((thickness - 1) / 2.0);
-                            List<List<Vector3>> ps_lines = getParalelLines(points, offSet); //get paralel lines to create a bar of width=thickness 
+                            List<Vector3>[] ps_lines = getParalelLines(points, offSet); //get paralel lines to create a bar of width=thickness 
                             
                             List<Vector3> p1_lines = ps_lines[0];
                             List<Vector3> p2_lines = ps_lines[1];

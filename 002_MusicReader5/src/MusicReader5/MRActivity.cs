@@ -10,7 +10,6 @@ using Android.Widget;
 using Android.OS;
 using Microsoft.Xna.Framework.Graphics;
 using Cocos2D;
-using MusicReaderLib;
 using AndroidX.AppCompat.App;
 using System.Diagnostics;
 using Android.Content;
@@ -212,7 +211,7 @@ namespace MusicReader5 {
 
         View _view;
 
-        public static Activity instance = null;
+        public static Android.App.Activity instance = null;
         public static Bundle bundle;
         bool loaded = false;
 

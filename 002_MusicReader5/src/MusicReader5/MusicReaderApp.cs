@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 using Cocos2D;
 using MusicReader5_DB;
-using MusicReader_Common.COMMON.UI;
 using MusicReader_Common.COMMON.UTILS;
 using Stream = System.IO.Stream;
 

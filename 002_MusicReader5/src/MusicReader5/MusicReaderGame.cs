@@ -5,16 +5,12 @@ using Microsoft.Xna.Framework.Graphics;
 using Cocos2D;
 using AndroidX.Core.Content.Resources;
 using MusicReader5_DB;
-using MusicReader_Common.COMMON.UI;
 using MusicReader_Common.COMMON.UTILS;
-using MusicReader5_SEARCH;
 using MusicReader_Common.COMMON;
-using MusicReader_Common.COMMON.WS;
 using COMMON.COMMON;
 using COMMON.MEDIA;
 using COMMON.COMMON.UTILS;
 using COMMON.UI;
-using COMMON.WS;
 using Debug = System.Diagnostics.Debug;
 
 namespace MusicReader5
@@ -47,7 +43,7 @@ namespace MusicReader5
             }
             
             graphics.IsFullScreen = fullscreen;
-            MRActivity.instance.GetDisplaySize(out var wi,out var hi);
+            ((MRActivity)MRActivity.instance).GetDisplaySize(out var wi,out var hi);
             ConfigurationChanged(wi,hi);
 
             Content.RootDirectory = "Content";
@@ -101,7 +97,7 @@ namespace MusicReader5
 
         protected override void Update(GameTime gameTime)
         {
-            MRActivity.instance.removeSplashWhiteScreen();
+            ((MRActivity)MRActivity.instance).removeSplashWhiteScreen();
             // The whole frame runs under the database lock, so background database work and the
             // loop never overlap.
             lock (DatabaseActionScheduler.sqlLock())

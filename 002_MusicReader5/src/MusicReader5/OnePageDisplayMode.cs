@@ -1,7 +1,5 @@
 using System;
-using MusicReader_Common.ANDROID.UTILS;
 using Cocos2D;
-using MusicReader_Common.COMMON.DRAWINGS;
 using MusicReader5_DB;
 using MusicReader_Common.COMMON.UTILS;
 using System.Threading.Tasks;

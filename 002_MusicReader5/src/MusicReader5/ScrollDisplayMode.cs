@@ -1,6 +1,5 @@
 using System;
 using Cocos2D;
-using MusicReader_Common.ANDROID.UTILS;
 using MusicReader_Common.COMMON.UTILS;
 using MusicReader5_DB;
 using System.Threading;

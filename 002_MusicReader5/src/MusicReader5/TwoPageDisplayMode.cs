@@ -1,7 +1,5 @@
 using System;
 using Cocos2D;
-using MusicReader_Common.COMMON.DRAWINGS;
-using MusicReader_Common.ANDROID.UTILS;
 using MusicReader5_DB;
 using MusicReader_Common.COMMON.UTILS;
 using System.Threading.Tasks;
@@ -199,7 +197,7 @@ namespace MusicReader5
         PlayList pl = PlayList.getCurrent();
         if (pl == null)
           return;
-        PlayList plBefore = pl.getPreviousPiece();
+        PlayList_Piece plBefore = pl.getPreviousPiece();
         // An odd page count in the previous single-page piece means an extra step back to keep the
         // pairs aligned.
         if (PageOrder.getPageOrderList(plBefore.piece_id, true).Count % 2 == 1)

@@ -44,7 +44,7 @@ namespace SqlSync
             DataTable result = null;
             string query = "PRAGMA table_info(" + tableName + ");";
             SqlResult ret = sqlite.ExecQuery(query);
-            if (ret.ResultType == SqlResultType.QUERY_RESULT)
+            if (ret.ResultType == SqlResultType.TABLE)
             {
                 result = (DataTable)ret.TableResult;
                 
@@ -126,7 +126,7 @@ namespace SqlSync
             string columnquery = "PRAGMA table_info(" + tableName + ")";
             SqlResult ret = sqlite.ExecQuery(columnquery);
             DataTable columns = null;
-            if (ret.ResultType == SqlResultType.QUERY_RESULT)
+            if (ret.ResultType == SqlResultType.TABLE)
             {
                 columns = (DataTable)ret.TableResult;
             }

@@ -7,4 +7,10 @@ namespace Android.Util
     public interface IAttributeSet : IJavaObject
     {
     }
+
+    [Register("android/util/DisplayMetrics", DoNotGenerateAcw = true)]
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public float Density { get; internal set; } = 1f;
+    }
 }

@@ -54,6 +54,28 @@ namespace Android.Widget
         }
     }
 
+    [Register("android/widget/FrameLayout", DoNotGenerateAcw = true)]
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context)
+        {
+        }
+
+        protected FrameLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        [Register("android/widget/FrameLayout$LayoutParams", DoNotGenerateAcw = true)]
+        public new class LayoutParams : ViewGroup.LayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public GravityFlags Gravity { get; set; }
+        }
+    }
+
     [Register("android/widget/Scroller", DoNotGenerateAcw = true)]
     public class Scroller : Java.Lang.Object
     {

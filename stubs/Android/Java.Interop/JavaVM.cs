@@ -32,17 +32,19 @@ namespace Java.Interop
         sealed class PeerlessObject
         {
             public string ClassName;
-            public readonly Dictionary<string, object> Fields = new Dictionary<string, object>();
         }
 
         static readonly object gate = new object();
         static readonly Dictionary<IntPtr, object> objects = new Dictionary<IntPtr, object>();
         static readonly Dictionary<object, IntPtr> stableHandles = new Dictionary<object, IntPtr>(ReferenceEqualityComparer.Instance);
         static readonly Dictionary<IntPtr, WeakReference<Java.Lang.Object>> peers = new Dictionary<IntPtr, WeakReference<Java.Lang.Object>>();
+        static readonly Dictionary<IntPtr, WeakReference<Java.Lang.Object>> managedPeers = new Dictionary<IntPtr, WeakReference<Java.Lang.Object>>();
         static readonly Dictionary<string, IntPtr> classRefs = new Dictionary<string, IntPtr>();
         static readonly Dictionary<string, Dictionary<string, object>> peerlessStatics = new Dictionary<string, Dictionary<string, object>>();
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, Dictionary<string, object>> peerlessFields = new System.Runtime.CompilerServices.ConditionalWeakTable<object, Dictionary<string, object>>();
         static Dictionary<string, Type> javaSide;
         static long nextHandle = 0x10000;
+        static int pruneAt = 1024;
 
         // ---- handle table ----
 
@@ -79,8 +81,9 @@ namespace Java.Interop
                 return null;
             lock (gate)
             {
-                objects.TryGetValue(handle, out object value);
-                return value;
+                if (objects.TryGetValue(handle, out object value))
+                    return value;
+                return managedPeers.TryGetValue(handle, out var weak) && weak.TryGetTarget(out var peer) ? peer : null;
             }
         }
 
@@ -93,13 +96,32 @@ namespace Java.Interop
             }
         }
 
-        /// <summary>Gives a managed object created with no Java peer (Java.Lang.Object()) a handle that stands for itself.</summary>
+        /// <summary>Drops a disposed peer's handle (as DeleteGlobalRef would), so what it held can be collected.</summary>
+        internal static void Forget(IntPtr handle)
+        {
+            lock (gate)
+            {
+                if (objects.Remove(handle, out object value) && !(value is JavaClass))
+                    stableHandles.Remove(value);
+                peers.Remove(handle);
+                managedPeers.Remove(handle);
+            }
+        }
+
+        /// <summary>Gives a managed object created with no Java peer (Java.Lang.Object()) a handle that stands for itself, held weakly.</summary>
         internal static IntPtr NewManagedPeer(Java.Lang.Object peer)
         {
             lock (gate)
             {
-                IntPtr handle = newHandle(peer);
-                stableHandles[peer] = handle;
+                IntPtr handle = (IntPtr)System.Threading.Interlocked.Add(ref nextHandle, 8);
+                managedPeers[handle] = new WeakReference<Java.Lang.Object>(peer);
+                if (managedPeers.Count + peers.Count >= pruneAt)
+                {
+                    foreach (var table in new[] { managedPeers, peers })
+                        foreach (IntPtr dead in table.Where(p => !p.Value.TryGetTarget(out _)).Select(p => p.Key).ToList())
+                            table.Remove(dead);
+                    pruneAt = Math.Max(1024, (managedPeers.Count + peers.Count) * 2);
+                }
                 return handle;
             }
         }
@@ -119,9 +141,7 @@ namespace Java.Interop
         {
             lock (gate)
             {
-                if (objects.TryGetValue(handle, out object value) && value is Java.Lang.Object self)
-                    return self;
-                if (peers.TryGetValue(handle, out var weak) && weak.TryGetTarget(out var peer))
+                if (managedPeers.TryGetValue(handle, out var weak) && weak.TryGetTarget(out var peer) || peers.TryGetValue(handle, out weak) && weak.TryGetTarget(out peer))
                     return peer;
                 return null;
             }
@@ -353,7 +373,7 @@ namespace Java.Interop
             object value = null;
             if (type != null)
             {
-                MethodBase method = pick(type.GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name == name), arguments(types, parameters));
+                MethodBase method = pick(type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).Where(m => m.Name == name), arguments(types, parameters));
                 if (method == null)
                     throw new MissingMethodException(className + "." + encodedMember);
                 value = invoke(method, null, arguments(types, parameters));
@@ -465,27 +485,36 @@ namespace Java.Interop
             }
         }
 
+        /// <summary>A field or property of the Java-side class, else the fields a JVM-less class keeps (also the Java-side fields a stand-in leaves out).</summary>
+        static (FieldInfo, PropertyInfo, Dictionary<string, object>) fieldOf(string className, object target, string name)
+        {
+            Type owner = target is PeerlessObject ? null : target?.GetType() ?? javaSideClass(className);
+            BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
+            FieldInfo field = owner?.GetField(name, flags);
+            PropertyInfo property = field == null ? owner?.GetProperty(name, flags) : null;
+            if (field != null || property != null)
+                return (field, property, null);
+            if (target != null)
+                return (null, null, peerlessFields.GetOrCreateValue(target));
+            lock (gate)
+            {
+                if (!peerlessStatics.TryGetValue(className, out var statics))
+                    peerlessStatics[className] = statics = new Dictionary<string, object>();
+                return (null, null, statics);
+            }
+        }
+
         internal static object GetField(string className, IntPtr self, string encodedField)
         {
             var (name, type) = split(encodedField);
             object value = null;
             object target = self == IntPtr.Zero ? null : FromHandle(self);
-            if (target is PeerlessObject peerless)
-                peerless.Fields.TryGetValue(name, out value);
-            else if (target == null && javaSideClass(className) == null)
-            {
+            var (field, property, kept) = fieldOf(className, target, name);
+            if (kept != null)
                 lock (gate)
-                    if (peerlessStatics.TryGetValue(className, out var statics))
-                        statics.TryGetValue(name, out value);
-            }
+                    kept.TryGetValue(name, out value);
             else
-            {
-                Type owner = target?.GetType() ?? javaSideClass(className);
-                BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
-                FieldInfo field = owner.GetField(name, flags);
-                PropertyInfo property = field == null ? owner.GetProperty(name, flags) : null;
-                value = field != null ? field.GetValue(target) : property?.GetValue(target);
-            }
+                value = field != null ? field.GetValue(target) : property.GetValue(target);
             return toResult(value, type);
         }
 
@@ -495,27 +524,14 @@ namespace Java.Interop
             if (type[0] == 'L' || type[0] == '[')
                 value = FromHandle((IntPtr)value);
             object target = self == IntPtr.Zero ? null : FromHandle(self);
-            if (target is PeerlessObject peerless)
-                peerless.Fields[name] = value;
-            else if (target == null && javaSideClass(className) == null)
-            {
+            var (field, property, kept) = fieldOf(className, target, name);
+            if (kept != null)
                 lock (gate)
-                {
-                    if (!peerlessStatics.TryGetValue(className, out var statics))
-                        peerlessStatics[className] = statics = new Dictionary<string, object>();
-                    statics[name] = value;
-                }
-            }
+                    kept[name] = value;
+            else if (field != null)
+                field.SetValue(target, value);
             else
-            {
-                Type owner = target?.GetType() ?? javaSideClass(className);
-                BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
-                FieldInfo field = owner.GetField(name, flags);
-                if (field != null)
-                    field.SetValue(target, value);
-                else
-                    owner.GetProperty(name, flags)?.SetValue(target, value);
-            }
+                property.SetValue(target, value);
         }
     }
 }

@@ -43,6 +43,8 @@ namespace Java.Lang
         public void Dispose()
         {
             Dispose(true);
+            JavaVM.Forget(handle);
+            handle = IntPtr.Zero;
             GC.SuppressFinalize(this);
         }
 
@@ -67,6 +69,14 @@ namespace Java.Lang
             object java = JavaVM.FromHandle(handle);
             return java == null || java == this ? GetType().FullName : java.ToString();
         }
+
+        public Class Class => new Class(GetType().FullName);
+
+        public static implicit operator Object(string value) => value == null ? null : new String(value);
+
+        public static implicit operator Object(Object[] value) => value == null ? null : new Object(JavaVM.ToHandle(value), JniHandleOwnership.DoNotTransfer);
+
+        public static explicit operator string(Object value) => value?.ToString();
 
         public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class
         {
@@ -101,6 +111,10 @@ namespace Java.Lang
     public sealed class String : Object
     {
         readonly string value;
+
+        public String() : this("")
+        {
+        }
 
         public String(string value) : base(JavaVM.ToHandle(value), JniHandleOwnership.DoNotTransfer)
         {
@@ -140,6 +154,8 @@ namespace Java.Lang
         }
 
         public int Value { get; }
+
+        public static Class Type { get; } = new Class("java/lang/Integer");
 
     }
 }

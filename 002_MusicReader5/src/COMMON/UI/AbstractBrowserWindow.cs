@@ -3,11 +3,11 @@ using Cocos2D;
 using COMMON.UI;
 using System.Threading.Tasks;
 
-using SelviNor5;
+using MusicReader5;
 using COMMON.UI.Browser;
 using System.Net.Http;
-using SelviNor_Common;
-using SelviNor5_DB;
+using MusicReader_Common;
+using MusicReader5_DB;
 using COMMON.COMMON.UTILS;
 using Xamarin.Essentials;
 

@@ -29,10 +29,10 @@ namespace COMMON.UI
 
             if (oldBrowser == null)
 			{
-                ((COMMON.UI.Browser.AndroidBrowser)browser).setTouchAction(() => {
+                ((global::COMMON.UI.Browser.AndroidBrowser)browser).setTouchAction(() => {
                     if (MusicReader5.AuthenticationHandler.suspendAuthentication)
                     {
-                        Android.Webkit.WebView webView = ((COMMON.UI.Browser.AndroidBrowser)BrowserWindow.Instance().GetBrowser()).getWebView();
+                        Android.Webkit.WebView webView = ((global::COMMON.UI.Browser.AndroidBrowser)BrowserWindow.Instance().GetBrowser()).getWebView();
                         // Toggling focusability off and back on drops the web view's current focus
                         // before the keyboard is hidden.
                         webView.Focusable = false;

@@ -16,7 +16,6 @@ using MusicReader5;
 using BrowserWindow = MusicReader5.BrowserWindow;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
-using MusicReader5.Android.UTILS;
 
 namespace MusicReader_Common.MEDIA
 {

@@ -17,7 +17,6 @@ using Plugin.AudioRecorder;
 using Android.Runtime;
 using AndroidX.Core.Content;
 using AndroidX.Core.App;
-using MusicReader5.Android.UTILS;
 
 namespace MusicReader_Common.MEDIA
 {

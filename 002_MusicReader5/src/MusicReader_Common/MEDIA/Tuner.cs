@@ -2,13 +2,11 @@ using System;
 using System.IO;
 
 using Android.Content;
-using Android.BLE.Commands;
 using Android.Media;
 using Java.Lang;
 using MusicReader5_DB;
 using MusicReader5;
 using MusicReader_Common.COMMON.UTILS;
-using MusicReader5.Android.UTILS;
 using Pitch;
 using COMMON.UI;
 using AndroidX.Core.Content;

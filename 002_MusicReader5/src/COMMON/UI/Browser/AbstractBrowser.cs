@@ -3,16 +3,16 @@ using Cocos2D;
 using System.Threading.Tasks;
 using System.Threading;
 
-using SelviNor5;
+using MusicReader5;
 
-using SelviNor_Common.COMMON.UTILS;
+using MusicReader_Common.COMMON.UTILS;
 using System.Net.Http;
 
 using Xamarin.Essentials;
 using Point = Android.Graphics.Point;
 using Android.Graphics;
 using COMMON.COMMON.UTILS;
-using SelviNor5_DB;
+using MusicReader5_DB;
 
 namespace COMMON.UI.Browser
 {

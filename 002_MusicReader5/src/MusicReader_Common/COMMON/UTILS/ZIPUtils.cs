@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using Android.Telecom;
 using ICSharpCode.SharpZipLib.Zip;
-using MusicReader_Common.COMMON.CONFIG;
 using MusicReader5;
 using MusicReader5_DB;
 using SharpCompress;

@@ -55,7 +55,8 @@ namespace Com.Lormevik.Pdf
 		}
 
 		/// <summary>
-		/// The crop box in PDF points as [left, bottom, right, top].
+		/// The crop box in PDF points as [left, top, right, bottom], measured from the top-left
+		/// corner of the page.
 		/// </summary>
 		[Register ("GetCropBox", "()[F", "")]
 		public unsafe float[]? GetCropBox ()
