@@ -1,23 +1,35 @@
-// Base of every row class (writes itself through DatabaseAccess.database): issue 5 fills it.
-using System;
-
+// Base of every row class: writes itself through DatabaseAccess.database, keyed by its primary key.
 namespace MusicReader5_DB
 {
     public abstract class AbstractDBObject
     {
         public virtual void update()
         {
-            throw new NotImplementedException("issue 5: AbstractDBObject.update");
+            save();
         }
 
+        /// <summary>
+        /// A row with the same key is overwritten (AnnStroke inserts a stroke its constructor already stored).
+        /// </summary>
         public void insert()
         {
-            throw new NotImplementedException("issue 5: AbstractDBObject.insert");
+            save();
         }
 
         public void delete()
         {
-            throw new NotImplementedException("issue 5: AbstractDBObject.delete");
+            DatabaseAccess.database.Delete(this);
+        }
+
+        private void save()
+        {
+            DatabaseActionScheduler.instance().performActionAndWait(() =>
+            {
+                if (DatabaseAccess.database.Update(this) == 0)
+                {
+                    DatabaseAccess.database.Insert(this);
+                }
+            });
         }
     }
 }

@@ -1,18 +1,20 @@
-// Unix time conversions of the sync wire format: issue 5 fills them.
+// Unix time (whole seconds) conversions of the sync wire format.
 using System;
 
 namespace Sql2Json
 {
     public static class Utility
     {
+        private static readonly DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
         public static long DateTimeToUnixTimestamp(DateTime dateTime)
         {
-            throw new NotImplementedException("issue 5: Utility.DateTimeToUnixTimestamp");
+            return (long)Math.Floor((dateTime.ToUniversalTime() - epoch).TotalSeconds);
         }
 
         public static DateTime UnixTimeStampToDateTime(long unixTimeStamp)
         {
-            throw new NotImplementedException("issue 5: Utility.UnixTimeStampToDateTime");
+            return epoch.AddSeconds(unixTimeStamp).ToLocalTime();
         }
     }
 }

@@ -137,12 +137,13 @@ namespace COMMON.FUNCTION
         }
 
         /// <summary>
-        /// Each new scan starts from an empty detected list, including entries of other types
-        /// sharing the map.
+        /// Each new scan drops this type's entries; the other types sharing the map keep theirs.
         /// </summary>
         public void Scanning()
         {
-            detectedDevices.Clear();
+            foreach (Altelor.Com.Altelorpublicsdk.Api.AlteLorDevice d in new List<Altelor.Com.Altelorpublicsdk.Api.AlteLorDevice>(detectedDevices.Keys))
+                if (detectedDevices[d].Equals(type))
+                    detectedDevices.Remove(d);
         }
 
         public void Error(int p0)

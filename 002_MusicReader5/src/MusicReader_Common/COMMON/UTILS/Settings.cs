@@ -1,5 +1,8 @@
-// The app's settings store (table settings): issue 5 fills its methods; the keys and values are written here.
+// The app's settings: rows of the table settings (SettingDBObject), one per key name.
 using System;
+using System.Collections.Generic;
+using MusicReader5_DB;
+using Newtonsoft.Json;
 
 namespace MusicReader_Common.COMMON.UTILS
 {
@@ -69,64 +72,135 @@ namespace MusicReader_Common.COMMON.UTILS
         public const int displaymode_two_state_23 = 2;
         public const int displaymode_two_state_pagedefined = 3;
 
+        private static readonly object firstStartLock = new object();
+        private static bool? firstStart;
+
+        /// <summary>
+        /// Opens the database; the first call of the process also notes whether the settings table is empty.
+        /// </summary>
+        private static void open()
+        {
+            DatabaseAccess.init();
+            if (firstStart == null)
+            {
+                lock (firstStartLock)
+                {
+                    firstStart ??= DatabaseAccess.database.Query<SettingDBObject>("SELECT * FROM settings LIMIT 1").Count == 0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The newest row of the key (web pages and ActionListener read the same table by name), or null.
+        /// </summary>
+        private static SettingDBObject find(string key)
+        {
+            open();
+            List<SettingDBObject> rows = DatabaseAccess.database.Query<SettingDBObject>("SELECT * FROM settings WHERE name=? ORDER BY id DESC LIMIT 1", key);
+            return rows.Count > 0 ? rows[0] : null;
+        }
+
+        private static void write(string key, Action<SettingDBObject> set)
+        {
+            open();
+            DatabaseActionScheduler.instance().performActionAndWait(() =>
+            {
+                SettingDBObject row = find(key);
+                if (row == null)
+                {
+                    row = new SettingDBObject();
+                    row.name = key;
+                    set(row);
+                    DatabaseAccess.database.Insert(row);
+                }
+                else
+                {
+                    set(row);
+                    DatabaseAccess.database.Update(row);
+                }
+            });
+        }
+
         public static int getInt(string key, int def)
         {
-            throw new NotImplementedException("issue 5: Settings.getInt");
+            return (int)getLong(key, def);
         }
 
         public static void setInt(string key, int value)
         {
-            throw new NotImplementedException("issue 5: Settings.setInt");
+            setLong(key, value);
         }
 
         public static long getLong(string key, long def)
         {
-            throw new NotImplementedException("issue 5: Settings.getLong");
+            SettingDBObject row = find(key);
+            return row == null ? def : row.int_value;
         }
 
         public static void setLong(string key, long value)
         {
-            throw new NotImplementedException("issue 5: Settings.setLong");
+            write(key, row => row.int_value = value);
         }
 
         public static double getDouble(string key, double def)
         {
-            throw new NotImplementedException("issue 5: Settings.getDouble");
+            SettingDBObject row = find(key);
+            return row == null ? def : row.double_value;
         }
 
         public static string getString(string key)
         {
-            throw new NotImplementedException("issue 5: Settings.getString");
+            return getString(key, null);
         }
 
         public static string getString(string key, string def)
         {
-            throw new NotImplementedException("issue 5: Settings.getString");
+            return find(key)?.string_value ?? def;
         }
 
         public static void setString(string key, string value)
         {
-            throw new NotImplementedException("issue 5: Settings.setString");
+            write(key, row => row.string_value = value);
         }
 
+        /// <summary>
+        /// Stored as JSON text in string_value, so any strings (and null) read back as written.
+        /// </summary>
         public static string[] getStringArray(string key, string[] def)
         {
-            throw new NotImplementedException("issue 5: Settings.getStringArray");
+            SettingDBObject row = find(key);
+            if (row == null || row.string_value == null)
+            {
+                return def;
+            }
+            try
+            {
+                return JsonConvert.DeserializeObject<string[]>(row.string_value);
+            }
+            catch (JsonException)
+            {
+                return def;
+            }
         }
 
         public static void setStringArray(string key, string[] value)
         {
-            throw new NotImplementedException("issue 5: Settings.setStringArray");
+            setString(key, JsonConvert.SerializeObject(value));
         }
 
         public static void removeSetting(string key)
         {
-            throw new NotImplementedException("issue 5: Settings.removeSetting");
+            open();
+            DatabaseAccess.database.Execute("DELETE FROM settings WHERE name=?", key);
         }
 
+        /// <summary>
+        /// True on a new install: the settings table was empty when this process first looked.
+        /// </summary>
         public static bool isFirstStart()
         {
-            throw new NotImplementedException("issue 5: Settings.isFirstStart");
+            open();
+            return firstStart.Value;
         }
     }
 }

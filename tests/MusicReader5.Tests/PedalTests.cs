@@ -1,0 +1,104 @@
+// Tests of the foot pedals: AlteLorDirect and MyAlteLorCallback over the simulated pedal SDK, FootPedal's actions, the key block time.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using COMMON.FUNCTION;
+using Microsoft.Xna.Framework.Input;
+using MusicReader_Common.COMMON.UTILS;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using AlteLorSimulator = JavaSdk.Altelor.AlteLorSimulator;
+
+namespace MusicReader5.Tests
+{
+    public class PedalTests
+    {
+        const string PedalMac = "00:11:22:33:44:55", OtherMac = "66:77:88:99:AA:BB";
+
+        public PedalTests()
+        {
+            Environment.SetEnvironmentVariable("MUSICREADER_PEDALS", "BT200=" + PedalMac + "=Test Pedal;PED=" + OtherMac + "=Other");
+            Settings.setInt(Settings.pedals_count_int, 2);
+            queue().Clear();
+        }
+
+        /// <summary>The main thread's pending actions (MainThreadScheduler's queue).</summary>
+        static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        static string[] devices(string json) => JArray.Parse(json).Select(d => d["id"] + " " + d["name"] + " " + d["type"]).OrderBy(s => s).ToArray();
+
+        /// <summary>Presses a pedal button and runs the main thread once: FootPedal queues the button's action.</summary>
+        static Action press(int button)
+        {
+            queue().Clear();
+            Assert.Equal(1, AlteLorSimulator.press(button));
+            MainThreadScheduler.runAction();
+            return Assert.Single(queue());
+        }
+
+        [Fact]
+        public void ScanConnectPressDisconnect()
+        {
+            AlteLorDirect altelor = AlteLorDirect.getInstance();
+            altelor.startScan();
+            Assert.Equal(new[] { PedalMac + " Test Pedal BT200", OtherMac + " Other PED" }, devices(altelor.getDiscoveredAlteLors()));
+
+            altelor.connectToAlteLor(PedalMac, "Test Pedal");
+            Assert.Equal(new[] { PedalMac + " Test Pedal BT200" }, devices(altelor.getConnectedAlteLors()));
+            Assert.Equal(new[] { OtherMac + " Other PED" }, devices(altelor.getDiscoveredAlteLors()));
+            Assert.Equal(PedalMac, AlteLorDirect.devicesList["BT200"]);
+            Assert.Contains("BT200=" + PedalMac, Settings.getStringArray(AlteLorDirect.pedals_saved_string_array, null));
+
+            Assert.Same(Actions.PageNext.action, press(3));
+            Assert.Same(Actions.PagePrevious.action, press(1));
+            Assert.Same(Actions.PageNext.action, press(4));
+            Assert.Same(Actions.PageNextFullTurn.action, press(6));
+            Settings.setInt(Settings.pedals_count_int, 4);
+            Assert.Same(Actions.PageFirst.action, press(2));
+            Assert.Same(Actions.PageLast.action, press(4));
+
+            altelor.disconnectAlteLor(PedalMac, "Test Pedal");
+            Assert.Equal("[]", altelor.getConnectedAlteLors());
+            Assert.False(AlteLorDirect.devicesList.ContainsKey("BT200"));
+            Assert.DoesNotContain("BT200=" + PedalMac, Settings.getStringArray(AlteLorDirect.pedals_saved_string_array, null));
+            Assert.Equal(0, AlteLorSimulator.press(3));
+            altelor.stopScan();
+        }
+
+        [Fact]
+        public void SavedPedalConnectsAtStart()
+        {
+            Settings.setStringArray(AlteLorDirect.pedals_saved_string_array, new[] { "PED=" + OtherMac });
+            AlteLorDirect.devicesList.Clear();
+            AlteLorDirect.init();
+            Assert.Equal(OtherMac, AlteLorDirect.devicesList["PED"]);
+            Assert.Equal(new[] { OtherMac + " Other PED" }, devices(AlteLorDirect.getInstance().getConnectedAlteLors()));
+            Assert.Same(Actions.PageNext.action, press(3));
+            AlteLorDirect.getInstance().disconnectAlteLor(OtherMac, "Other");
+            Assert.Equal("[]", AlteLorDirect.getInstance().getConnectedAlteLors());
+        }
+
+        [Fact]
+        public void KeyWithinBlockTimeIsIgnored()
+        {
+            Settings.setInt(Settings.pedals_block_time_int, 500);
+            MainInterfaceScene scene = MainInterfaceScene.sharedInstance;
+            Action key(Keys k)
+            {
+                scene.KeyPressed(k);
+                scene.KeyReleased(k);
+                return queue().LastOrDefault();
+            }
+
+            Thread.Sleep(600);
+            Assert.Same(Actions.PageNext.action, key(Keys.PageDown));
+            key(Keys.PageUp);
+            Assert.Single(queue());
+            Thread.Sleep(600);
+            Assert.Same(Actions.PagePrevious.action, key(Keys.PageUp));
+            Assert.Equal(2, queue().Count);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Xunit;
+
+// The app keeps static state (database, settings, server), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MusicReader5.Tests
+{
+    /// <summary>Points HOME (the documents folder follows it) at a fresh folder before any test runs.</summary>
+    static class TestHome
+    {
+        public static string Folder { get; private set; }
+
+        [ModuleInitializer]
+        internal static void init()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "musicreader-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("HOME", Folder);
+        }
+    }
+}
