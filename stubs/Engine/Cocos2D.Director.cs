@@ -248,30 +248,56 @@ namespace Cocos2D
     public class CCKeyboardDispatcher
     {
         private Keys[] previous = new Keys[0];
+        private readonly Queue<(Keys key, bool down)> pending = new Queue<(Keys, bool)>();
+        private bool dispatching;
 
-        /// <summary>Tells the keyboard-enabled layers which keys went down or up since the last call.</summary>
+        /// <summary>
+        /// Tells the keyboard-enabled layers which keys went down or up since the last call. It is called
+        /// from the loop and from the platform's key events: changes reach the layers once each, in order,
+        /// from one caller at a time.
+        /// </summary>
         public void DispatchKeyboardState()
         {
-            Keys[] now, before;
-            lock (this)
+            lock (pending)
             {
-                now = Keyboard.GetState().GetPressedKeys();
-                before = previous;
-                previous = now;
-            }
-            CCNode[] nodes = CCDirector.SharedDirector.delegates(CCDirector.SharedDirector.keyboardDelegates);
-            foreach (Keys key in now.Except(before))
-            {
-                foreach (CCNode node in nodes)
+                Keys[] now = Keyboard.GetState().GetPressedKeys();
+                foreach (Keys key in now.Except(previous))
                 {
-                    node.KeyPressed(key);
+                    pending.Enqueue((key, true));
                 }
-            }
-            foreach (Keys key in before.Except(now))
-            {
-                foreach (CCNode node in nodes)
+                foreach (Keys key in previous.Except(now))
                 {
-                    node.KeyReleased(key);
+                    pending.Enqueue((key, false));
+                }
+                previous = now;
+                if (dispatching)
+                {
+                    return;
+                }
+                dispatching = true;
+            }
+            while (true)
+            {
+                (Keys key, bool down) change;
+                lock (pending)
+                {
+                    if (pending.Count == 0)
+                    {
+                        dispatching = false;
+                        return;
+                    }
+                    change = pending.Dequeue();
+                }
+                foreach (CCNode node in CCDirector.SharedDirector.delegates(CCDirector.SharedDirector.keyboardDelegates))
+                {
+                    if (change.down)
+                    {
+                        node.KeyPressed(change.key);
+                    }
+                    else
+                    {
+                        node.KeyReleased(change.key);
+                    }
                 }
             }
         }

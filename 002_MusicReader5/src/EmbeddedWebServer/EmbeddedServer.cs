@@ -29,7 +29,8 @@ namespace EmbeddedWebServer
             return stopped;
         }
 
-        public static void createInstance(int serverPort, IPAddress address, HttpRequestHandler handler)
+        /// <summary>False when the port could not be listened on (another server may hold it).</summary>
+        public static bool createInstance(int serverPort, IPAddress address, HttpRequestHandler handler)
         {
             clientHandler = handler;
             try
@@ -53,11 +54,12 @@ namespace EmbeddedWebServer
                 }
                 long third = DatabaseAccess.currentTimeMillis();
                 DebugPrinter.printToConsole("Create Instance:"+(second-first).ToString()+"-"+(third-second).ToString());
-
+                return true;
             }
             catch (Exception e)
             {
                 DebugPrinter.printToConsole("An Exception Occurred while Listening :" + e);
+                return false;
             }
 
         }

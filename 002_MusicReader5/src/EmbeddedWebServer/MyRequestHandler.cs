@@ -79,7 +79,7 @@ namespace EmbeddedWebServer {
 					return response.responseOk(false);
 				}
 			}else if (url.StartsWith("/LIST_STORE_MODULES/")) {
-				string list = MusicReader5.AuthenticationHandler.downloadTextFile("https://modules.example/account/moduleAccess.php?action=list&app_version="+MusicReader5.MusicReaderApp.version.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				string list = MusicReader5.AuthenticationHandler.downloadTextFile(MusicReader5.FolderConfig.getOutsideURL("https://modules.example/account/moduleAccess.php?action=list&app_version="+MusicReader5.MusicReaderApp.version.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 				response.addContent(list);
 				return response.responseOk(false);
 			}else if (url.StartsWith("/functions/help_video_webvtt_cacher.php")) {
@@ -119,7 +119,7 @@ namespace EmbeddedWebServer {
 							MusicReader_Common.COMMON.UTILS.Settings.aws_expireTime_string,""));
 				}
 				string result = MusicReader5.AuthenticationHandler.downloadTextFile(
-					"https://modules.example/account/moduleAccess.php?action=download&"+command+"&app_version="+MusicReader5.MusicReaderApp.version.ToString(System.Globalization.CultureInfo.InvariantCulture));				
+					MusicReader5.FolderConfig.getOutsideURL("https://modules.example/account/moduleAccess.php?action=download&"+command+"&app_version="+MusicReader5.MusicReaderApp.version.ToString(System.Globalization.CultureInfo.InvariantCulture)));				
 				response.addContent(result);
 				return response.responseOk(false);
 			} else if (url.StartsWith("/DOWNLOAD_URL/")) {

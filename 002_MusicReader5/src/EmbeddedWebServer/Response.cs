@@ -209,6 +209,7 @@ namespace EmbeddedWebServer
             // Encoded so markup in the message shows as text.
             body.Append(WebUtility.HtmlEncode(e.Message));
             body.Append("</body></html>");
+            headers.Append("Content-Length: " + encoding.GetBytes(body.ToString()).Length + "\n");
             return new MemoryStream(getBytes());
         }
 
@@ -220,6 +221,7 @@ namespace EmbeddedWebServer
             body.Append("<html><body><h1><p>404 Resource not found</p></h1>");
             body.Append(WebUtility.HtmlEncode(url));
             body.Append("</body></html>");
+            headers.Append("Content-Length: " + encoding.GetBytes(body.ToString()).Length + "\n");
 
             return new MemoryStream(getBytes());
         }

@@ -153,7 +153,7 @@ namespace MiraLix
                 return;
             }
             
-            string uri = Intent.Data.ToString();
+            string uri = intent.Data.ToString();
             if (uri.StartsWith("mr.debug.app"))
             {
                 //mr.debug.app:/command?action=export
@@ -235,9 +235,9 @@ namespace MiraLix
         {
             
 
-            if (Intent.Data != null)
+            if (intent.Data != null)
             {
-                string fullName = getFileName(Intent.Data);
+                string fullName = getFileName(intent.Data);
 
                 if(!(fullName.ToLower().EndsWith(".pdf") || fullName.ToLower().EndsWith(".mp3"))) { 
                     Settings.setStringArray(Settings.open_file_list_command, new string[] { });
@@ -247,7 +247,7 @@ namespace MiraLix
                 paths.Add(fullName);
                 Settings.setStringArray(Settings.open_file_list_command, paths.ToArray());
                 MusicReaderApp.opened_files = new System.Collections.Generic.Dictionary<string, System.IO.Stream>();
-                MusicReaderApp.opened_files.Add(fullName, ContentResolver.OpenInputStream(Intent.Data));
+                MusicReaderApp.opened_files.Add(fullName, ContentResolver.OpenInputStream(intent.Data));
                 if (BrowserWindow.hasInstance())
                 {
                     BrowserWindow.Instance().changeDisplayMode(AbstractBrowserWindow.display_middle, "preload/screen.htm");
@@ -346,6 +346,7 @@ namespace MiraLix
         protected override void OnNewIntent(Intent intent)
         {
             base.OnNewIntent(intent);
+            Intent = intent;
             handleFileOpening(intent);
         }
     }

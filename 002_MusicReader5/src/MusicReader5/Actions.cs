@@ -283,7 +283,7 @@ namespace MusicReader5
             await BrowserWindow.Instance().GetBrowser().hideBrowserView();
 
             string authSession = Settings.getString(Settings.website_session, "");
-            string accountSettingsURL = "https://auth.scoreapp.example/account/?local=yes&AUTHSESSION_ID=" + authSession;
+            string accountSettingsURL = FolderConfig.getOutsideURL("https://auth.scoreapp.example/account/?local=yes&AUTHSESSION_ID=" + authSession);
 
             var screenSize = BrowserWindow.Instance().calculateScreenSize(false);
             // The smaller screen side is sent, rounded to a whole number; a 1280 by 800 screen
@@ -367,7 +367,8 @@ namespace MusicReader5
                 string loginType = Settings.getString(Settings.login_type_string, "");
                 string loginTypeParams = Settings.getString(Settings.login_type_params_string, "");
 
-                bool success = AWS.S3FileSync.configureClient();
+                // Without a stored expiry (not signed in) configureClient would throw here, on a task nothing awaits.
+                bool success = DateTime.TryParse(expiration, out _) && AWS.S3FileSync.configureClient();
                 // The error flag is cleared before the run and checked after the database sync, so
                 // a failure reported during sync stops the run.
                 Settings.setInt(Settings.sync_finished_error_int, 0);

@@ -26,6 +26,7 @@ namespace MusicReader5
         private static bool backgroundAuth = false;
         private static bool inProgress = false;
         private static string accountAction_ = null;
+        private static int ending = 0;
 
         public static bool suspendAuthentication= false;
 
@@ -167,7 +168,7 @@ namespace MusicReader5
                 // Gives up after 2.5 seconds. Any error, or a body other than exactly "OK", counts
                 // as offline.
                 using (var client = new WebClientWithTimeout(2500))
-                using (var stream = await client.OpenReadTaskAsync("http://www.sync-server.example/serverCheck.txt"))
+                using (var stream = await client.OpenReadTaskAsync(FolderConfig.getOutsideURL("http://www.sync-server.example/serverCheck.txt")))
                 using (var reader = new StreamReader(stream))
                 {
                     string result = reader.ReadToEnd();
@@ -258,13 +259,25 @@ namespace MusicReader5
 
         public static async Task checkAuthEnding()
         {
-            if (!inProgress)
+            // The page-finished callback and the frame loop both call this; only one at a time may complete a login.
+            if (System.Threading.Interlocked.Exchange(ref ending, 1) == 1)
             {
                 return;
             }
+            try
+            {
+                if (!inProgress)
+                {
+                    return;
+                }
 
-            string current =AuthenticationWindow.Instance().getCurrentURL();
-            checkAuthURL(current);
+                string current =AuthenticationWindow.Instance().getCurrentURL();
+                checkAuthURL(current);
+            }
+            finally
+            {
+                ending = 0;
+            }
         }
 
         static void checkAuthURL(String current)

@@ -41,12 +41,15 @@ namespace MusicReader5
 
 			DisplayMode n = currentMode_();
 
-			// lastDisplayMode starts null and is only assigned inside this branch, so this
-			// comparison and the blocking clean() below never run as written.
-			if (lastDisplayMode != null && ! lastDisplayMode.Equals(n))
+			// On a switch the views of the previous mode are emptied (blocking) before the new
+			// mode lays them out; under the frame's lock, as callers run on several threads.
+			lock (DatabaseActionScheduler.sqlLock())
 			{
+				if (lastDisplayMode != null && ! lastDisplayMode.Equals(n))
+				{
+					lastDisplayMode.clean().Wait();
+				}
 				lastDisplayMode = n;
-				n.clean().Wait();
 			}
 
 			return n;

@@ -30,7 +30,21 @@ namespace MusicReader5
 
         public static string getWebsiteDomain()
         {
-            return "https://www.sheetreader.example";
+            return getOutsideURL("https://www.sheetreader.example");
+        }
+
+        /// <summary>
+        /// With MUSICREADER_SERVERS set (e.g. http://127.0.0.1:9090), an outside address is called at that
+        /// base with its host as the first path part; unset, the address stays as it is.
+        /// </summary>
+        public static string getOutsideURL(string url)
+        {
+            string servers = System.Environment.GetEnvironmentVariable("MUSICREADER_SERVERS");
+            if (string.IsNullOrEmpty(servers))
+            {
+                return url;
+            }
+            return servers.TrimEnd('/') + "/" + url.Substring(url.IndexOf("://") + 3);
         }
 
         public static String getRootDocumentFolder()
@@ -41,7 +55,7 @@ namespace MusicReader5
                 return documents;
             }
 
-            documents = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "docs");
+            documents = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments, System.Environment.SpecialFolderOption.Create), "docs");
             Directory.CreateDirectory(documents);
             return documents;
         }
@@ -183,9 +197,9 @@ namespace MusicReader5
        }
 
         /// <summary>
-        /// Built when the class is first used, from the same domain as the sign-in page.
+        /// Built from the same domain as the sign-in page.
         /// </summary>
-        public static string auth_end_url = getWebsiteDomain() + "/session.php";
+        public static string auth_end_url => getWebsiteDomain() + "/session.php";
 
 
         /// <summary>

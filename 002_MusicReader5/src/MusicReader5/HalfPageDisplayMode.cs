@@ -100,7 +100,7 @@ namespace MusicReader5
 
 				// Views 0 and 1 alternate. The new page is drawn into whichever view is not
 				// already showing this page number.
-				if(getPageNumber() == display_page_old.getDisplayedPage())
+				if(getPageNumber() == display_page_old.getVirtualPage())
 				{
 					display_page = MainInterfaceScene.sharedInstance.views[0];
 					display_page_old = MainInterfaceScene.sharedInstance.views[1];
@@ -301,7 +301,7 @@ namespace MusicReader5
 			CCSize sizeScreen = calculateScreenSize(f, po, pt, screenArea);
 			
 			//calculate pageSize
-			CCSize viewSize = calculatePageSize(f, page, sizeScreen, po );
+			CCSize viewSize = calculatePageSize(f, po.page, sizeScreen, po );
 			
 			double div = (half_height - po.crop_y)/po.crop_h;
 			

@@ -67,9 +67,9 @@ namespace MusicReader5
 
         public override void Draw()
         {
-            if(Children != null && Children.count > 0 && (Children[0] is CCSprite) && ((CCSprite)Children[0]).Texture != null && !((CCSprite)Children[0]).Texture.IsTextureDefined)
+            if(Children != null && Children.count > 0 && (Children[0] is CCSprite) && (((CCSprite)Children[0]).Texture == null || !((CCSprite)Children[0]).Texture.IsTextureDefined))
             {
-               update();
+               try { update(); } catch (System.Exception e) { System.Console.Error.WriteLine("H7DIAG Draw vpage=" + vpage + " piece=" + file?.piece_id + " parentVisible=" + Parent?.Visible + " " + e); }
             }
         }
 

@@ -1,4 +1,4 @@
-// The complex number of FftAlgorithm (a struct: padded slots stay default): issue 10 fills its arithmetic.
+// The complex number of FftAlgorithm (a struct: padded slots stay default).
 using System;
 
 namespace SoundAnalysis
@@ -22,27 +22,29 @@ namespace SoundAnalysis
 
         public ComplexNumber PoweredE()
         {
-            throw new NotImplementedException("issue 10: ComplexNumber.PoweredE");
+            // e^(re + i im) = e^re (cos im + i sin im)
+            double length = Math.Exp(Re);
+            return new ComplexNumber(length * Math.Cos(Im), length * Math.Sin(Im));
         }
 
         public double AbsPower2()
         {
-            throw new NotImplementedException("issue 10: ComplexNumber.AbsPower2");
+            return Re * Re + Im * Im;
         }
 
         public static ComplexNumber operator *(ComplexNumber a, ComplexNumber b)
         {
-            throw new NotImplementedException("issue 10: ComplexNumber *");
+            return new ComplexNumber(a.Re * b.Re - a.Im * b.Im, a.Re * b.Im + a.Im * b.Re);
         }
 
         public static ComplexNumber operator +(ComplexNumber a, ComplexNumber b)
         {
-            throw new NotImplementedException("issue 10: ComplexNumber +");
+            return new ComplexNumber(a.Re + b.Re, a.Im + b.Im);
         }
 
         public static ComplexNumber operator -(ComplexNumber a, ComplexNumber b)
         {
-            throw new NotImplementedException("issue 10: ComplexNumber -");
+            return new ComplexNumber(a.Re - b.Re, a.Im - b.Im);
         }
     }
 }

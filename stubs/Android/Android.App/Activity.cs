@@ -1,5 +1,5 @@
-// Stand-in for Android.App (part of Mono.Android): an activity with its lifecycle methods, which a
-// driver in this assembly calls (they are protected internal, so the app overrides them as protected).
+// Stand-in for Android.App (part of Mono.Android): an activity with its lifecycle methods, which
+// ActivityThread calls on the main thread (they are protected internal, so the app overrides them as protected).
 using System;
 using Android.Content;
 using Android.Content.PM;
@@ -13,9 +13,11 @@ namespace Android.App
     [Register("android/app/Activity", DoNotGenerateAcw = true)]
     public class Activity : ContextWrapper
     {
+        internal int state;
+
         public Activity()
         {
-            Window = new Window(this) { Shown = true };
+            Window = new Window(this);
         }
 
         protected Activity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
@@ -43,6 +45,7 @@ namespace Android.App
         public virtual void Finish()
         {
             IsFinishing = true;
+            ActivityThread.finish(this);
         }
 
         protected internal virtual void OnCreate(Bundle savedInstanceState)

@@ -1,8 +1,8 @@
 // Stand-in for Android.Content.PM (part of Mono.Android): the package manager knows only the app's
-// own package; the device has no optional features.
+// own package, from the AndroidManifest.xml beside the program; the device has no optional features.
 using System;
 using System.IO;
-using System.Reflection;
+using System.Xml.Linq;
 using Android.Runtime;
 
 namespace Android.Content.PM
@@ -12,7 +12,12 @@ namespace Android.Content.PM
     {
         public const string FeaturePc = "android.hardware.type.pc";
 
-        internal const string OwnPackage = "com.ralnetro.musicreader5";
+        static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
+        static readonly string manifestPath = Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
+        static readonly XElement manifest = File.Exists(manifestPath) ? XDocument.Load(manifestPath).Root : null;
+
+        /// <summary>The package the app's manifest names.</summary>
+        internal static readonly string OwnPackage = manifest?.Attribute("package")?.Value ?? "com.ralnetro.musicreader5";
 
         internal PackageManager()
         {
@@ -20,15 +25,16 @@ namespace Android.Content.PM
 
         public bool HasSystemFeature(string featureName) => false;
 
+        /// <summary>The app's version as its manifest gives it; the last update is when the app's assembly was built.</summary>
         public PackageInfo GetPackageInfo(string packageName, int flags)
         {
             if (packageName != OwnPackage)
                 throw new NameNotFoundException(packageName);
-            string entry = Assembly.GetEntryAssembly()?.Location;
+            string app = Android.App.ActivityThread.App?.Location;
             return new PackageInfo
             {
-                VersionName = Assembly.GetEntryAssembly()?.GetName().Version?.ToString(),
-                LastUpdateTime = string.IsNullOrEmpty(entry) ? 0 : new DateTimeOffset(File.GetLastWriteTimeUtc(entry)).ToUnixTimeMilliseconds(),
+                VersionName = manifest?.Attribute(android + "versionName")?.Value,
+                LastUpdateTime = string.IsNullOrEmpty(app) ? 0 : new DateTimeOffset(File.GetLastWriteTimeUtc(app)).ToUnixTimeMilliseconds(),
             };
         }
 

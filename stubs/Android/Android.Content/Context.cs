@@ -61,9 +61,7 @@ namespace Android.Content
             }
         }
 
-        public virtual void StartActivity(Intent intent)
-        {
-        }
+        public virtual void StartActivity(Intent intent) => Android.App.ActivityThread.startActivity(intent);
 
         public void StartActivity(Type type) => StartActivity(new Intent(this, type));
 

@@ -1,5 +1,6 @@
 // Stand-in for Android.Content.Intent, ClipData and ContentResolver (part of Mono.Android): an intent
-// holds its action, data, categories, flags and extras; file URIs are read from the file system.
+// holds its action, data, categories, flags and extras; file URIs and the external storage documents
+// provider's content URIs are read from the file system.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -89,6 +90,9 @@ namespace Android.Content
             return this;
         }
 
+        public override string ToString() => "Intent { " + (Action == null ? "" : "act=" + Action + " ") + (Data == null ? "" : "dat=" + Data + " ")
+            + (activityType == null ? "" : "cmp=" + activityType.FullName + " ") + "}";
+
         public static Intent CreateChooser(Intent target, string title)
         {
             var chooser = new Intent(ActionChooser);
@@ -140,10 +144,15 @@ namespace Android.Content
         {
         }
 
+        const string ExternalDocuments = "com.android.externalstorage.documents", PrimaryDocument = "/document/primary:";
+
+        /// <summary>The file of a file URI, or of a content URI of the external storage documents provider (the user's home).</summary>
         static string localPath(Uri uri)
         {
             if (uri.Scheme == null || uri.Scheme == "file")
                 return uri.Path;
+            if (uri.Scheme == "content" && uri.Authority == ExternalDocuments && uri.Path != null && uri.Path.StartsWith(PrimaryDocument))
+                return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), uri.Path.Substring(PrimaryDocument.Length));
             throw new Java.IO.FileNotFoundException("No content provider: " + uri);
         }
 
@@ -159,9 +168,15 @@ namespace Android.Content
 
         public ICursor Query(Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
-            if (uri.Scheme != null && uri.Scheme != "file")
+            FileInfo info;
+            try
+            {
+                info = new FileInfo(localPath(uri));
+            }
+            catch (Java.IO.FileNotFoundException)
+            {
                 return null;
-            var info = new FileInfo(uri.Path);
+            }
             return info.Exists ? new RowCursor(new[] { "_display_name", "_size" }, new object[] { info.Name, info.Length }) : null;
         }
     }

@@ -104,10 +104,13 @@ namespace Android.Views
 
         public void AddView(View child)
         {
-            if (child.Parent != null)
-                throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
-            children.Add(child);
-            child.Parent = this;
+            lock (children)
+            {
+                if (child.Parent != null)
+                    throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+                children.Add(child);
+                child.Parent = this;
+            }
         }
 
         public void AddView(View child, LayoutParams @params)
@@ -118,15 +121,19 @@ namespace Android.Views
 
         public void RemoveView(View view)
         {
-            if (children.Remove(view))
-                view.Parent = null;
+            lock (children)
+                if (children.Remove(view))
+                    view.Parent = null;
         }
 
         public void RemoveAllViews()
         {
-            foreach (View child in children)
-                child.Parent = null;
-            children.Clear();
+            lock (children)
+            {
+                foreach (View child in children)
+                    child.Parent = null;
+                children.Clear();
+            }
         }
 
         [Register("android/view/ViewGroup$LayoutParams", DoNotGenerateAcw = true)]

@@ -1,6 +1,7 @@
 // Stand-in for Android.Views windows (part of Mono.Android): a window's content sits in its decor view;
-// the one display has a fixed size.
+// the one display has the size the device host gives it; layouts are inflated from the app's resources.
 using System;
+using System.Xml.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -118,11 +119,22 @@ namespace Android.Views
             this.context = context;
         }
 
+        /// <summary>Builds the views of a layout resource (elements named by their Android.Widget or Android.Views class).</summary>
         public View Inflate(int resource, ViewGroup root)
         {
-            var view = new FrameLayout(context);
+            View view = inflate(XDocument.Load(Android.Content.Res.Resources.fileOf(resource)).Root);
             root?.AddView(view);
             return root ?? view;
+        }
+
+        View inflate(XElement element)
+        {
+            Type type = typeof(View).Assembly.GetType("Android.Widget." + element.Name.LocalName) ?? typeof(View).Assembly.GetType("Android.Views." + element.Name.LocalName)
+                ?? throw new Java.Lang.RuntimeException("Binary XML file: Error inflating class " + element.Name.LocalName);
+            var view = (View)Activator.CreateInstance(type, context);
+            foreach (XElement child in element.Elements())
+                ((ViewGroup)view).AddView(inflate(child));
+            return view;
         }
     }
 

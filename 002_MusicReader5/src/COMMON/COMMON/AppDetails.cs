@@ -41,7 +41,7 @@ namespace COMMON.COMMON
                     
                     var content = new System.Net.Http.FormUrlEncodedContent (postData);
 
-                    var response =await client.PostAsync("https://www.sync-service.example/functions/account/deviceRegistration.php", content);
+                    var response =await client.PostAsync(FolderConfig.getOutsideURL("https://www.sync-service.example/functions/account/deviceRegistration.php"), content);
 
 
 

@@ -1,70 +1,69 @@
-// Reads the added streams one after another: issue 6 fills it.
+// Reads the added streams one after another (a reply's headers, then its content stream).
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace COMMON.WEBSERVER
 {
     public class CombinedStream : Stream
     {
+        readonly List<Stream> streams = new List<Stream>();
+        int current = 0;
+
         public CombinedStream()
         {
-            throw new NotImplementedException("issue 6: CombinedStream");
         }
 
         public void addStream(Stream stream)
         {
-            throw new NotImplementedException("issue 6: CombinedStream.addStream");
+            streams.Add(stream);
         }
 
-        public override bool CanRead
-        {
-            get { throw new NotImplementedException("issue 6: CombinedStream.CanRead"); }
-        }
+        public override bool CanRead => true;
 
-        public override bool CanSeek
-        {
-            get { throw new NotImplementedException("issue 6: CombinedStream.CanSeek"); }
-        }
+        public override bool CanSeek => false;
 
-        public override bool CanWrite
-        {
-            get { throw new NotImplementedException("issue 6: CombinedStream.CanWrite"); }
-        }
+        public override bool CanWrite => false;
 
-        public override long Length
-        {
-            get { throw new NotImplementedException("issue 6: CombinedStream.Length"); }
-        }
+        public override long Length => throw new NotSupportedException();
 
         public override long Position
         {
-            get { throw new NotImplementedException("issue 6: CombinedStream.Position"); }
-            set { throw new NotImplementedException("issue 6: CombinedStream.Position"); }
+            get => throw new NotSupportedException();
+            set => throw new NotSupportedException();
         }
 
         public override void Flush()
         {
-            throw new NotImplementedException("issue 6: CombinedStream.Flush");
         }
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            throw new NotImplementedException("issue 6: CombinedStream.Read");
+            while (current < streams.Count)
+            {
+                int read = streams[current].Read(buffer, offset, count);
+                if (read > 0 || count == 0)
+                {
+                    return read;
+                }
+                current++;
+            }
+            return 0;
         }
 
-        public override long Seek(long offset, SeekOrigin origin)
-        {
-            throw new NotImplementedException("issue 6: CombinedStream.Seek");
-        }
+        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
 
-        public override void SetLength(long value)
-        {
-            throw new NotImplementedException("issue 6: CombinedStream.SetLength");
-        }
+        public override void SetLength(long value) => throw new NotSupportedException();
 
-        public override void Write(byte[] buffer, int offset, int count)
+        public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
+
+        protected override void Dispose(bool disposing)
         {
-            throw new NotImplementedException("issue 6: CombinedStream.Write");
+            if (disposing)
+            {
+                streams.ForEach(s => s.Dispose());
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -1,76 +1,89 @@
-// The server's network stream that keeps the last raw block read: issue 6 fills it.
+// The server's network stream that keeps the last raw block read, so a POST body the reader has already buffered is not lost.
 using System;
 using System.IO;
 using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace COMMON.WEBSERVER
 {
     public class MyNetworkStream : Stream
     {
+        readonly NetworkStream stream;
+        byte[] lastRead = new byte[0];
+
         public MyNetworkStream(NetworkStream stream)
         {
-            throw new NotImplementedException("issue 6: MyNetworkStream");
+            this.stream = stream;
         }
 
+        /// <summary>The bytes of the last read, exactly getLastCount() of them.</summary>
         public byte[] getLastRead()
         {
-            throw new NotImplementedException("issue 6: MyNetworkStream.getLastRead");
+            return lastRead;
         }
 
         public int getLastCount()
         {
-            throw new NotImplementedException("issue 6: MyNetworkStream.getLastCount");
+            return lastRead.Length;
         }
 
-        public override bool CanRead
+        int keep(ReadOnlySpan<byte> block)
         {
-            get { throw new NotImplementedException("issue 6: MyNetworkStream.CanRead"); }
+            lastRead = block.ToArray();
+            return block.Length;
         }
 
-        public override bool CanSeek
-        {
-            get { throw new NotImplementedException("issue 6: MyNetworkStream.CanSeek"); }
-        }
+        public override bool CanRead => stream.CanRead;
 
-        public override bool CanWrite
-        {
-            get { throw new NotImplementedException("issue 6: MyNetworkStream.CanWrite"); }
-        }
+        public override bool CanSeek => false;
 
-        public override long Length
-        {
-            get { throw new NotImplementedException("issue 6: MyNetworkStream.Length"); }
-        }
+        public override bool CanWrite => stream.CanWrite;
+
+        public override long Length => throw new NotSupportedException();
 
         public override long Position
         {
-            get { throw new NotImplementedException("issue 6: MyNetworkStream.Position"); }
-            set { throw new NotImplementedException("issue 6: MyNetworkStream.Position"); }
+            get => throw new NotSupportedException();
+            set => throw new NotSupportedException();
         }
 
-        public override void Flush()
-        {
-            throw new NotImplementedException("issue 6: MyNetworkStream.Flush");
-        }
+        public override void Flush() => stream.Flush();
+
+        public override Task FlushAsync(CancellationToken cancellationToken) => stream.FlushAsync(cancellationToken);
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            throw new NotImplementedException("issue 6: MyNetworkStream.Read");
+            return keep(new ReadOnlySpan<byte>(buffer, offset, stream.Read(buffer, offset, count)));
         }
 
-        public override long Seek(long offset, SeekOrigin origin)
+        public override async Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
         {
-            throw new NotImplementedException("issue 6: MyNetworkStream.Seek");
+            int read = await stream.ReadAsync(buffer, offset, count, cancellationToken);
+            return keep(new ReadOnlySpan<byte>(buffer, offset, read));
         }
 
-        public override void SetLength(long value)
+        public override async ValueTask<int> ReadAsync(Memory<byte> buffer, CancellationToken cancellationToken = default)
         {
-            throw new NotImplementedException("issue 6: MyNetworkStream.SetLength");
+            int read = await stream.ReadAsync(buffer, cancellationToken);
+            return keep(buffer.Span.Slice(0, read));
         }
 
-        public override void Write(byte[] buffer, int offset, int count)
+        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+
+        public override void SetLength(long value) => throw new NotSupportedException();
+
+        public override void Write(byte[] buffer, int offset, int count) => stream.Write(buffer, offset, count);
+
+        public override Task WriteAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) => stream.WriteAsync(buffer, offset, count, cancellationToken);
+
+        protected override void Dispose(bool disposing)
         {
-            throw new NotImplementedException("issue 6: MyNetworkStream.Write");
+            if (disposing)
+            {
+                stream.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -110,8 +110,12 @@ namespace MusicReader_Common.MEDIA
                     // The length is measured by wall clock from Record, not read from the file.
                     recordingLengthMs = DatabaseAccess.currentTimeMillis() - recordingStartMs;
                     recordingStartMs = 0;
-                    // The take is played from the converted OGG path. The conversion may still be
-                    // running at this point.
+                    // The take is played from the converted OGG path, once the conversion has
+                    // written it.
+                    if (convert_tsk != null)
+                    {
+                        await convert_tsk;
+                    }
                     MusicPlayer.getInstance().setFilePath(recording);
                     savingRecording = false;
                 }

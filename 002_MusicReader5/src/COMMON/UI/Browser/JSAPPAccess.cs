@@ -624,14 +624,14 @@ namespace COMMON.UI.Browser
                         config_data.Add("user_id", Settings.getString(Settings.aws_identityId_string));
                         config_data.Add("expiration", Settings.getString(Settings.aws_expireTime_string));
                         config_data.Add("loginCredentials", Settings.getString(Settings.aws_loginCredentials_string));
-                        config_data.Add("loginType", Settings.getString(Settings.aws_loginCredentials_string));
+                        config_data.Add("loginType", Settings.getString(Settings.login_type_string));
                         config_data.Add("name", Settings.getString(Settings.user_name_string));
                         config_data.Add("email", Settings.getString(Settings.user_email_string));
                         return Newtonsoft.Json.JsonConvert.SerializeObject(config_data);
                     }
                     else if (function == "MAIL_NAME")
                     {
-                        return AuthenticationHandler.downloadTextFile("https://www.account-service.example/account/getAccountInfo.php?get=mail_name&identityId=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_identityId_string)) + "&accessKeyId=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_accessKeyId_string)) + "&secretAccessKey=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_secretAccessKey_string)) + "&expireTime=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_expireTime_string)) + "&sessionToken=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_sessionToken_string)));
+                        return AuthenticationHandler.downloadTextFile(FolderConfig.getOutsideURL("https://www.account-service.example/account/getAccountInfo.php?get=mail_name&identityId=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_identityId_string)) + "&accessKeyId=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_accessKeyId_string)) + "&secretAccessKey=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_secretAccessKey_string)) + "&expireTime=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_expireTime_string)) + "&sessionToken=" + WebUtility.UrlEncode(Settings.getString(Settings.aws_sessionToken_string))));
                     }
                 }
                 else if (function_type == "LASTSYNCTIMESTAMP")

@@ -201,7 +201,7 @@ namespace COMMON.VIEW.Elements
             // the previous touch.
             if (touches.Count == 1)
             {
-                downInView = BoundingBox.ContainsPoint(touches[0].LocationInView);
+                downInView = BoundingBox.ContainsPoint(touches[0].Location);
             }
         }
 
@@ -213,7 +213,7 @@ namespace COMMON.VIEW.Elements
                 // so dragging off the button cancels it.
                 if (Action != null && downInView)
                 {
-                    if (BoundingBox.ContainsPoint(touches[0].LocationInView))
+                    if (BoundingBox.ContainsPoint(touches[0].Location))
                     {
                         MusicReader5.MainThreadScheduler.schedule(Action);
                     }

@@ -60,7 +60,7 @@ namespace MusicReader_Common.COMMON.UTILS
         {
             try
             {
-                string url = "https://logs.example/functions/email/sendLogFiles.php";
+                string url = FolderConfig.getOutsideURL("https://logs.example/functions/email/sendLogFiles.php");
 
                 MyWebClient c1 = new MyWebClient
                 {

@@ -1,0 +1,524 @@
+// Tests of the sheet-music display (issue 7): the program runs as the device host starts it, MainInterfaceScene
+// is driven with touches and keys through the engine stand-in, and each check reads the shown page numbers
+// and, from the shown page's texture, which page's ink it carries.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Cocos2D;
+using COMMON.VIEW.DisplayMode.Controllers;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
+using MusicReader5_DB;
+using MusicReader_Common.COMMON.UTILS;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using Xunit;
+
+namespace MusicReader5.Tests
+{
+    /// <summary>The started program (in landscape, 1280 x 800) and the pieces the display tests open.</summary>
+    public class DisplayFixture
+    {
+        /// <summary>Four pages with ink in slots 0 to 3.</summary>
+        public readonly long four;
+        /// <summary>Three pages with ink in slots 4 to 6.</summary>
+        public readonly long three;
+
+        public DisplayFixture()
+        {
+            App.start();
+            Settings.setInt(Settings.pedals_block_time_int, 0);
+            // The browser closes to its menu bar once, as opening a piece from the start page does; the scene
+            // is then laid out again for the smaller area.
+            MainThreadScheduler.schedule(() => BrowserWindow.Instance().hideBrowser());
+            for (int i = 0; i < 40 && (i < 20 || BrowserWindow.Instance().isVisibleOnTop() || MusicReaderGame.processScreenUpdate); i++)
+            {
+                Thread.Sleep(100);
+            }
+            four = DisplayTests.addPiece("four", new[] { 0, 1, 2, 3 });
+            three = DisplayTests.addPiece("three", new[] { 4, 5, 6 });
+        }
+    }
+
+    public class DisplayTests : IClassFixture<DisplayFixture>
+    {
+        const float W = 1280, H = 800;
+        readonly DisplayFixture f;
+
+        public DisplayTests(DisplayFixture fixture)
+        {
+            f = fixture;
+            MainThreadScheduler.schedule(() => scene().zoomEnd(false));
+            waitFor(() => !scene().isZoomed(), "no zoom");
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_one);
+        }
+
+        [Fact]
+        public void ShowsPiecesInEachDisplayMode()
+        {
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_half);
+            App.js("mrAppAccess.callFunction \"OPEN?piece_id=" + f.four + "&page=2\"");
+            waitShown("2:1");
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_one);
+            open(f.four, 1, "1:0");
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_two);
+            open(f.four, 1, "1:0 2:1");
+            tap(W * 0.75f, H / 2);
+            waitShown("3:2 4:3");
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_onefullscroll);
+            open(f.four, 2, "2:1 3:2");
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_halffullscroll);
+            open(f.three, 1, "1:4 2:5");
+
+            App.execute("rotate 800 1280");
+            try
+            {
+                setMode(Settings.displaymode_portrait_int, Settings.displaymode_onefullscroll);
+                open(f.four, 3, "3:2 4:3");
+                setMode(Settings.displaymode_portrait_int, Settings.displaymode_one);
+                open(f.four, 3, "3:2");
+                setMode(Settings.displaymode_portrait_int, Settings.displaymode_two);
+                open(f.three, 2, "2:5");
+            }
+            finally
+            {
+                App.execute("rotate 1280 800");
+            }
+        }
+
+        [Fact]
+        public void TurnsPagesByTapSwipeAndKeys()
+        {
+            open(f.four, 1, "1:0");
+            tap(W * 0.75f, H / 2);
+            waitShown("2:1");
+            tap(W * 0.25f, H / 2);
+            waitShown("1:0");
+            drag(W * 0.8f, H / 2, W * 0.2f, H / 2);
+            waitShown("2:1");
+            drag(W / 2, H * 0.3f, W / 2, H * 0.9f);
+            waitShown("1:0");
+
+            Settings.setInt(Settings.pedals_count_int, 2);
+            App.execute("key PageDown");
+            waitShown("2:1");
+            App.execute("key Down");
+            waitShown("3:2");
+            App.execute("key PageUp");
+            waitShown("2:1");
+            Settings.setInt(Settings.pedals_count_int, 4);
+            App.execute("key Right");
+            waitShown("4:3");
+            App.execute("key Left");
+            waitShown("1:0");
+        }
+
+        [Fact]
+        public void TurnsAndScrollsAutomatically()
+        {
+            pageTurn(f.four, 1, PageTurn.view_auto_one, t => t.value_int2 = 1);
+            open(f.four, 1, "1:0");
+            Actions.automaticTurnStart.action();
+            waitShown("2:1");
+            Assert.True(AutomaticPageTurn.instance().isRunning());
+            Actions.automaticTurnStop.action();
+
+            pageTurn(f.three, 1, PageTurn.view_automatic, t => { t.value_int1 = 0; t.value_int2 = 2; });
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_onefullscroll);
+            open(f.three, 1, "1:4 2:5");
+            float top = topOfPage();
+            Actions.automaticTurnStart.action();
+            waitFor(() => topOfPage() > top + 50, "the page scrolls up");
+            waitShown("2:5 3:6");
+            Actions.automaticTurnPause.action();
+            Thread.Sleep(300);
+            top = topOfPage();
+            Thread.Sleep(500);
+            Assert.Equal(top, topOfPage());
+            Actions.automaticTurnStop.action();
+        }
+
+        [Fact]
+        public void ZoomsPansAndCrops()
+        {
+            long piece = addPiece("crop", new[] { 0, 1 });
+            open(piece, 1, "1:0");
+            CCNode sheet = sheetOf(views()[0]);
+            pinch(W / 2, H / 2, 200, 600);
+            waitFor(() => scene().isZoomed() && sheet.Scale > 1.3f, "a pinch zooms the page in");
+            CCPoint at = sheet.Position;
+            drag(W / 2, H / 2, W / 2 - 100, H / 2 + 50);
+            waitFor(() => sheet.Position.X < at.X - 90 && sheet.Position.Y < at.Y - 40, "a drag pans the zoomed page");
+            tap(538, 42);
+            waitFor(() => !scene().isZoomed() && sheet.Scale == 1, "revert ends the zoom");
+            Assert.Equal(1, crop(piece).crop_w);
+
+            pinch(W / 2, H / 2, 200, 600);
+            waitFor(() => scene().isZoomed(), "a pinch zooms again");
+            tap(742, 42);
+            waitFor(() => !scene().isZoomed() && crop(piece).crop_h < 0.9, "save keeps the crop");
+            PageOrder saved = crop(piece);
+            Assert.Equal((0.0, 1.0), (saved.crop_x, saved.crop_w));
+            Assert.InRange(saved.crop_y, 0.05, 0.25);
+            Assert.InRange(saved.crop_h, 0.6, 0.8);
+            // The saved crop leaves out both ink squares, near the top and the bottom of the page.
+            waitShown("1:-1");
+
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_half);
+            open(piece, 2, "2:1");
+            MusicPageView view = views()[0];
+            Mouse.Wheel((int)W / 2, (int)H / 2, 300);
+            waitFor(() => scene().isZoomed() && view.Scale > 1.05f, "the mouse wheel zooms the half page in");
+            pinch(W / 2, H / 2, 200, 400);
+            waitFor(() => view.Scale > 1.25f, "a pinch zooms the half page further");
+            CCPoint viewAt = view.Position;
+            drag(W / 2, H / 2, W / 2 + 80, H / 2);
+            waitFor(() => view.Position.X > viewAt.X + 70, "a drag pans the half page");
+            tap(538, 42);
+            waitFor(() => !scene().isZoomed() && view.Scale == 1, "revert ends the zoom of the half page");
+            waitShown("2:1");
+        }
+
+        [Fact]
+        public void ShowsReorderedPiecesAndPageTurns()
+        {
+            long piece = addPiece("reordered", new[] { 0, 1, -3 }, new[] { 3, 1, 2 });
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_half);
+            open(piece, 1, "1:2");
+            Func<float> aspect = () => views()[0].ContentSize.Height / views()[0].ContentSize.Width;
+            Assert.Equal(2f, aspect(), 2);
+            tap(W * 0.75f, H / 2);
+            waitFor(() => DisplayMode.currentMode().isTurnedHalf(), "the lower half");
+            waitShown("1:2");
+            tap(W * 0.75f, H / 2);
+            waitShown("2:0");
+            Assert.Equal(4f / 3, aspect(), 2);
+            Assert.False(DisplayMode.currentMode().isTurnedHalf());
+            tap(W * 0.25f, H / 2);
+            waitShown("1:2");
+            Assert.True(DisplayMode.currentMode().isTurnedHalf());
+
+            pageTurn(piece, 2, PageTurn.view_one, t => { t.value_int1 = PageTurn.view_one_int1_half; t.value_double1 = 0.5; });
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_one);
+            open(piece, 2, "2:0");
+            tap(W * 0.75f, H / 2);
+            waitShown("3:1 2:0");
+            Assert.True(DisplayMode.currentMode().isTurnedHalf());
+            Assert.NotEqual(CCRect.Zero, scene().fillArea);
+            tap(W * 0.75f, H / 2);
+            waitShown("3:1");
+            tap(W * 0.25f, H / 2);
+            waitShown("2:0");
+        }
+
+        [Fact]
+        public void PlaysPlaylistsAndOutsidePieces()
+        {
+            var list = new PlayList { name = "display set" };
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                DatabaseAccess.database.Insert(list);
+                DatabaseAccess.database.Insert(new PlayList_Piece { playlist_id = list.id, piece_id = f.four, location = 0, fromPage = 2, toPage = 3, current = 1 });
+                DatabaseAccess.database.Insert(new PlayList_Piece { playlist_id = list.id, piece_id = f.three, location = 1, fromPage = 1, toPage = 2 });
+            }
+            try
+            {
+                MainThreadScheduler.schedule(() =>
+                {
+                    PlayListManager.activateList(null, list.name);
+                    DisplayMode.currentMode().toPage(DisplayMode.currentMode().getStartPage());
+                });
+                waitShown("2:1");
+                tap(W * 0.75f, H / 2);
+                waitShown("3:2");
+                tap(W * 0.75f, H / 2);
+                waitShown("1:4");
+                Assert.Equal(f.three, PlayListManager.getCurrentFile().piece_id);
+                tap(W * 0.75f, H / 2);
+                waitShown("2:5");
+                tap(W * 0.75f, H / 2);
+                waitShown("2:1");
+                tap(W * 0.25f, H / 2);
+                waitShown("2:5");
+
+                open(f.four, 4, "4:3");
+                Assert.Equal(new[] { 1, 4 }, PlayListManager.getPageRangeCurrent());
+                tap(W * 0.25f, H / 2);
+                waitShown("3:2");
+            }
+            finally
+            {
+                lock (DatabaseActionScheduler.sqlLock())
+                {
+                    PlayList.setCurrent(null);
+                }
+            }
+        }
+
+        [Fact]
+        public void AppendsAndReplacesPages()
+        {
+            long piece = addPiece("changed", new[] { 0, 1 });
+            string extra = Path.Combine(TestHome.Folder, "extra.pdf");
+            writePdf(extra, new[] { 4, 5 });
+            open(piece, 2, "2:1");
+            Assert.Equal("", post("/CHANGE_FILE/?piece_id=" + piece + "&action=append", extra));
+            App.js("mrAppAccess.callFunction \"TOPAGE?number=4\"");
+            waitShown("4:5");
+            Assert.Equal(4, PageOrder.getPageOrderCount(piece, true));
+            Assert.True(File.Exists(Path.Combine(FolderConfig.getRootDocumentFolder(), "display/changed_original.pdf")));
+
+            Assert.Equal("", post("/CHANGE_FILE/?piece_id=" + piece + "&action=replace&target_page=1&sourcePage=2", extra));
+            App.js("mrAppAccess.callFunction \"TOPAGE?number=1\"");
+            waitShown("1:5");
+            get("/TOPAGE/2");
+            waitShown("2:1");
+        }
+
+        // Helpers: the program, the pieces, input and what the scene shows.
+
+        /// <summary>A piece whose PDF has one page per entry of slots (300 x 400 points, or 300 x 600 for a negative
+        /// slot -s-1 meaning slot s on a tall page), with page_order rows in the given order (real pages, 1-based).</summary>
+        public static long addPiece(string name, int[] slots, int[] order = null)
+        {
+            string rel = "display/" + name + ".pdf";
+            writePdf(Path.Combine(FolderConfig.getRootDocumentFolder(), rel), slots);
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                var file = new FileRecord { path = rel, filename = name + ".pdf", file_type = "pdf", lastupdate = DateTime.UtcNow, count = slots.Length, hash_md5 = "" };
+                DatabaseAccess.database.Insert(file);
+                var piece = new Piece(DateTime.Now, DateTime.Now);
+                piece.addPieceFile(file, PieceFile.type_sheetmusic);
+                order = order ?? Enumerable.Range(1, slots.Length).ToArray();
+                for (int i = 0; i < order.Length; i++)
+                {
+                    new PageOrder(piece.id, i, order[i]);
+                }
+                return piece.id;
+            }
+        }
+
+        /// <summary>Each page carries two black squares in its slot's column, one near the top and one near the bottom.</summary>
+        public static void writePdf(string path, int[] slots)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var pdf = new PdfDocument();
+            foreach (int s in slots)
+            {
+                PdfPage page = pdf.AddPage();
+                int slot = s < 0 ? -s - 1 : s;
+                page.Width = XUnit.FromPoint(300);
+                page.Height = XUnit.FromPoint(s < 0 ? 600 : 400);
+                using (XGraphics gfx = XGraphics.FromPdfPage(page))
+                {
+                    gfx.DrawRectangle(XBrushes.Black, 20 + 45 * slot, 20, 30, 30);
+                    gfx.DrawRectangle(XBrushes.Black, 20 + 45 * slot, page.Height.Point - 50, 30, 30);
+                }
+            }
+            pdf.Save(path);
+        }
+
+        static void pageTurn(long piece, int vpage, string view, Action<PageTurn> set)
+        {
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                PageTurn turn = PageOrder.getPageOrder(piece, vpage - 1, true).getPageTurn(view);
+                set(turn);
+                turn.update();
+            }
+        }
+
+        static void setMode(string key, int mode)
+        {
+            Settings.setInt(key, mode);
+        }
+
+        /// <summary>Opens the piece at the page as the OPEN bridge command does and waits for the pages to show.</summary>
+        static void open(long piece, int page, string shown)
+        {
+            DisplayMode.switchPageNumber = page;
+            DisplayMode.loadPieceID = piece;
+            if (BrowserWindow.Instance().isVisibleOnTop())
+            {
+                MainThreadScheduler.schedule(() => MainThreadScheduler.schedule(() => BrowserWindow.Instance().hideBrowser()));
+            }
+            waitShown(shown);
+        }
+
+        static void tap(float x, float y)
+        {
+            App.execute("tap " + x + " " + y);
+        }
+
+        /// <summary>One finger from (x1, y1) to (x2, y2) in ten steps (screen coordinates, y down).</summary>
+        static void drag(float x1, float y1, float x2, float y2)
+        {
+            touch(TouchLocationState.Pressed, (0, x1, y1));
+            for (int i = 1; i <= 10; i++)
+            {
+                touch(TouchLocationState.Moved, (0, x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10));
+            }
+            touch(TouchLocationState.Released, (0, x2, y2));
+        }
+
+        /// <summary>Two fingers around (x, y), d1 apart at first and d2 apart at last, in ten steps.</summary>
+        static void pinch(float x, float y, float d1, float d2)
+        {
+            touch(TouchLocationState.Pressed, (1, x - d1 / 2, y), (2, x + d1 / 2, y));
+            float d = d1;
+            for (int i = 1; i <= 10; i++)
+            {
+                d = d1 + (d2 - d1) * i / 10;
+                touch(TouchLocationState.Moved, (1, x - d / 2, y), (2, x + d / 2, y));
+            }
+            touch(TouchLocationState.Released, (1, x - d / 2, y), (2, x + d / 2, y));
+        }
+
+        static void touch(TouchLocationState state, params (int id, float x, float y)[] fingers)
+        {
+            foreach (var f in fingers)
+            {
+                TouchPanel.AddEvent(100 + f.id, state, new Vector2(f.x, f.y));
+            }
+            Thread.Sleep(30);
+        }
+
+        static MainInterfaceScene scene()
+        {
+            return MainInterfaceScene.sharedInstance;
+        }
+
+        static MusicPageView[] views()
+        {
+            return MainInterfaceScene.sharedInstance.views;
+        }
+
+        static CCNode sheetOf(MusicPageView view)
+        {
+            return Enumerable.Range(0, view.ChildrenCount).Select(i => view.Children[i]).First(c => c is SheetMusicView);
+        }
+
+        static PageOrder crop(long piece)
+        {
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                return PageOrder.getPageOrder(piece, 0, true);
+            }
+        }
+
+        static string post(string path, string file)
+        {
+            using var http = new System.Net.Http.HttpClient();
+            var response = http.PostAsync("http://127.0.0.1:" + ServerStarter.port + path, new System.Net.Http.ByteArrayContent(File.ReadAllBytes(file))).Result;
+            string body = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, path + ": " + response.StatusCode + " " + body);
+            return body;
+        }
+
+        static string get(string path)
+        {
+            using var http = new System.Net.Http.HttpClient();
+            return http.GetStringAsync("http://127.0.0.1:" + ServerStarter.port + path).Result;
+        }
+
+        static float topOfPage()
+        {
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                MusicPageView v = MainInterfaceScene.sharedInstance.views[0];
+                return v.PositionY + v.ContentSize.Height;
+            }
+        }
+
+        /// <summary>The visible views from left to right and top to bottom as "vpage:slot", slot being the column of
+        /// the ink in the view's page texture (-1 without a texture).</summary>
+        static string shown()
+        {
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                return string.Join(" ", MainInterfaceScene.sharedInstance.views.Where(v => v.Visible && v.getVirtualPage() > 0)
+                    .OrderBy(v => v.PositionX).ThenByDescending(v => v.PositionY).Select(v => v.getVirtualPage() + ":" + inkSlot(v)));
+            }
+        }
+
+        static int inkSlot(MusicPageView view)
+        {
+            CCNode sheet = sheetOf(view);
+            var sprite = sheet.ChildrenCount > 0 ? sheet.Children[0] as CCSprite : null;
+            Microsoft.Xna.Framework.Graphics.Texture2D t = sprite?.Texture?.XNATexture;
+            if (t == null || t.IsDisposed)
+            {
+                return -1;
+            }
+            var pixels = new Color[t.Width * t.Height];
+            t.GetData(pixels);
+            long sum = 0, n = 0;
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                if (pixels[i].R < 100 && pixels[i].A > 0)
+                {
+                    sum += i % t.Width;
+                    n++;
+                }
+            }
+            return n == 0 ? -1 : (int)Math.Round(((double)sum / n / t.Width * 300 - 35) / 45);
+        }
+
+        static void waitShown(string expected)
+        {
+            waitFor(() => shown() == expected, "shown " + expected, shown);
+        }
+
+        static void waitFor(Func<bool> done, string what, Func<string> state = null)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                if (done())
+                {
+                    return;
+                }
+                Thread.Sleep(50);
+            }
+            Assert.Fail("Timed out waiting until " + what + (state == null ? "" : "; now " + state()));
+        }
+    }
+}
+
+namespace MusicReader5.Tests
+{
+    /// <summary>TEMPORARY (H7): the program started once per test run through the device host.</summary>
+    static class App
+    {
+        static bool started;
+
+        public static void start()
+        {
+            lock (typeof(App))
+            {
+                if (started)
+                {
+                    return;
+                }
+                started = true;
+                Host.Program.Start(null);
+                for (int i = 0; i < 600 && !(MusicReaderGame.instance?.isInitialized() ?? false); i++)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        public static void execute(string line)
+        {
+            Host.Program.Execute(line);
+        }
+
+        public static void js(string call)
+        {
+            execute("js " + call);
+        }
+    }
+}

@@ -1,0 +1,173 @@
+// Tests of the media jobs (issue 10) over the device stand-ins: the tuner's pitch tracker, a recording from the
+// microphone WAV saved as OGG and played, a MIDI shortcut from the virtual input, the metronome's beats.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Media;
+using COMMON.MEDIA;
+using Commons.Music.Midi;
+using MusicReader5_DB;
+using MusicReader_Common.COMMON.UTILS;
+using MusicReader_Common.MEDIA;
+using NVorbis;
+using Pitch;
+using Xunit;
+
+namespace MusicReader5.Tests
+{
+    public class MediaTests
+    {
+        static Type appType(string name) => typeof(MusicPlayer).Assembly.GetType(name, true);
+
+        static object call(object target, string method, params object[] args) => (target as Type ?? target.GetType()).GetMethod(method).Invoke(target is Type ? null : target, args);
+
+        /// <summary>The main thread's pending actions (MainThreadScheduler's queue).</summary>
+        static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        static void waitFor(Func<bool> condition, int seconds = 30)
+        {
+            for (int i = 0; i < seconds * 10 && !condition(); i++)
+                Thread.Sleep(100);
+            Assert.True(condition(), "timed out");
+        }
+
+        static short[] tone(double hz, double seconds) =>
+            Enumerable.Range(0, (int)(44100 * seconds)).Select(i => (short)(12000 * Math.Sin(2 * Math.PI * hz * i / 44100))).ToArray();
+
+        static void writeWav(string path, short[] samples)
+        {
+            using var w = new BinaryWriter(File.Create(path));
+            w.Write("RIFF"u8);
+            w.Write(36 + samples.Length * 2);
+            w.Write("WAVEfmt "u8);
+            w.Write(16);
+            w.Write((short)1);
+            w.Write((short)1);
+            w.Write(44100);
+            w.Write(88200);
+            w.Write((short)2);
+            w.Write((short)16);
+            w.Write("data"u8);
+            w.Write(samples.Length * 2);
+            foreach (short s in samples)
+                w.Write(s);
+        }
+
+        /// <summary>Feeds 16-bit sample values to a tracker as Tuner does (buffers of 4410 samples) and gives the last record.</summary>
+        static PitchTracker.PitchRecord track(float[] samples, int tuneA)
+        {
+            var tracker = new PitchTracker { RecordPitchRecords = false, PitchRecordsPerSecond = 20, SampleRate = 44100, tune_a_hz = tuneA };
+            var records = new List<PitchTracker.PitchRecord>();
+            tracker.PitchDetected += (sender, r) => records.Add(r);
+            foreach (float[] buffer in samples.Chunk(4410))
+                tracker.ProcessBuffer(buffer);
+            Assert.Equal(samples.Length / 2205, records.Count);
+            return records.Last();
+        }
+
+        [Theory]
+        [InlineData(440.0, 440, 69, 0)]
+        [InlineData(329.6, 440, 64, 0)]
+        [InlineData(440.0, 442, 69, -8)]
+        public void PitchTrackerFindsNoteAndCents(double hz, int tuneA, int note, int cents)
+        {
+            PitchTracker.PitchRecord r = track(tone(hz, 0.5).Select(s => (float)s).ToArray(), tuneA);
+            Assert.Equal(hz, r.Pitch, 0.5);
+            Assert.Equal(note, r.MidiNote);
+            Assert.InRange(r.MidiCents, cents - 1, cents + 1);
+            Assert.Equal(0, track(new float[22050], 440).Pitch);
+        }
+
+        [Fact]
+        public void RecordSavePlayRoundTrip()
+        {
+            string microphone = Path.Combine(TestHome.Folder, "microphone.wav");
+            writeWav(microphone, tone(440, 1));
+            Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
+            object recorder = call(appType("MusicReader_Common.MEDIA.SoundRecorder"), "getInstance");
+
+            ((Task)call(recorder, "Record")).Wait();
+            Assert.Equal("Recording", call(recorder, "GetState"));
+            Thread.Sleep(1500);
+            ((Task)call(recorder, "Stop")).Wait();
+
+            MusicPlayer player = MusicPlayer.getInstance();
+            Assert.InRange(player.getDuration(), 1300, 1800);
+            Assert.Equal("Stopped", call(recorder, "GetState"));
+            player.playPause();
+            Assert.Equal("Playing", call(recorder, "GetState"));
+            Assert.EndsWith(".ogg", Speaker.Played().Last().Source);
+            Thread.Sleep(300);
+            Assert.InRange(player.getPosition(), 200, 1000);
+            player.playPause();
+            Assert.Equal("Paused", player.getState());
+
+            call(recorder, "Save", "Take");
+            MainThreadScheduler.runAction();
+            string saved = Path.Combine(FolderConfig.getRootDocumentFolder(), "Recording", "Take.ogg");
+            waitFor(() => FileRecord.getFile("Recording/Take.ogg") != null);
+            Assert.Equal("ogg", FileRecord.getFile("Recording/Take.ogg").file_type);
+
+            // The saved OGG holds the microphone's sound.
+            using var ogg = new VorbisReader(saved);
+            var samples = new float[ogg.SampleRate * ogg.Channels];
+            int read = ogg.ReadSamples(samples, 0, samples.Length);
+            Assert.Equal(69, track(samples.Take(read).Select(s => s * 32767).ToArray(), 440).MidiNote);
+            player.unloadSong();
+        }
+
+        [Fact]
+        public void MidiShortcutReachesItsAction()
+        {
+            // A learnt shortcut, as the settings page saves it.
+            Settings.setString("MIDI Shortcut: 90 3C", Actions.PageNext.name);
+            Type listener = appType("COMMON.COMMON.ActionListener");
+            call(listener, "reload");
+            Assert.True((bool)call(listener, "hasMIDIActions"));
+            Assert.Equal(VirtualMidiPorts.Input.Id, Assert.Single(MIDIFunctions.getInputs()).Id);
+            MIDIFunctions.setInput(VirtualMidiPorts.Input.Id);
+            Assert.Equal(VirtualMidiPorts.Input.Id, MIDIFunctions.getInput().Id);
+            MIDIFunctions.startMIDIListener();
+            queue().Clear();
+
+            MIDIFunctions.startWaitForMidiEvent();
+            VirtualMidiPorts.Receive("90 3C 64");
+            Assert.Equal("90 3C", MIDIFunctions.getWaitForMidiEvent());
+            MIDIFunctions.stopWaitForMidiEvent();
+            Assert.Empty(queue());
+
+            // What the host's `midi 90 3C 7F` does.
+            VirtualMidiPorts.Receive("90 3C 7F");
+            Assert.Same(Actions.PageNext.action, Assert.Single(queue()));
+            queue().Clear();
+            VirtualMidiPorts.Receive("80 3C 00");
+            Assert.Empty(queue());
+        }
+
+        [Fact]
+        public void MetronomeBeatsAtItsTempo()
+        {
+            if (MRActivity.instance == null)
+            {
+                Host.Program.Start(null);
+            }
+            // LauncherActivity makes the metronome at start (Metronome.instance() is not thread-safe).
+            waitFor(() => Metronome.hasInstance());
+            Settings.setInt(Settings.metronome_sound_int, 1);
+            Metronome metronome = Metronome.instance();
+            int before = Speaker.Played().Length;
+            metronome.start(240, 3);
+            Thread.Sleep(2100);
+            metronome.stop();
+
+            PlayedSound[] beats = Speaker.Played().Skip(before).Where(s => s.Source.Contains("Metronome")).ToArray();
+            Assert.InRange(beats.Length, 7, 9);
+            Assert.InRange((beats.Last().At - beats.First().At).TotalMilliseconds / (beats.Length - 1), 220, 280);
+            Assert.Equal("HLLHLLH", string.Concat(beats.Take(7).Select(b => b.Source.EndsWith("MetronomeH.wav") ? "H" : "L")));
+        }
+    }
+}
