@@ -125,6 +125,12 @@ namespace Host
                     case "resume":
                         onMain(() => ActivityThread.background(words[0] == "pause"));
                         break;
+                    case "pedal":
+                        Output.WriteLine("pedal " + a[0] + " reached " + JavaSdk.Altelor.AlteLorSimulator.press(int.Parse(a[0])) + " connected pedal(s)");
+                        break;
+                    case "midi":
+                        Commons.Music.Midi.VirtualMidiPorts.Receive(string.Join(" ", a));
+                        break;
                     case "js":
                         string[] target = a[0].Split('.', 2);
                         for (int i = 0; i < 600 && !WebView.pageLoaded(target[0]); i++)
