@@ -131,6 +131,18 @@ namespace Host
                     case "midi":
                         Commons.Music.Midi.VirtualMidiPorts.Receive(string.Join(" ", a));
                         break;
+                    case "page":
+                        onMain(() => WebView.pageAsks(a[0]));
+                        break;
+                    case "pick":
+                        Uri[] picked = a.SequenceEqual(new[] { "cancel" }) ? null : a.Select(p => p.Contains("://") ? Uri.Parse(p)
+                            : File.Exists(p) ? Uri.FromFile(new Java.IO.File(Path.GetFullPath(p))) : throw new FileNotFoundException(p)).ToArray();
+                        onMain(() => ActivityThread.pick(picked));
+                        break;
+                    case "grant":
+                    case "deny":
+                        onMain(() => ActivityThread.answerPermissions(words[0] == "grant"));
+                        break;
                     case "js":
                         string[] target = a[0].Split('.', 2);
                         for (int i = 0; i < 600 && !WebView.pageLoaded(target[0]); i++)

@@ -29,7 +29,8 @@ namespace MusicReader5.Tests
 
         public DisplayFixture()
         {
-            App.start();
+            Host.Program.Start(null);
+            DisplayTests.waitFor(() => MusicReaderGame.instance?.isInitialized() ?? false, "the program runs");
             Settings.setInt(Settings.pedals_block_time_int, 0);
             // The browser closes to its menu bar once, as opening a piece from the start page does; the scene
             // is then laid out again for the smaller area.
@@ -60,7 +61,7 @@ namespace MusicReader5.Tests
         public void ShowsPiecesInEachDisplayMode()
         {
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_half);
-            App.js("mrAppAccess.callFunction \"OPEN?piece_id=" + f.four + "&page=2\"");
+            Host.Program.Execute("js mrAppAccess.callFunction \"OPEN?piece_id=" + f.four + "&page=2\"");
             waitShown("2:1");
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_one);
             open(f.four, 1, "1:0");
@@ -73,7 +74,7 @@ namespace MusicReader5.Tests
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_halffullscroll);
             open(f.three, 1, "1:4 2:5");
 
-            App.execute("rotate 800 1280");
+            Host.Program.Execute("rotate 800 1280");
             try
             {
                 setMode(Settings.displaymode_portrait_int, Settings.displaymode_onefullscroll);
@@ -85,7 +86,7 @@ namespace MusicReader5.Tests
             }
             finally
             {
-                App.execute("rotate 1280 800");
+                Host.Program.Execute("rotate 1280 800");
             }
         }
 
@@ -103,16 +104,16 @@ namespace MusicReader5.Tests
             waitShown("1:0");
 
             Settings.setInt(Settings.pedals_count_int, 2);
-            App.execute("key PageDown");
+            Host.Program.Execute("key PageDown");
             waitShown("2:1");
-            App.execute("key Down");
+            Host.Program.Execute("key Down");
             waitShown("3:2");
-            App.execute("key PageUp");
+            Host.Program.Execute("key PageUp");
             waitShown("2:1");
             Settings.setInt(Settings.pedals_count_int, 4);
-            App.execute("key Right");
+            Host.Program.Execute("key Right");
             waitShown("4:3");
-            App.execute("key Left");
+            Host.Program.Execute("key Left");
             waitShown("1:0");
         }
 
@@ -266,13 +267,13 @@ namespace MusicReader5.Tests
             writePdf(extra, new[] { 4, 5 });
             open(piece, 2, "2:1");
             Assert.Equal("", post("/CHANGE_FILE/?piece_id=" + piece + "&action=append", extra));
-            App.js("mrAppAccess.callFunction \"TOPAGE?number=4\"");
+            Host.Program.Execute("js mrAppAccess.callFunction \"TOPAGE?number=4\"");
             waitShown("4:5");
             Assert.Equal(4, PageOrder.getPageOrderCount(piece, true));
             Assert.True(File.Exists(Path.Combine(FolderConfig.getRootDocumentFolder(), "display/changed_original.pdf")));
 
             Assert.Equal("", post("/CHANGE_FILE/?piece_id=" + piece + "&action=replace&target_page=1&sourcePage=2", extra));
-            App.js("mrAppAccess.callFunction \"TOPAGE?number=1\"");
+            Host.Program.Execute("js mrAppAccess.callFunction \"TOPAGE?number=1\"");
             waitShown("1:5");
             get("/TOPAGE/2");
             waitShown("2:1");
@@ -350,7 +351,7 @@ namespace MusicReader5.Tests
 
         static void tap(float x, float y)
         {
-            App.execute("tap " + x + " " + y);
+            Host.Program.Execute("tap " + x + " " + y);
         }
 
         /// <summary>One finger from (x1, y1) to (x2, y2) in ten steps (screen coordinates, y down).</summary>
@@ -472,7 +473,7 @@ namespace MusicReader5.Tests
             waitFor(() => shown() == expected, "shown " + expected, shown);
         }
 
-        static void waitFor(Func<bool> done, string what, Func<string> state = null)
+        internal static void waitFor(Func<bool> done, string what, Func<string> state = null)
         {
             for (int i = 0; i < 300; i++)
             {
@@ -483,42 +484,6 @@ namespace MusicReader5.Tests
                 Thread.Sleep(50);
             }
             Assert.Fail("Timed out waiting until " + what + (state == null ? "" : "; now " + state()));
-        }
-    }
-}
-
-namespace MusicReader5.Tests
-{
-    /// <summary>TEMPORARY (H7): the program started once per test run through the device host.</summary>
-    static class App
-    {
-        static bool started;
-
-        public static void start()
-        {
-            lock (typeof(App))
-            {
-                if (started)
-                {
-                    return;
-                }
-                started = true;
-                Host.Program.Start(null);
-                for (int i = 0; i < 600 && !(MusicReaderGame.instance?.isInitialized() ?? false); i++)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-        }
-
-        public static void execute(string line)
-        {
-            Host.Program.Execute(line);
-        }
-
-        public static void js(string call)
-        {
-            execute("js " + call);
         }
     }
 }

@@ -146,7 +146,7 @@ namespace EmbeddedWebServer {
 				MusicReader5.DebugPrinter.printToConsole("DOWNLOAD URL:" + url + "-" + urlParts.Length);
 				string load_url = System.Net.WebUtility.UrlDecode(urlParts[1]);
 				MusicReader5.DebugPrinter.printToConsole("DOWNLOAD URL1:" + load_url);
-				new System.Threading.Tasks.Task(async () => {
+				System.Threading.Tasks.Task.Run(async () => {
 					using (var client = new System.Net.Http.HttpClient()) {
 						var response = await client.GetAsync(new Uri(load_url), System.Net.Http.HttpCompletionOption.ResponseHeadersRead);
 						string filename = "default_filename" + MusicReader5_DB.DatabaseAccess.generateUniqueID();
@@ -179,7 +179,7 @@ namespace EmbeddedWebServer {
 
 									// Print progress
 									Console.WriteLine(totalBytes > 0 ? $"{totalRead} of {totalBytes} bytes downloaded." : $"{totalRead} bytes downloaded.");
-									int progressPercentage = (int)Math.Floor((double)(100*totalRead / totalBytes));
+									int progressPercentage = totalBytes > 0 ? (int)Math.Floor((double)(100*totalRead / totalBytes)) : 0;
 									if(previousProgressPercentage!=progressPercentage){
 										previousProgressPercentage = progressPercentage;
 										MusicReader5.MainThreadScheduler.schedule(()=>{
@@ -207,7 +207,7 @@ namespace EmbeddedWebServer {
 						 		MusicReader_Common.COMMON.UTILS.Settings.open_file_list_command,strs2);
 						}			   
 					}
-				}).Start();
+				});
 				return response.responseOk(false);
 			} else if (url.StartsWith("/PLUGINS/")) {
 				string local_path = MusicReader5.FolderConfig.getAbsolutePath(url.Substring(1));

@@ -38,9 +38,7 @@ namespace Android.App
 
         public virtual void SetContentView(View view) => Window.SetContentView(view);
 
-        public virtual void StartActivityForResult(Intent intent, int requestCode)
-        {
-        }
+        public virtual void StartActivityForResult(Intent intent, int requestCode) => ActivityThread.startForResult(this, intent, requestCode);
 
         public virtual void Finish()
         {

@@ -1,6 +1,7 @@
 // Stand-in for the Android system side that runs the app's activities (ActivityThread and the activity
 // manager): intents resolved by the app's [Activity]/[IntentFilter] attributes, launch modes, a back stack,
-// and every lifecycle call on the main thread.
+// and every lifecycle call on the main thread; web links go to the browser, the file picker and the permission
+// dialog wait for the host's answer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Util;
+using Uri = Android.Net.Uri;
 
 namespace Android.App
 {
@@ -33,7 +35,10 @@ namespace Android.App
             Type type = intent.activityType ?? resolve(intent);
             if (type == null)
             {
-                Logcat.Write("ActivityManager", "No activity of the app handles " + intent + "; it goes to another app");
+                if (intent.Action == Intent.ActionView && (intent.Data?.Scheme == "http" || intent.Data?.Scheme == "https"))
+                    Logcat.Write("Browser", "opens " + intent.Data);
+                else
+                    Logcat.Write("ActivityManager", "No activity of the app handles " + intent + "; it goes to another app");
                 return;
             }
             ActivityAttribute attr = type.GetCustomAttribute<ActivityAttribute>();
@@ -130,6 +135,60 @@ namespace Android.App
             if (top && Top != null)
                 moveTo(Top, Resumed);
             moveTo(a, Destroyed);
+        }
+
+        static (Activity activity, int code, bool multiple) picker;
+        static (Activity activity, int code, string[] permissions) dialog;
+        internal static readonly HashSet<string> Granted = new HashSet<string>();
+
+        /// <summary>StartActivityForResult: the app asks another app for files (the file picker, answered by the host's pick).</summary>
+        internal static void startForResult(Activity activity, Intent intent, int requestCode) => Looper.post(() =>
+        {
+            Intent target = intent.extras.GetValueOrDefault(Intent.ExtraIntent) as Intent ?? intent;
+            picker = (activity, requestCode, target.extras.GetValueOrDefault(Intent.ExtraAllowMultiple) is true);
+            Logcat.Write("DocumentsUI", "picks " + (picker.multiple ? "files" : "a file") + " for " + target + " (answer: pick PATH... or pick cancel)");
+        });
+
+        /// <summary>Main thread: the picker returns the files (several as ClipData, one as Data), or is cancelled (null).</summary>
+        internal static void pick(Uri[] uris)
+        {
+            var (activity, code, multiple) = picker;
+            if (activity == null)
+                throw new InvalidOperationException("no file picker is open");
+            if (uris != null && (uris.Length == 0 || uris.Length > 1 && !multiple))
+                throw new ArgumentException(multiple ? "pick PATH... or pick cancel" : "this picker takes one file");
+            picker = default;
+            Intent data = uris == null ? null : uris.Length == 1 ? new Intent(null, uris[0]) : new Intent { ClipData = new ClipData(uris) };
+            activity.OnActivityResult(code, data == null ? Result.Canceled : Result.Ok, data);
+        }
+
+        /// <summary>ActivityCompat.RequestPermissions: granted ones are answered at once, else the permission dialog waits for the host's
+        /// grant or deny; while it is shown another request gets empty results, as on Android.</summary>
+        internal static void requestPermissions(Activity activity, string[] permissions, int requestCode) => Looper.post(() =>
+        {
+            bool granted;
+            lock (Granted)
+                granted = permissions.All(Granted.Contains);
+            if (granted || dialog.activity != null)
+            {
+                activity.OnRequestPermissionsResult(requestCode, granted ? permissions : new string[0], granted ? permissions.Select(p => Permission.Granted).ToArray() : new Permission[0]);
+                return;
+            }
+            dialog = (activity, requestCode, permissions);
+            Logcat.Write("PermissionController", "asks for " + string.Join(", ", permissions) + " (answer: grant or deny)");
+        });
+
+        /// <summary>Main thread: the permission dialog is answered.</summary>
+        internal static void answerPermissions(bool grant)
+        {
+            var (activity, code, permissions) = dialog;
+            if (activity == null)
+                throw new InvalidOperationException("no permission is asked");
+            dialog = default;
+            if (grant)
+                lock (Granted)
+                    Granted.UnionWith(permissions);
+            activity.OnRequestPermissionsResult(code, permissions, permissions.Select(p => grant ? Permission.Granted : Permission.Denied).ToArray());
         }
 
         /// <summary>The back key: the top activity decides (by default it finishes).</summary>

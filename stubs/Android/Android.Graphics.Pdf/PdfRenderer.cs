@@ -1,6 +1,7 @@
-// Stand-in for Android.Graphics.Pdf (part of Mono.Android); counting pages comes with the print issue.
+// Stand-in for Android.Graphics.Pdf (part of Mono.Android): the renderer opens the document with PDFsharp and counts its pages.
 using Android.OS;
 using Android.Runtime;
+using PdfSharp.Pdf.IO;
 
 namespace Android.Graphics.Pdf
 {
@@ -9,8 +10,17 @@ namespace Android.Graphics.Pdf
     {
         public PdfRenderer(ParcelFileDescriptor input)
         {
+            try
+            {
+                using var document = PdfReader.Open(input.FileDescriptor.path, PdfDocumentOpenMode.Import);
+                PageCount = document.PageCount;
+            }
+            catch (System.Exception e) when (!(e is Java.Lang.Exception))
+            {
+                throw new Java.IO.IOException("not a PDF document: " + e.Message);
+            }
         }
 
-        public int PageCount => 0;
+        public int PageCount { get; }
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for Android.Print (part of Mono.Android); the printer comes with the print issue.
+// Stand-in for Android.Print (part of Mono.Android): the print spooler lays the document out and has it written, on the
+// main thread, to a file of the outbox (Android.Util.Outbox) with the page count the adapter gave.
 using System;
 using Android.OS;
 using Android.Runtime;
+using Android.Util;
 
 namespace Android.Print
 {
@@ -12,8 +14,47 @@ namespace Android.Print
         {
         }
 
-        public void Print(string printJobName, PrintDocumentAdapter documentAdapter, PrintAttributes attributes)
+        public void Print(string printJobName, PrintDocumentAdapter documentAdapter, PrintAttributes attributes) =>
+            Looper.post(() => documentAdapter.OnLayout(null, attributes ?? new PrintAttributes(), new CancellationSignal(), new Job(printJobName, documentAdapter), new Bundle()));
+
+        /// <summary>A print job: its layout, then the document written to the outbox.</summary>
+        sealed class Job : PrintDocumentAdapter.LayoutResultCallback
         {
+            readonly string name;
+            readonly PrintDocumentAdapter adapter;
+
+            internal Job(string name, PrintDocumentAdapter adapter)
+            {
+                this.name = name;
+                this.adapter = adapter;
+            }
+
+            public override void OnLayoutFinished(PrintDocumentInfo info, bool changed)
+            {
+                string job = Outbox.job("print"), file = job + "-" + info.Name;
+                adapter.OnWrite(new[] { PageRange.AllPages }, new ParcelFileDescriptor(file), new CancellationSignal(), new Written(() =>
+                    Outbox.describe(job, ("print job", name), ("document", info.Name), ("pages", info.PageCount), ("bytes", new System.IO.FileInfo(file).Length), ("file", file))));
+            }
+
+            public override void OnLayoutFailed(string error) => Logcat.Write("PrintSpooler", "print job " + name + " failed: " + error);
+
+            public override void OnLayoutCancelled() => Logcat.Write("PrintSpooler", "print job " + name + " cancelled");
+
+            sealed class Written : PrintDocumentAdapter.WriteResultCallback
+            {
+                readonly Action finished;
+
+                internal Written(Action finished)
+                {
+                    this.finished = finished;
+                }
+
+                public override void OnWriteFinished(PageRange[] pages) => finished();
+
+                public override void OnWriteFailed(string error) => Logcat.Write("PrintSpooler", "writing the print job failed: " + error);
+
+                public override void OnWriteCancelled() => Logcat.Write("PrintSpooler", "print job cancelled");
+            }
         }
     }
 

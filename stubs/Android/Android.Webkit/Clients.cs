@@ -1,9 +1,11 @@
-// Stand-in for the Android.Webkit clients and requests (part of Mono.Android): the defaults of Android.
+// Stand-in for the Android.Webkit clients and requests (part of Mono.Android): the defaults of Android; a page's file
+// input and camera request log what the app answers them.
 using System;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
+using Android.Util;
 
 namespace Android.Webkit
 {
@@ -62,13 +64,20 @@ namespace Android.Webkit
 
         public string[] GetResources() => resources;
 
-        public virtual void Grant(string[] resources)
-        {
-        }
+        public virtual void Grant(string[] resources) => Logcat.Write("WebView", "the page may use " + string.Join(", ", resources));
 
-        public virtual void Deny()
-        {
-        }
+        public virtual void Deny() => Logcat.Write("WebView", "the page is denied " + string.Join(", ", resources));
+    }
+
+    /// <summary>A page's file input: logs the files it gets.</summary>
+    sealed class PageFileInput : Java.Lang.Object, IValueCallback
+    {
+        public void OnReceiveValue(Java.Lang.Object value) => Logcat.Write("WebView", "the file input gets "
+            + (value == null ? "nothing" : Java.Interop.JavaVM.FromHandle(value.Handle) is Android.Net.Uri[] uris ? string.Join(" ", (object[])uris) : value.ToString()));
+    }
+
+    sealed class PageFileChooserParams : WebChromeClient.FileChooserParams
+    {
     }
 
     [Register("android/webkit/ConsoleMessage", DoNotGenerateAcw = true)]

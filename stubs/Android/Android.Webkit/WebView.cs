@@ -138,6 +138,23 @@ namespace Android.Webkit
             }
         }
 
+        /// <summary>Main thread: the shown page asks as its script would: "file" (a file input is clicked: the chrome client's
+        /// OnShowFileChooser) or "camera" (getUserMedia: OnPermissionRequest); the page's answer is logged.</summary>
+        internal static void pageAsks(string what)
+        {
+            WebView view;
+            lock (withInterfaces)
+                view = withInterfaces.OrderByDescending(w => w.IsShown).ThenByDescending(w => w.load).FirstOrDefault(w => w.webChromeClient != null);
+            if (view == null)
+                throw new InvalidOperationException("no page is shown");
+            if (what == "camera")
+                view.webChromeClient.OnPermissionRequest(new PermissionRequest(new[] { "android.webkit.resource.VIDEO_CAPTURE" }));
+            else if (what != "file")
+                throw new ArgumentException("page file or page camera");
+            else if (!view.webChromeClient.OnShowFileChooser(view, new PageFileInput(), new PageFileChooserParams()))
+                Logcat.Write("WebView", "the file input opens no chooser");
+        }
+
         public void StopLoading() => load = 0;
 
         public void ClearCache(bool includeDiskFiles)

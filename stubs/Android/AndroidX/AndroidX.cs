@@ -1,5 +1,5 @@
 // Stand-in for the AndroidX libraries the app calls (Xamarin.AndroidX.*): night mode, permissions and
-// custom tabs. Permissions start refused; asking for them is answered later by the device host.
+// custom tabs. Permissions start refused; the device host answers the dialog that asks for them (grant, deny).
 using System;
 using Android.Content;
 using Android.Content.PM;
@@ -21,9 +21,8 @@ namespace AndroidX.Core.App
     [Register("androidx/core/app/ActivityCompat", DoNotGenerateAcw = true)]
     public class ActivityCompat : Java.Lang.Object
     {
-        public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode)
-        {
-        }
+        public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) =>
+            Android.App.ActivityThread.requestPermissions(activity, permissions, requestCode);
 
         [Register("androidx/core/app/ActivityCompat$OnRequestPermissionsResultCallback", DoNotGenerateAcw = true)]
         public interface IOnRequestPermissionsResultCallback : IJavaObject
@@ -38,7 +37,11 @@ namespace AndroidX.Core.Content
     [Register("androidx/core/content/ContextCompat", DoNotGenerateAcw = true)]
     public class ContextCompat : Java.Lang.Object
     {
-        public static Permission CheckSelfPermission(Context context, string permission) => Permission.Denied;
+        public static Permission CheckSelfPermission(Context context, string permission)
+        {
+            lock (Android.App.ActivityThread.Granted)
+                return Android.App.ActivityThread.Granted.Contains(permission) ? Permission.Granted : Permission.Denied;
+        }
     }
 }
 

@@ -1,6 +1,8 @@
 // Stand-in for Xamarin.Essentials (its Android build): preferences kept in the shared preferences file,
-// the device's description; sharing and e-mail come with the issue that hands them to the device.
+// the device's description; a share or an e-mail goes to the outbox (Android.Util.Outbox).
+using System.IO;
 using System.Threading.Tasks;
+using Android.Util;
 using global::Android.Content;
 using Activity = global::Android.App.Activity;
 using Bundle = global::Android.OS.Bundle;
@@ -69,9 +71,19 @@ namespace Xamarin.Essentials
 
     public static class Share
     {
-        public static Task RequestAsync(ShareFileRequest request) => Task.CompletedTask;
+        public static Task RequestAsync(ShareFileRequest request)
+        {
+            string job = Outbox.job("share"), file = job + "-" + Path.GetFileName(request.File.FullPath);
+            File.Copy(request.File.FullPath, file);
+            Outbox.describe(job, ("title", request.Title), ("shared file", request.File.FullPath), ("bytes", new FileInfo(file).Length), ("file", file));
+            return Task.CompletedTask;
+        }
 
-        public static Task RequestAsync(ShareTextRequest request) => Task.CompletedTask;
+        public static Task RequestAsync(ShareTextRequest request)
+        {
+            Outbox.describe(Outbox.job("share"), ("title", request.Title), ("uri", request.Uri));
+            return Task.CompletedTask;
+        }
     }
 
     public class ShareFile
@@ -100,7 +112,11 @@ namespace Xamarin.Essentials
 
     public static class Email
     {
-        public static Task ComposeAsync(EmailMessage message) => Task.CompletedTask;
+        public static Task ComposeAsync(EmailMessage message)
+        {
+            Outbox.describe(Outbox.job("mail"), ("subject", message.Subject), ("body", message.Body));
+            return Task.CompletedTask;
+        }
     }
 
     public class EmailMessage
