@@ -30,6 +30,8 @@ namespace Servers
             app = builder.Build();
             Account.Map(app);
             Store.Map(app);
+            Sync.Map(app);
+            Cloud.Map(app);
             app.StartAsync().Wait();
             return app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         }

@@ -470,7 +470,11 @@ namespace MusicReader5.Tests
 
         static void waitShown(string expected)
         {
-            waitFor(() => shown() == expected, "shown " + expected, shown);
+            waitFor(() => shown() == expected, "shown " + expected, () => shown() + " (" + DisplayMode.currentMode().GetType().Name + " page "
+                + DisplayMode.currentMode().getPageNumber() + ", load " + DisplayMode.loadPieceID + ", views " + string.Join(" ", views().Select(v =>
+                v.Visible + "/" + v.getVirtualPage() + "/" + sheetOf(v).ChildrenCount)) + ")");
+            // A person turns pages no faster than this, which leaves the pages prepared in the background to settle.
+            Thread.Sleep(200);
         }
 
         internal static void waitFor(Func<bool> done, string what, Func<string> state = null)

@@ -87,6 +87,14 @@ namespace AWS
 
                 AmazonS3Config conf = new AmazonS3Config();
                 conf.RegionEndpoint = RegionEndpoint.EUWest1;
+                // MUSICREADER_S3 names a local S3 (e.g. moto_server at http://127.0.0.1:5000) that takes the place of AWS.
+                string localS3 = Environment.GetEnvironmentVariable("MUSICREADER_S3");
+                if (!string.IsNullOrEmpty(localS3))
+                {
+                    conf.ServiceURL = localS3;
+                    conf.ForcePathStyle = true;
+                    conf.AuthenticationRegion = "eu-west-1";
+                }
                 conf.MaxErrorRetry = 4;
                 conf.Timeout = TimeSpan.FromHours(1);
                 conf.ReadWriteTimeout = TimeSpan.FromHours(1);
@@ -184,7 +192,7 @@ namespace AWS
             Settings.setInt(Settings.sync_finished_boolean, 0);
             setProgress("{{Preparing File Sync}} ...", 10, false);
 
-            int annotation_image_id = Settings.getInt(Settings.annotation_symbol_id_long, -1);
+            long annotation_image_id = Settings.getLong(Settings.annotation_symbol_id_long, -1);
             // Inserted symbols that no annotation uses are marked removed. The current annotation
             // symbol is always kept.
             String remove_unused_symbols = "UPDATE file SET removed=1 WHERE path LIKE 'InsertedSymbols/%' AND id!=" + annotation_image_id + " AND removed<1 AND id NOT IN (SELECT file_id FROM annotation_image);";

@@ -69,7 +69,14 @@ namespace MusicReader5
         {
             if(Children != null && Children.count > 0 && (Children[0] is CCSprite) && (((CCSprite)Children[0]).Texture == null || !((CCSprite)Children[0]).Texture.IsTextureDefined))
             {
-               try { update(); } catch (System.Exception e) { System.Console.Error.WriteLine("H7DIAG Draw vpage=" + vpage + " piece=" + file?.piece_id + " parentVisible=" + Parent?.Visible + " " + e); }
+               try
+               {
+                   update();
+               }
+               catch (System.Exception e)
+               {
+                   DebugPrinter.printToConsole("SheetMusicView Draw:" + e.Message);
+               }
             }
         }
 

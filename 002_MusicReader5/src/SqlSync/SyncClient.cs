@@ -178,6 +178,7 @@ namespace SqlSync
                 {
                     AWS.S3FileSync.setProgress("{{Database Backup Failed}}...", 100, true);
                     updateStrokeFormat = false;
+                    syncing = false;
                     return;
                 }
 
@@ -394,6 +395,7 @@ namespace SqlSync
             {
                 DebugPrinter.printToConsole("PostJsonAsync:" + e.Message);
                 AWS.S3FileSync.handleException(e);
+                syncing = false;
                 return;
             }
             GC.Collect();
@@ -443,13 +445,13 @@ namespace SqlSync
                 switch (us.requestType)
                 {
                     case SyncRequestType.RegisterNode:
-                        m_pSyncProvider.ApplyNodeId((string)response);
+                        m_pSyncProvider.ApplyNodeId(((StreamReader)response).ReadToEnd());
                         break;
                     case SyncRequestType.OnlineInsert:
                         string pkField = "";
                         string insertValue = "";
                         string onlineInsertSQL = "";
-                        m_pSyncProvider.ApplyOnlineInsertAction((string)response, ref pkField, ref insertValue, ref onlineInsertSQL);
+                        m_pSyncProvider.ApplyOnlineInsertAction(((StreamReader)response).ReadToEnd(), ref pkField, ref insertValue, ref onlineInsertSQL);
                         DateTime localPostTimest1 = DateTime.Now.ToUniversalTime();
                         m_pSyncProvider.ClearLogAfterSync(us.postTime, localPostTimest1);
                         string assignment = ((OnlineInsertUserState)us).Assignment;
@@ -474,6 +476,7 @@ namespace SqlSync
                 string error = e.Message + "-" + e.StackTrace;
                 DebugPrinter.printToConsole("SyncError:" + error);
                 AWS.S3FileSync.setProgress(error, 100, true);
+                MusicReader_Common.COMMON.UTILS.Settings.setInt(MusicReader_Common.COMMON.UTILS.Settings.sync_finished_error_int, 1);
             }
 
             syncing = false;

@@ -1,6 +1,6 @@
 // Stand-in for Android.Content.Intent, ClipData and ContentResolver (part of Mono.Android): an intent
-// holds its action, data, categories, flags and extras; file URIs and the external storage documents
-// provider's content URIs are read from the file system.
+// holds its action, data, categories, flags and extras; file URIs and the content URIs of the external storage
+// and Google Drive documents providers are read from the file system.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -145,14 +145,19 @@ namespace Android.Content
         }
 
         const string ExternalDocuments = "com.android.externalstorage.documents", PrimaryDocument = "/document/primary:";
+        const string DriveDocuments = "com.google.android.apps.docs.storage", DriveDocument = "/document/";
 
-        /// <summary>The file of a file URI, or of a content URI of the external storage documents provider (the user's home).</summary>
+        /// <summary>The file of a file URI, or of a content URI of the external storage documents provider or of Google Drive's
+        /// (whose document ids are here paths in the user's home).</summary>
         static string localPath(Uri uri)
         {
             if (uri.Scheme == null || uri.Scheme == "file")
                 return uri.Path;
+            string home = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
             if (uri.Scheme == "content" && uri.Authority == ExternalDocuments && uri.Path != null && uri.Path.StartsWith(PrimaryDocument))
-                return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), uri.Path.Substring(PrimaryDocument.Length));
+                return Path.Combine(home, uri.Path.Substring(PrimaryDocument.Length));
+            if (uri.Scheme == "content" && (uri.Authority == DriveDocuments || uri.Authority == DriveDocuments + ".legacy") && uri.Path != null && uri.Path.StartsWith(DriveDocument))
+                return Path.Combine(home, uri.Path.Substring(DriveDocument.Length));
             throw new Java.IO.FileNotFoundException("No content provider: " + uri);
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for Android.Print (part of Mono.Android): the print spooler lays the document out and has it written, on the
-// main thread, to a file of the outbox (Android.Util.Outbox) with the page count the adapter gave.
+// main thread, to a file of the outbox (Android.Util.Outbox), described with the page count the adapter gave.
 using System;
 using Android.OS;
 using Android.Runtime;
@@ -32,8 +32,8 @@ namespace Android.Print
             public override void OnLayoutFinished(PrintDocumentInfo info, bool changed)
             {
                 string job = Outbox.job("print"), file = job + "-" + info.Name;
-                adapter.OnWrite(new[] { PageRange.AllPages }, new ParcelFileDescriptor(file), new CancellationSignal(), new Written(() =>
-                    Outbox.describe(job, ("print job", name), ("document", info.Name), ("pages", info.PageCount), ("bytes", new System.IO.FileInfo(file).Length), ("file", file))));
+                Looper.post(() => adapter.OnWrite(new[] { PageRange.AllPages }, new ParcelFileDescriptor(file), new CancellationSignal(), new Written(() => Looper.post(() =>
+                    Outbox.describe(job, ("print job", name), ("document", info.Name), ("pages", info.PageCount), ("bytes", new System.IO.FileInfo(file).Length), ("file", file))))));
             }
 
             public override void OnLayoutFailed(string error) => Logcat.Write("PrintSpooler", "print job " + name + " failed: " + error);

@@ -1,5 +1,10 @@
-// Stand-in for Dropbox.Api (Dropbox .NET SDK): the OAuth 2 code flow with PKCE.
+// Stand-in for Dropbox.Api (Dropbox .NET SDK): the OAuth 2 code flow with PKCE, its code exchanged at the Dropbox token endpoint (at MUSICREADER_SERVERS when set).
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Json;
+using System.Text.Json;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
@@ -59,10 +64,20 @@ namespace Dropbox.Api
             return new Uri(q.ToString());
         }
 
-        public static Task<OAuth2Response> ProcessCodeFlowAsync(string code, string appKey, string appSecret = null,
-            string redirectUri = null, System.Net.Http.HttpClient client = null, string codeVerifier = null)
+        public static async Task<OAuth2Response> ProcessCodeFlowAsync(string code, string appKey, string appSecret = null,
+            string redirectUri = null, HttpClient client = null, string codeVerifier = null)
         {
-            throw new NotImplementedException("Dropbox code exchange: cloud issue (14)");
+            var form = new Dictionary<string, string> { ["code"] = code, ["grant_type"] = "authorization_code", ["client_id"] = appKey,
+                ["client_secret"] = appSecret, ["redirect_uri"] = redirectUri, ["code_verifier"] = codeVerifier };
+            HttpResponseMessage response = await DropboxClient.Check(await (client ?? new HttpClient()).PostAsync(DropboxClient.Outside("https://api.dropboxapi.com/oauth2/token"),
+                new FormUrlEncodedContent(form.Where(p => p.Value != null))));
+            JsonElement json = await response.Content.ReadFromJsonAsync<JsonElement>();
+            return new OAuth2Response
+            {
+                AccessToken = json.GetProperty("access_token").GetString(),
+                RefreshToken = json.TryGetProperty("refresh_token", out JsonElement refresh) ? refresh.GetString() : null,
+                ExpiresAt = json.TryGetProperty("expires_in", out JsonElement seconds) ? DateTime.Now.AddSeconds(seconds.GetInt32()) : null,
+            };
         }
 
         private static string Base64Url(byte[] data)

@@ -76,7 +76,7 @@ namespace COMMON.FUNCTION.CLOUD
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);
 
-            string url = $"https://graph.microsoft.com/v1.0/drives/{driveId}/root:/{folderPath}:/children";
+            string url = FolderConfig.getOutsideURL($"https://graph.microsoft.com/v1.0/drives/{driveId}/root:/{folderPath}:/children");
             HttpResponseMessage response = await client.GetAsync(url);
             string responseBody = await response.Content.ReadAsStringAsync();
 
@@ -130,7 +130,7 @@ namespace COMMON.FUNCTION.CLOUD
         private async System.Threading.Tasks.Task sendExchangeRequestAsync(Dictionary<string, string> formData)
         {
             HttpClient client = new HttpClient();
-            string url = "https://login.microsoftonline.com/common/oauth2/v2.0/token";
+            string url = FolderConfig.getOutsideURL("https://login.microsoftonline.com/common/oauth2/v2.0/token");
 
             // Execute the POST request to exchange the authorization code for the access token
             var response = await client.PostAsync(url, new FormUrlEncodedContent(formData));
@@ -202,7 +202,7 @@ namespace COMMON.FUNCTION.CLOUD
                 string driveId = await getDriveID();
 
                 // Step 2: Get the file
-                string url = $"https://graph.microsoft.com/v1.0/drives/{driveId}/root:/{path}:/content";
+                string url = FolderConfig.getOutsideURL($"https://graph.microsoft.com/v1.0/drives/{driveId}/root:/{path}:/content");
                 HttpResponseMessage response = await client.GetAsync(url);
                 if (response.IsSuccessStatusCode)
                 {
@@ -226,7 +226,7 @@ namespace COMMON.FUNCTION.CLOUD
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", getToken());
 
             // Step 1: Get the drive ID by querying the user's drive
-            string url = $"https://graph.microsoft.com/v1.0/me/drive";
+            string url = FolderConfig.getOutsideURL($"https://graph.microsoft.com/v1.0/me/drive");
             HttpResponseMessage response = await client.GetAsync(url);
             string responseBody = await response.Content.ReadAsStringAsync();
 

@@ -162,12 +162,12 @@ namespace COMMON.FUNCTION.CLOUD
 
         protected override async Task performRefreshTokenExchangeAsync(string refresh_token)
         {
-            string url = "https://api.dropbox.com/oauth2/token";
+            string url = MusicReader5.FolderConfig.getOutsideURL("https://api.dropbox.com/oauth2/token");
             // Form body for the refresh grant. The key goes in as client_id, so no secret is sent.
             string body = "refresh_token="+refresh_token + "&grant_type=refresh_token&client_id=" + dropboxKey;
             using (WebClient webClient = new WebClient())
             {
-                var res = JObject.Parse( webClient.UploadString(url, body).ToString());
+                var res = JObject.Parse( (await webClient.UploadStringTaskAsync(url, body)).ToString());
                 foreach (var prop in res.Properties()) {
                     var name = prop.Name;
                     var value = prop.Value.ToString();

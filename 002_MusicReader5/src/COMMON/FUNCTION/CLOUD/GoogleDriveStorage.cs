@@ -236,7 +236,7 @@ protected override async Task<FileFolderList> getFileFolderList(string path)
             HttpClient client = new HttpClient(new HttpClientHandler() { AllowAutoRedirect = true });
 
             MusicReader5.DebugPrinter.printToConsole(Environment.NewLine + "Exchanging code for tokens...");
-            var response = await client.PostAsync(tokenEndpoint, tokenRequestBodyContent);
+            var response = await client.PostAsync(MusicReader5.FolderConfig.getOutsideURL(tokenEndpoint), tokenRequestBodyContent);
             var responseContent = await response.Content.ReadAsStringAsync();
 
             if (!response.IsSuccessStatusCode)
