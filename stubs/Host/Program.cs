@@ -107,6 +107,29 @@ namespace Host
                             TouchPanel.AddEvent(id, TouchLocationState.Released, at);
                         });
                         break;
+                    case "drag":
+                        float[] d = a.Select(float.Parse).ToArray();
+                        int finger = ++touchId;
+                        for (int i = 0; i <= 11; i++)
+                        {
+                            float s = Math.Min(i, 10) / 10f;
+                            TouchPanel.AddEvent(finger, i == 0 ? TouchLocationState.Pressed : i < 11 ? TouchLocationState.Moved : TouchLocationState.Released,
+                                new Vector2(d[0] + (d[2] - d[0]) * s, d[1] + (d[3] - d[1]) * s));
+                            Thread.Sleep((d.Length > 4 ? (int)d[4] : 300) / 11);
+                        }
+                        break;
+                    case "pen":
+                        var tip = new Vector2(float.Parse(a[0]), float.Parse(a[1]));
+                        onMain(() =>
+                        {
+                            Mouse.isEraser = a.Contains("eraser");
+                            Mouse.enablePen?.Invoke(true);
+                            int id = ++touchId;
+                            TouchPanel.AddEvent(id, TouchLocationState.Pressed, tip);
+                            TouchPanel.AddEvent(id, TouchLocationState.Released, tip);
+                            Mouse.disablePen?.Invoke();
+                        });
+                        break;
                     case "key":
                         Keys key = Enum.Parse<Keys>(a[0], true);
                         onMain(() =>

@@ -104,6 +104,7 @@ namespace MusicReader5.Tests
             link(service, redirect);
             object storage = cloud.GetMethod("getCloudStorage").Invoke(null, new object[] { service });
             var settings = (System.Collections.Generic.Dictionary<string, string>)cloud.GetField("settings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(storage);
+            waitFor(() => settings.ContainsKey("expiration"));
             string token = settings["token"];
             cloud.GetMethod("setSetting").Invoke(storage, new object[] { "expiration", (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 1000).ToString() });
 

@@ -27,10 +27,16 @@ namespace MusicReader5.Tests
         /// <summary>Three pages with ink in slots 4 to 6.</summary>
         public readonly long three;
 
+        internal static Log log;
+
         public DisplayFixture()
         {
             Host.Program.Start(null);
             DisplayTests.waitFor(() => MusicReaderGame.instance?.isInitialized() ?? false, "the program runs");
+            if (log == null)
+            {
+                Host.Program.Output = log = new Log(Host.Program.Output);
+            }
             Settings.setInt(Settings.pedals_block_time_int, 0);
             // The browser closes to its menu bar once, as opening a piece from the start page does; the scene
             // is then laid out again for the smaller area.
@@ -41,6 +47,29 @@ namespace MusicReader5.Tests
             }
             four = DisplayTests.addPiece("four", new[] { 0, 1, 2, 3 });
             three = DisplayTests.addPiece("three", new[] { 4, 5, 6 });
+        }
+
+        /// <summary>Passes the device's output on and keeps the last window title it reports.</summary>
+        internal sealed class Log : TextWriter
+        {
+            readonly TextWriter next;
+
+            public Log(TextWriter next) => this.next = next;
+
+            public string Title { get; private set; }
+
+            public override System.Text.Encoding Encoding => next.Encoding;
+
+            public override void Write(char value) => next.Write(value);
+
+            public override void WriteLine(string value)
+            {
+                if (value != null && value.StartsWith("Window: title "))
+                {
+                    Title = value.Substring(14);
+                }
+                next.WriteLine(value);
+            }
         }
     }
 
@@ -279,6 +308,58 @@ namespace MusicReader5.Tests
             waitShown("2:1");
         }
 
+        [Fact]
+        public void FollowsEndpointsAndBridgeCommands()
+        {
+            long piece = addPiece("bridged", new[] { 0, 1, 2 });
+            Settings.setInt(Settings.pedals_count_int, 2);
+            Assert.Equal("Loaded", get("/OPEN/" + piece + "/2"));
+            waitShown("2:1");
+            get("/KEYPRESS/" + (int)Keys.PageDown);
+            waitShown("3:2");
+            Assert.Equal("Loaded", get("/TOPAGE/1"));
+            waitShown("1:0");
+            Bookmark mark;
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                mark = new Bookmark("third", piece, 3, 0.1, 0.4, 0.2, 0.1);
+            }
+            Assert.Equal("Loaded", get("/TOBOOKMARK/" + mark.id));
+            waitShown("3:2");
+
+            Assert.Equal("300x400", bridge("PAGE?function=SIZE&piece=" + piece + "&page=2"));
+            byte[] image = Convert.FromBase64String(bridge("PAGE?function=IMAGE&piece=" + piece + "&page=2&width=150&height=300"));
+            Assert.Equal(150 * 200 * 4, image.Length);
+            Assert.Equal(0, image[(15 * 150 + 40) * 4]);
+            Assert.Equal(255, image[(15 * 150 + 20) * 4]);
+            Assert.Equal("DONE", bridge("PAGE?function=ROTATE&rotation=90"));
+            Assert.Equal("400x300", bridge("PAGE?function=SIZE&piece=" + piece + "&page=3"));
+            waitFor(() => views()[0].getVirtualPage() == 3 && texture(views()[0])?.Width > texture(views()[0])?.Height, "the turned page shows");
+            Assert.Equal("DONE", bridge("RELOAD_FILE"));
+            Assert.Equal("1", bridge("DISPLAYMODE?function=PAGECOUNTSTEP"));
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_two);
+            Assert.Equal("2", bridge("DISPLAYMODE?function=PAGECOUNTSTEP"));
+        }
+
+        [Fact]
+        public void ShowsTheWindowTitle()
+        {
+            long piece = addPiece("titled", new[] { 0, 1, 2 });
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                foreach (var (field, value) in new[] { (1L, "Suite"), (2L, ""), (3L, "Bach"), (4L, "BWV 1007") })
+                {
+                    var v = new Metadata_Value { id = DatabaseAccess.generateUniqueID(), value = value };
+                    DatabaseAccess.database.Insert(v);
+                    DatabaseAccess.database.Insert(new Metadata { piece_id = piece, field_id = field, value_id = v.id });
+                }
+            }
+            open(piece, 1, "1:0");
+            waitFor(() => title() == "Suite - Bach - Page 1/3 - MusicReader", "the title of page 1", title);
+            tap(W * 0.75f, H / 2);
+            waitFor(() => title() == "Suite - Bach - Page 2/3 - MusicReader", "the title of page 2", title);
+        }
+
         // Helpers: the program, the pieces, input and what the scene shows.
 
         /// <summary>A piece whose PDF has one page per entry of slots (300 x 400 points, or 300 x 600 for a negative
@@ -425,6 +506,25 @@ namespace MusicReader5.Tests
             return http.GetStringAsync("http://127.0.0.1:" + ServerStarter.port + path).Result;
         }
 
+        /// <summary>window.mrAppAccess.callFunction(argument), as page script calls it.</summary>
+        static string bridge(string argument)
+        {
+            object access = Activator.CreateInstance(typeof(ServerStarter).Assembly.GetType("COMMON.UI.Browser.JSAPPAccess", true));
+            return (string)access.GetType().GetMethod("callFunction").Invoke(access, new object[] { argument });
+        }
+
+        /// <summary>The window title the device last showed (the device log's "Window: title ..." lines).</summary>
+        static string title()
+        {
+            return DisplayFixture.log.Title;
+        }
+
+        static Microsoft.Xna.Framework.Graphics.Texture2D texture(MusicPageView view)
+        {
+            CCNode sheet = sheetOf(view);
+            return (sheet.ChildrenCount > 0 ? sheet.Children[0] as CCSprite : null)?.Texture?.XNATexture;
+        }
+
         static float topOfPage()
         {
             lock (DatabaseActionScheduler.sqlLock())
@@ -447,9 +547,7 @@ namespace MusicReader5.Tests
 
         static int inkSlot(MusicPageView view)
         {
-            CCNode sheet = sheetOf(view);
-            var sprite = sheet.ChildrenCount > 0 ? sheet.Children[0] as CCSprite : null;
-            Microsoft.Xna.Framework.Graphics.Texture2D t = sprite?.Texture?.XNATexture;
+            Microsoft.Xna.Framework.Graphics.Texture2D t = texture(view);
             if (t == null || t.IsDisposed)
             {
                 return -1;

@@ -506,9 +506,7 @@ namespace MusicReader5
 			newImage.x = r.Center.X / this.ContentSize.Width;
 			newImage.y = r.Center.Y / this.ContentSize.Height;
 			newImage.h = r.Size.Height / this.ContentSize.Height;
-			// Width is divided by the content height, not the width, so w is relative to the page
-			// height.
-			newImage.w = r.Size.Width / this.ContentSize.Height;
+			newImage.w = r.Size.Width / this.ContentSize.Width;
 			return r;
 		}
 

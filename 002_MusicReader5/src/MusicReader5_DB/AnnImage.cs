@@ -67,7 +67,7 @@ namespace MusicReader5_DB
         private static Boolean preloadFile = false;
 
         /// <summary>
-        /// Deletes image rows above the page's current revision before inserting, which drops the
+        /// Deletes the page's image rows above its current revision before inserting, which drops the
         /// redo history. file_id defaults to 1 until the caller sets it.
         /// </summary>
         public AnnImage(long piece_id, int page)
@@ -81,7 +81,7 @@ namespace MusicReader5_DB
 
             standardColorSize();
 
-            DatabaseAccess.database.CreateCommand("DELETE FROM `annotation_image` WHERE revision>'" + revision + "'",new Object[0]).ExecuteNonQuery();
+            DatabaseAccess.database.CreateCommand("DELETE FROM `annotation_image` WHERE revision>'" + revision + "' AND piece_id=? AND page=?", piece_id, page).ExecuteNonQuery();
             DatabaseAccess.database.Insert(this);
         }
 

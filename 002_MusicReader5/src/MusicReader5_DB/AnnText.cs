@@ -45,9 +45,9 @@ namespace MusicReader5_DB
             this.text = "new text";
             this.standardColorSize();
 
-            // Deletes every row whose revision is above this one, across all pieces and pages, so
-            // it must come after the revision number is read and before this row is inserted.
-            MusicReader5_DB.DatabaseAccess.database.CreateCommand("DELETE FROM `annotation_text` WHERE revision>'" + this.revision.ToString() + "'").ExecuteNonQuery();
+            // Deletes the page's rows whose revision is above this one, so it must come after the
+            // revision number is read and before this row is inserted.
+            MusicReader5_DB.DatabaseAccess.database.CreateCommand("DELETE FROM `annotation_text` WHERE revision>'" + this.revision.ToString() + "' AND piece_id=? AND page=?", piece_id, page).ExecuteNonQuery();
 
             MusicReader5_DB.DatabaseAccess.database.Insert(this);
         }
