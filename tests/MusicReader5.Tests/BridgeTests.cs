@@ -20,7 +20,7 @@ namespace MusicReader5.Tests
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         static readonly object bridgeObject = Activator.CreateInstance(typeof(ServerStarter).Assembly.GetType("COMMON.UI.Browser.JSAPPAccess", true));
-        static readonly StringBuilder output = new StringBuilder();
+        internal static readonly StringBuilder output = new StringBuilder();
 
         static BridgeTests()
         {

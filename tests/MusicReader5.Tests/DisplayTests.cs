@@ -242,6 +242,14 @@ namespace MusicReader5.Tests
             waitShown("3:1");
             tap(W * 0.25f, H / 2);
             waitShown("2:0");
+            tap(W * 0.75f, H / 2);
+            waitShown("3:1 2:0");
+
+            // Switching to scrolling empties the views of the previous mode, the turn bar included.
+            setMode(Settings.displaymode_landscape_int, Settings.displaymode_onefullscroll);
+            MainThreadScheduler.schedule(Actions.displayMode.action);
+            waitShown("2:0 3:1");
+            Assert.Equal(CCRect.Zero, scene().fillArea);
         }
 
         [Fact]
@@ -413,13 +421,13 @@ namespace MusicReader5.Tests
             }
         }
 
-        static void setMode(string key, int mode)
+        internal static void setMode(string key, int mode)
         {
             Settings.setInt(key, mode);
         }
 
         /// <summary>Opens the piece at the page as the OPEN bridge command does and waits for the pages to show.</summary>
-        static void open(long piece, int page, string shown)
+        internal static void open(long piece, int page, string shown)
         {
             DisplayMode.switchPageNumber = page;
             DisplayMode.loadPieceID = piece;
@@ -473,7 +481,7 @@ namespace MusicReader5.Tests
             return MainInterfaceScene.sharedInstance;
         }
 
-        static MusicPageView[] views()
+        internal static MusicPageView[] views()
         {
             return MainInterfaceScene.sharedInstance.views;
         }
@@ -566,7 +574,7 @@ namespace MusicReader5.Tests
             return n == 0 ? -1 : (int)Math.Round(((double)sum / n / t.Width * 300 - 35) / 45);
         }
 
-        static void waitShown(string expected)
+        internal static void waitShown(string expected)
         {
             waitFor(() => shown() == expected, "shown " + expected, () => shown() + " (" + DisplayMode.currentMode().GetType().Name + " page "
                 + DisplayMode.currentMode().getPageNumber() + ", load " + DisplayMode.loadPieceID + ", views " + string.Join(" ", views().Select(v =>
