@@ -440,18 +440,12 @@ namespace MusicReader5.Tests
 
         static void tap(float x, float y)
         {
-            Host.Program.Execute("tap " + x + " " + y);
+            Host.Program.Execute(FormattableString.Invariant($"tap {x} {y}"));
         }
 
-        /// <summary>One finger from (x1, y1) to (x2, y2) in ten steps (screen coordinates, y down).</summary>
         static void drag(float x1, float y1, float x2, float y2)
         {
-            touch(TouchLocationState.Pressed, (0, x1, y1));
-            for (int i = 1; i <= 10; i++)
-            {
-                touch(TouchLocationState.Moved, (0, x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10));
-            }
-            touch(TouchLocationState.Released, (0, x2, y2));
+            Host.Program.Execute(FormattableString.Invariant($"drag {x1} {y1} {x2} {y2}"));
         }
 
         /// <summary>Two fingers around (x, y), d1 apart at first and d2 apart at last, in ten steps.</summary>

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Cocos2D;
 using MusicReader5_DB;
@@ -37,7 +38,7 @@ namespace MusicReader5.Tests
             AnnStroke stroke = Assert.Single(strokes(piece));
             Assert.Equal(("200,0,0,255", 0.01), (stroke.color, stroke.thickness));
             Assert.All(stroke.getPoints(), p => Assert.Equal(0.5, p.Y, 0.01));
-            Assert.Equal((0.2, 0.8), (stroke.getPoints().Min(p => p.X), stroke.getPoints().Max(p => p.X)), new Near());
+            near((0.2, 0.8), (stroke.getPoints().Min(p => p.X), stroke.getPoints().Max(p => p.X)));
             Assert.Equal(new[] { stroke.id }, shownStrokes());
 
             // A touch more than 3 s after the last one begins a revision.
@@ -78,10 +79,10 @@ namespace MusicReader5.Tests
             drain();
             AnnImage image = Assert.Single(images(piece));
             Assert.Equal(Settings.getLong(Settings.annotation_symbol_id_long, 0), image.file_id);
-            Assert.Equal((0.35, 0.7, 0.3, 0.2), (image.x, image.y, image.w, image.h), new Near());
+            near((0.35, 0.7, 0.3, 0.2), (image.x, image.y, image.w, image.h));
             SymbolsView symbols = layer<SymbolsView>();
             CCRect shown = Assert.Single(field<List<AnnImage>>(symbols, "imgs")).onScreenRect(symbols.ContentSize.Width, symbols.ContentSize.Height);
-            Assert.Equal((0.3 * symbols.ContentSize.Width, 0.2 * symbols.ContentSize.Height), (shown.Size.Width, shown.Size.Height), new Near(2));
+            near((0.3 * symbols.ContentSize.Width, 0.2 * symbols.ContentSize.Height), (shown.Size.Width, shown.Size.Height), 2);
             waitForLog("showSymbolEdit(" + image.id + ");");
 
             action("Symbols Clear Selection");
@@ -89,7 +90,7 @@ namespace MusicReader5.Tests
             Host.Program.Execute("drag " + at(0.35, 0.7) + " " + at(0.55, 0.4));
             drain();
             image = Assert.Single(images(piece));
-            Assert.Equal((0.55, 0.4, 0.3, 0.2), (image.x, image.y, image.w, image.h), new Near());
+            near((0.55, 0.4, 0.3, 0.2), (image.x, image.y, image.w, image.h));
 
             // The symbol's edit page sets another size and reloads the page.
             Host.Program.Execute("js mrAppAccess.sqlQuery \"UPDATE annotation_image SET w=0.1, h=0.05 WHERE id=" + image.id + "\"");
@@ -114,7 +115,7 @@ namespace MusicReader5.Tests
             Host.Program.Execute("tap " + at(0.3, 0.6));
             drain();
             AnnText text = Assert.Single(texts(piece));
-            Assert.Equal(("new text", 0.3, 0.6), (text.text, text.x, text.y), new Near());
+            near(("new text", 0.3, 0.6), (text.text, text.x, text.y));
             waitForLog("showTextEdit(" + text.id + ",true);");
             Assert.Equal(new[] { "new text" }, labels(layer<TextView>()));
 
@@ -149,7 +150,7 @@ namespace MusicReader5.Tests
             Host.Program.Execute("drag " + at(0.5, 0.5) + " " + at(0.3, 0.8));
             drain();
             mark = Assert.Single(bookmarks(piece));
-            Assert.Equal(("Coda", 1, 0.3, 0.8), (mark.name, mark.page, mark.x, mark.y), new Near());
+            near(("Coda", 1, 0.3, 0.8), (mark.name, mark.page, mark.x, mark.y));
             Assert.Equal(new[] { "A" }, labels(layer<BookmarksView>()));
 
             DisplayTests.open(piece, 3, "3:2");
@@ -175,7 +176,7 @@ namespace MusicReader5.Tests
             string call = "settingScreenTouched(" + piece + ", 2, ";
             waitForLog(call);
             string[] at_ = log().Split('\n').Last(l => l.Contains(call)).Split(call)[1].TrimEnd(')', ';').Split(", ");
-            Assert.Equal((0.25, 0.75), (double.Parse(at_[0]), double.Parse(at_[1])), new Near());
+            near((0.25, 0.75), (double.Parse(at_[0]), double.Parse(at_[1])));
             action("Setting Edit Off");
             Assert.True(MainInterfaceScene.sharedInstance.TouchEnabled);
         }
@@ -284,23 +285,15 @@ namespace MusicReader5.Tests
 
         static void waitForLog(string text)
         {
-            DisplayTests.waitFor(() => log().Contains("WebView: script " + text) || log().Contains(text), "the page gets " + text);
+            DisplayTests.waitFor(() => log().Contains("WebView: script " + text), "the page gets " + text);
         }
 
-        /// <summary>Compares tuples of numbers within a tolerance.</summary>
-        sealed class Near : IEqualityComparer<System.Runtime.CompilerServices.ITuple>
+        /// <summary>Asserts that the tuples hold the same values, numbers within the tolerance.</summary>
+        static void near(ITuple expected, ITuple actual, double tolerance = 0.02)
         {
-            readonly double tolerance;
-
-            public Near(double tolerance = 0.02) => this.tolerance = tolerance;
-
-            public bool Equals(System.Runtime.CompilerServices.ITuple a, System.Runtime.CompilerServices.ITuple b)
-            {
-                return a.Length == b.Length && Enumerable.Range(0, a.Length).All(i => a[i] is string || a[i] is null
-                    ? Equals(a[i], b[i]) : Math.Abs(Convert.ToDouble(a[i]) - Convert.ToDouble(b[i])) <= tolerance);
-            }
-
-            public int GetHashCode(System.Runtime.CompilerServices.ITuple t) => 0;
+            Assert.True(expected.Length == actual.Length && Enumerable.Range(0, expected.Length).All(i => expected[i] is string
+                ? Equals(expected[i], actual[i]) : Math.Abs(Convert.ToDouble(expected[i]) - Convert.ToDouble(actual[i])) <= tolerance),
+                "expected " + expected + ", got " + actual);
         }
     }
 }

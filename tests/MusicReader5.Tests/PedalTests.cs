@@ -21,7 +21,14 @@ namespace MusicReader5.Tests
         {
             Environment.SetEnvironmentVariable("MUSICREADER_PEDALS", "BT200=" + PedalMac + "=Test Pedal;PED=" + OtherMac + "=Other");
             Settings.setInt(Settings.pedals_count_int, 2);
-            queue().Clear();
+            held(() => queue().Clear());
+        }
+
+        /// <summary>Runs a test while the game loop waits between frames (it takes sqlLock for each), so the test alone runs the main thread's queue.</summary>
+        static void held(Action test)
+        {
+            lock (MusicReader5_DB.DatabaseActionScheduler.sqlLock())
+                test();
         }
 
         /// <summary>The main thread's pending actions (MainThreadScheduler's queue).</summary>
@@ -39,7 +46,7 @@ namespace MusicReader5.Tests
         }
 
         [Fact]
-        public void ScanConnectPressDisconnect()
+        public void ScanConnectPressDisconnect() => held(() =>
         {
             AlteLorDirect altelor = AlteLorDirect.getInstance();
             altelor.startScan();
@@ -65,10 +72,10 @@ namespace MusicReader5.Tests
             Assert.DoesNotContain("BT200=" + PedalMac, Settings.getStringArray(AlteLorDirect.pedals_saved_string_array, null));
             Assert.Equal(0, AlteLorSimulator.press(3));
             altelor.stopScan();
-        }
+        });
 
         [Fact]
-        public void SavedPedalConnectsAtStart()
+        public void SavedPedalConnectsAtStart() => held(() =>
         {
             Settings.setStringArray(AlteLorDirect.pedals_saved_string_array, new[] { "PED=" + OtherMac });
             AlteLorDirect.devicesList.Clear();
@@ -78,10 +85,10 @@ namespace MusicReader5.Tests
             Assert.Same(Actions.PageNext.action, press(3));
             AlteLorDirect.getInstance().disconnectAlteLor(OtherMac, "Other");
             Assert.Equal("[]", AlteLorDirect.getInstance().getConnectedAlteLors());
-        }
+        });
 
         [Fact]
-        public void KeyWithinBlockTimeIsIgnored()
+        public void KeyWithinBlockTimeIsIgnored() => held(() =>
         {
             Settings.setInt(Settings.pedals_block_time_int, 500);
             MainInterfaceScene scene = MainInterfaceScene.sharedInstance;
@@ -99,6 +106,6 @@ namespace MusicReader5.Tests
             Thread.Sleep(600);
             Assert.Same(Actions.PagePrevious.action, key(Keys.PageUp));
             Assert.Equal(2, queue().Count);
-        }
+        });
     }
 }

@@ -38,7 +38,7 @@ namespace COMMON.VIEW.DisplayMode.Controllers
             // active records whether a timer could be started; a negative delay leaves the
             // controller inactive.
             active = startTimer();
-
+            (MusicReader5.DisplayMode.currentMode() as ScrollDisplayMode)?.StartScrolling();
             if (Settings.getInt(Settings.auto_page_turn_recording_autoplay, 0) == 1)
             {
                 // A paused recording is resumed where it stopped instead of being repositioned to
