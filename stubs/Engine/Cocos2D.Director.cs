@@ -112,7 +112,13 @@ namespace Cocos2D
             }
             foreach (CCNode node in CCDirector.SharedDirector.delegates(CCDirector.SharedDirector.touchDelegates))
             {
-                if (!node.Visible)
+                // A node inside a hidden parent (a hidden page) gets no touches either.
+                bool hidden = false;
+                for (CCNode n = node; n != null; n = n.Parent)
+                {
+                    hidden |= !n.Visible;
+                }
+                if (hidden)
                 {
                     continue;
                 }

@@ -118,6 +118,21 @@ namespace Host
                             Thread.Sleep((d.Length > 4 ? (int)d[4] : 300) / 11);
                         }
                         break;
+                    case "pinch":
+                        float[] p = a.Select(float.Parse).ToArray();
+                        int first = ++touchId, second = ++touchId;
+                        for (int i = 0; i <= 11; i++)
+                        {
+                            float half = (p[2] + (p[3] - p[2]) * Math.Min(i, 10) / 10f) / 2;
+                            var state = i == 0 ? TouchLocationState.Pressed : i < 11 ? TouchLocationState.Moved : TouchLocationState.Released;
+                            onMain(() =>
+                            {
+                                TouchPanel.AddEvent(first, state, new Vector2(p[0] - half, p[1]));
+                                TouchPanel.AddEvent(second, state, new Vector2(p[0] + half, p[1]));
+                            });
+                            Thread.Sleep((p.Length > 4 ? (int)p[4] : 300) / 11);
+                        }
+                        break;
                     case "pen":
                         var tip = new Vector2(float.Parse(a[0]), float.Parse(a[1]));
                         onMain(() =>

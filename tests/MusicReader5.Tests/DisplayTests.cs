@@ -2,7 +2,6 @@
 // is driven with touches and keys through the engine stand-in, and each check reads the shown page numbers
 // and, from the shown page's texture, which page's ink it carries.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -37,22 +36,36 @@ namespace MusicReader5.Tests
             {
                 Host.Program.Output = log = new Log(Host.Program.Output);
             }
-            Settings.setInt(Settings.pedals_block_time_int, 0);
-            // The browser closes to its menu bar once, as opening a piece from the start page does; the scene
-            // is then laid out again for the smaller area.
-            MainThreadScheduler.schedule(() => BrowserWindow.Instance().hideBrowser());
-            for (int i = 0; i < 40 && (i < 20 || BrowserWindow.Instance().isVisibleOnTop() || MusicReaderGame.processScreenUpdate); i++)
+            four = DisplayTests.addPiece("four", new[] { 0, 1, 2, 3 });
+            three = DisplayTests.addPiece("three", new[] { 4, 5, 6 });
+        }
+
+        /// <summary>Brings the scene to reading: no browser page covering it (it closes to its menu bar, and the scene
+        /// is laid out again for the smaller area), no zoom, no edit mode.</summary>
+        public static void settle()
+        {
+            bool covered = BrowserWindow.Instance().isVisibleOnTop();
+            MainThreadScheduler.schedule(() =>
+            {
+                Actions.AllEditOff.action();
+                MainInterfaceScene.sharedInstance.zoomEnd(false);
+                if (covered)
+                {
+                    BrowserWindow.Instance().hideBrowser();
+                }
+            });
+            for (int i = 0; i < 50 && (i < (covered ? 20 : 2) || BrowserWindow.Instance().isVisibleOnTop() || MusicReaderGame.processScreenUpdate
+                || MainInterfaceScene.sharedInstance.isZoomed()); i++)
             {
                 Thread.Sleep(100);
             }
-            four = DisplayTests.addPiece("four", new[] { 0, 1, 2, 3 });
-            three = DisplayTests.addPiece("three", new[] { 4, 5, 6 });
         }
 
         /// <summary>Passes the device's output on and keeps the last window title it reports.</summary>
         internal sealed class Log : TextWriter
         {
             readonly TextWriter next;
+            readonly System.Text.StringBuilder line = new System.Text.StringBuilder();
 
             public Log(TextWriter next) => this.next = next;
 
@@ -60,15 +73,34 @@ namespace MusicReader5.Tests
 
             public override System.Text.Encoding Encoding => next.Encoding;
 
-            public override void Write(char value) => next.Write(value);
-
-            public override void WriteLine(string value)
+            public override void Write(char value)
             {
-                if (value != null && value.StartsWith("Window: title "))
+                next.Write(value);
+                take(value);
+            }
+
+            public override void Write(string value)
+            {
+                next.Write(value);
+                foreach (char c in value ?? "")
                 {
-                    Title = value.Substring(14);
+                    take(c);
                 }
-                next.WriteLine(value);
+            }
+
+            void take(char c)
+            {
+                if (c != '\n')
+                {
+                    line.Append(c);
+                    return;
+                }
+                string text = line.ToString().TrimEnd('\r');
+                if (text.StartsWith("Window: title "))
+                {
+                    Title = text.Substring(14);
+                }
+                line.Clear();
             }
         }
     }
@@ -81,8 +113,7 @@ namespace MusicReader5.Tests
         public DisplayTests(DisplayFixture fixture)
         {
             f = fixture;
-            MainThreadScheduler.schedule(() => scene().zoomEnd(false));
-            waitFor(() => !scene().isZoomed(), "no zoom");
+            DisplayFixture.settle();
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_one);
         }
 
@@ -90,8 +121,9 @@ namespace MusicReader5.Tests
         public void ShowsPiecesInEachDisplayMode()
         {
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_half);
-            Host.Program.Execute("js mrAppAccess.callFunction \"OPEN?piece_id=" + f.four + "&page=2\"");
-            waitShown("2:1");
+            open(f.four, 1, "1:0");
+            Host.Program.Execute("js mrAppAccess.callFunction \"OPEN?piece_id=" + f.three + "&page=2\"");
+            waitShown("2:5");
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_one);
             open(f.four, 1, "1:0");
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_two);
@@ -132,6 +164,7 @@ namespace MusicReader5.Tests
             drag(W / 2, H * 0.3f, W / 2, H * 0.9f);
             waitShown("1:0");
 
+            Settings.setInt(Settings.pedals_block_time_int, 0);
             Settings.setInt(Settings.pedals_count_int, 2);
             Host.Program.Execute("key PageDown");
             waitShown("2:1");
@@ -151,24 +184,24 @@ namespace MusicReader5.Tests
         {
             pageTurn(f.four, 1, PageTurn.view_auto_one, t => t.value_int2 = 1);
             open(f.four, 1, "1:0");
-            Actions.automaticTurnStart.action();
+            MainThreadScheduler.schedule(Actions.automaticTurnStart.action);
             waitShown("2:1");
             Assert.True(AutomaticPageTurn.instance().isRunning());
-            Actions.automaticTurnStop.action();
+            MainThreadScheduler.schedule(Actions.automaticTurnStop.action);
 
             pageTurn(f.three, 1, PageTurn.view_automatic, t => { t.value_int1 = 0; t.value_int2 = 2; });
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_onefullscroll);
             open(f.three, 1, "1:4 2:5");
             float top = topOfPage();
-            Actions.automaticTurnStart.action();
+            MainThreadScheduler.schedule(Actions.automaticTurnStart.action);
             waitFor(() => topOfPage() > top + 50, "the page scrolls up");
             waitShown("2:5 3:6");
-            Actions.automaticTurnPause.action();
+            MainThreadScheduler.schedule(Actions.automaticTurnPause.action);
             Thread.Sleep(300);
             top = topOfPage();
             Thread.Sleep(500);
             Assert.Equal(top, topOfPage());
-            Actions.automaticTurnStop.action();
+            MainThreadScheduler.schedule(Actions.automaticTurnStop.action);
         }
 
         [Fact]
@@ -262,6 +295,7 @@ namespace MusicReader5.Tests
                 DatabaseAccess.database.Insert(new PlayList_Piece { playlist_id = list.id, piece_id = f.four, location = 0, fromPage = 2, toPage = 3, current = 1 });
                 DatabaseAccess.database.Insert(new PlayList_Piece { playlist_id = list.id, piece_id = f.three, location = 1, fromPage = 1, toPage = 2 });
             }
+            open(f.three, 3, "3:6");
             try
             {
                 MainThreadScheduler.schedule(() =>
@@ -320,6 +354,7 @@ namespace MusicReader5.Tests
         public void FollowsEndpointsAndBridgeCommands()
         {
             long piece = addPiece("bridged", new[] { 0, 1, 2 });
+            Settings.setInt(Settings.pedals_block_time_int, 0);
             Settings.setInt(Settings.pedals_count_int, 2);
             Assert.Equal("Loaded", get("/OPEN/" + piece + "/2"));
             waitShown("2:1");
@@ -366,6 +401,30 @@ namespace MusicReader5.Tests
             waitFor(() => title() == "Suite - Bach - Page 1/3 - MusicReader", "the title of page 1", title);
             tap(W * 0.75f, H / 2);
             waitFor(() => title() == "Suite - Bach - Page 2/3 - MusicReader", "the title of page 2", title);
+
+            var list = new PlayList { name = "titled set" };
+            lock (DatabaseActionScheduler.sqlLock())
+            {
+                DatabaseAccess.database.Insert(list);
+                DatabaseAccess.database.Insert(new PlayList_Piece { playlist_id = list.id, piece_id = f.three, location = 0, fromPage = 1, toPage = 2 });
+                DatabaseAccess.database.Insert(new PlayList_Piece { playlist_id = list.id, piece_id = piece, location = 1, fromPage = 2, toPage = 3, current = 1 });
+            }
+            try
+            {
+                MainThreadScheduler.schedule(() =>
+                {
+                    PlayListManager.activateList(null, list.name);
+                    DisplayMode.currentMode().toPage(3);
+                });
+                waitFor(() => title() == "Suite - Bach - Page 3/3 - Playlist:titled set (4/4) - MusicReader", "the title in the playlist", title);
+            }
+            finally
+            {
+                lock (DatabaseActionScheduler.sqlLock())
+                {
+                    PlayList.setCurrent(null);
+                }
+            }
         }
 
         // Helpers: the program, the pieces, input and what the scene shows.

@@ -20,8 +20,8 @@ namespace MusicReader5.Tests
         public EditTests(DisplayFixture fixture)
         {
             log();
+            DisplayFixture.settle();
             DisplayTests.setMode(Settings.displaymode_landscape_int, Settings.displaymode_one);
-            action("All Edit Off");
         }
 
         [Fact]
@@ -67,6 +67,8 @@ namespace MusicReader5.Tests
         {
             long piece = DisplayTests.addPiece("symbols", new[] { 0, 1 });
             DisplayTests.open(piece, 1, "1:0");
+            long other = DisplayTests.addPiece("symbols elsewhere", new[] { 0 });
+            rows<AnnImage>("INSERT INTO annotation_image (id, piece_id, page, revision, current, file_id) VALUES (?, ?, 1, 5, 1, 1)", DatabaseAccess.generateUniqueID(), other);
             using var http = new HttpClient();
             string server = "http://127.0.0.1:" + ServerStarter.port;
             byte[] png = System.IO.File.ReadAllBytes(System.IO.Path.Combine(AppContext.BaseDirectory, "Assets", "images", "png_icons", "edit.png"));
@@ -104,6 +106,7 @@ namespace MusicReader5.Tests
             drain();
             Assert.Empty(images(piece));
             Assert.Empty(field<List<AnnImage>>(layer<SymbolsView>(), "imgs"));
+            Assert.Single(images(other));
         }
 
         [Fact]
@@ -111,6 +114,9 @@ namespace MusicReader5.Tests
         {
             long piece = DisplayTests.addPiece("texts", new[] { 0, 1 });
             DisplayTests.open(piece, 1, "1:0");
+            // Another piece's text in a later revision (as a sync brings it) stays when this piece gets one.
+            long other = DisplayTests.addPiece("texts elsewhere", new[] { 0 });
+            rows<AnnText>("INSERT INTO annotation_text (id, piece_id, page, revision, current, text) VALUES (?, ?, 1, 5, 1, 'kept')", DatabaseAccess.generateUniqueID(), other);
             action("Text Edit On");
             Host.Program.Execute("tap " + at(0.3, 0.6));
             drain();
@@ -133,6 +139,7 @@ namespace MusicReader5.Tests
             drain();
             Assert.Empty(texts(piece));
             Assert.Empty(labels(layer<TextView>()));
+            Assert.Equal("kept", Assert.Single(texts(other)).text);
         }
 
         [Fact]
@@ -145,8 +152,10 @@ namespace MusicReader5.Tests
             drain();
             Bookmark mark = Assert.Single(bookmarks(piece));
             waitForLog("showBookmarkEdit(" + mark.id + ");");
-            // The bookmark's edit page names it.
+            // The bookmark's edit page names it and reloads the page.
             Host.Program.Execute("js mrAppAccess.sqlQuery \"UPDATE bookmark SET name='Coda' WHERE id=" + mark.id + "\"");
+            action("Page Reload");
+            DisplayTests.waitFor(() => field<Bookmark>(layer<BookmarksView>(), "selected")?.name == "Coda", "the view holds the named bookmark");
             Host.Program.Execute("drag " + at(0.5, 0.5) + " " + at(0.3, 0.8));
             drain();
             mark = Assert.Single(bookmarks(piece));
@@ -254,11 +263,11 @@ namespace MusicReader5.Tests
             return Enumerable.Range(0, layer.ChildrenCount).Select(i => (layer.Children[i] as CCLabel)?.Text?.Trim()).Where(t => t?.Length > 0).ToArray();
         }
 
-        static List<T> rows<T>(string sql, long piece) where T : new()
+        static List<T> rows<T>(string sql, params object[] args) where T : new()
         {
             lock (DatabaseActionScheduler.sqlLock())
             {
-                return DatabaseAccess.database.Query<T>(sql, piece);
+                return DatabaseAccess.database.Query<T>(sql, args);
             }
         }
 

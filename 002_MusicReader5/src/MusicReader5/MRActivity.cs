@@ -166,8 +166,9 @@ namespace MusicReader5 {
 
             Microsoft.Xna.Framework.Input.Mouse.enablePen = (activateMenu) => {
                 AppControl.resumeFor(AppControl.resumeTime);
-                game.activatePen(activateMenu);
+                // Read before activatePen, which may already switch the mode for the pen.
                 int currentModeCode = Settings.getInt(Settings.annotation_mode_int, -1);
+                game.activatePen(activateMenu);
                 // The mode is set when the edit menu is not yet open, or when the eraser end is
                 // used while the mode is not already eraser, so flipping the stylus switches modes
                 // while the menu is open.

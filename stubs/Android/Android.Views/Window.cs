@@ -45,6 +45,7 @@ namespace Android.Views
 
         public void SetTitle(string title)
         {
+            Android.Util.Logcat.Write("Window", "title " + title);
         }
 
         public void SetDimAmount(float amount)
