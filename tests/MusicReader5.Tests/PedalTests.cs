@@ -13,7 +13,7 @@ using AlteLorSimulator = JavaSdk.Altelor.AlteLorSimulator;
 
 namespace MusicReader5.Tests
 {
-    public class PedalTests
+    public class PedalTests : IClassFixture<DisplayFixture>
     {
         const string PedalMac = "00:11:22:33:44:55", OtherMac = "66:77:88:99:AA:BB";
 
@@ -88,24 +88,28 @@ namespace MusicReader5.Tests
         });
 
         [Fact]
-        public void KeyWithinBlockTimeIsIgnored() => held(() =>
+        public void KeyWithinBlockTimeIsIgnored()
         {
-            Settings.setInt(Settings.pedals_block_time_int, 500);
-            MainInterfaceScene scene = MainInterfaceScene.sharedInstance;
-            Action key(Keys k)
+            DisplayFixture.settle();
+            held(() =>
             {
-                scene.KeyPressed(k);
-                scene.KeyReleased(k);
-                return queue().LastOrDefault();
-            }
+                Settings.setInt(Settings.pedals_block_time_int, 500);
+                MainInterfaceScene scene = MainInterfaceScene.sharedInstance;
+                Action key(Keys k)
+                {
+                    scene.KeyPressed(k);
+                    scene.KeyReleased(k);
+                    return queue().LastOrDefault();
+                }
 
-            Thread.Sleep(600);
-            Assert.Same(Actions.PageNext.action, key(Keys.PageDown));
-            key(Keys.PageUp);
-            Assert.Single(queue());
-            Thread.Sleep(600);
-            Assert.Same(Actions.PagePrevious.action, key(Keys.PageUp));
-            Assert.Equal(2, queue().Count);
-        });
+                Thread.Sleep(600);
+                Assert.Same(Actions.PageNext.action, key(Keys.PageDown));
+                key(Keys.PageUp);
+                Assert.Single(queue());
+                Thread.Sleep(600);
+                Assert.Same(Actions.PagePrevious.action, key(Keys.PageUp));
+                Assert.Equal(2, queue().Count);
+            });
+        }
     }
 }
