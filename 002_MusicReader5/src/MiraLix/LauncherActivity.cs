@@ -132,7 +132,7 @@ namespace MiraLix
                     foreach (string path in paths)
                     {
                         // Copy files from the assets directory to the resources path if and only if the files do not exist already.
-                        FileManagerUtils.openFileFromAssets(path); 
+                        FileManagerUtils.openFileFromAssets(MenuConfig.pages_pathname + "/" + path); 
                     }
                     // FileManagerUtils.openFileFromAssets(path) will already wait if the file should be copied into the resource path.
 
