@@ -23,7 +23,8 @@ namespace MusicReader5.Tests
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
         static readonly Lazy<bool> started = new Lazy<bool>(() =>
         {
-            Environment.SetEnvironmentVariable("MUSICREADER_SERVERS", OutsideServers.Start(0, uploads));
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("MUSICREADER_SERVERS")))
+                Environment.SetEnvironmentVariable("MUSICREADER_SERVERS", OutsideServers.Start(0, uploads));
             Host.Program.Start(null);
             // Started once the homepage has come from the embedded server (on the port it settled on).
             waitFor(() =>
@@ -70,7 +71,8 @@ namespace MusicReader5.Tests
         static void signIn(string email)
         {
             Assert.Equal("DONE", bridge("LOGOUT"));
-            Assert.Equal(200, get("/STARTLOGIN/?page=PAGES/account_settings/screen.htm&action=signed_in&loginType=email&accountAction=create_account&email=" + Uri.EscapeDataString(email)).status);
+            string start = "/STARTLOGIN/?page=PAGES/account_settings/screen.htm&action=signed_in&loginType=email&accountAction=create_account&email=" + Uri.EscapeDataString(email);
+            Assert.Equal(200, get(start).status);
             waitFor(() => setting(Settings.website_session) != "");
             Assert.Equal(email, setting(Settings.user_email_string));
         }
@@ -122,6 +124,7 @@ namespace MusicReader5.Tests
             object wasFirstStart = firstStart.GetValue(null);
             firstStart.SetValue(null, false);
             // The pages clear the module update request once they have updated the modules (no page script runs here).
+            int updateModules = Settings.getInt(Settings.update_modules_now, 0);
             Settings.setInt(Settings.update_modules_now, 0);
             try
             {
@@ -134,6 +137,8 @@ namespace MusicReader5.Tests
             }
             finally
             {
+                // Later tests sign in by hand: no background sign-in may run beside them.
+                Settings.setInt(Settings.update_modules_now, updateModules);
                 firstStart.SetValue(null, wasFirstStart);
             }
         }
