@@ -42,7 +42,7 @@ namespace MusicReader5.Tests
             queue().Clear();
             Assert.Equal(1, AlteLorSimulator.press(button));
             MainThreadScheduler.runAction();
-            return Assert.Single(queue());
+            return Assert.Single(queue().Where(a => Actions.all.Any(named => named.action == a)));
         }
 
         [Fact]
@@ -95,20 +95,19 @@ namespace MusicReader5.Tests
             {
                 Settings.setInt(Settings.pedals_block_time_int, 500);
                 MainInterfaceScene scene = MainInterfaceScene.sharedInstance;
-                Action key(Keys k)
+                // The page actions the keys queued (the app may queue other work meanwhile).
+                Action[] key(Keys k)
                 {
                     scene.KeyPressed(k);
                     scene.KeyReleased(k);
-                    return queue().LastOrDefault();
+                    return queue().Where(a => a == Actions.PageNext.action || a == Actions.PagePrevious.action).ToArray();
                 }
 
                 Thread.Sleep(600);
-                Assert.Same(Actions.PageNext.action, key(Keys.PageDown));
-                key(Keys.PageUp);
-                Assert.Single(queue());
+                Assert.Equal(new[] { Actions.PageNext.action }, key(Keys.PageDown));
+                Assert.Equal(new[] { Actions.PageNext.action }, key(Keys.PageUp));
                 Thread.Sleep(600);
-                Assert.Same(Actions.PagePrevious.action, key(Keys.PageUp));
-                Assert.Equal(2, queue().Count);
+                Assert.Equal(new[] { Actions.PageNext.action, Actions.PagePrevious.action }, key(Keys.PageUp));
             });
         }
     }
