@@ -45,14 +45,7 @@ namespace MusicReader5.Tests
             return new StreamReader(client.GetStream()).ReadLine();
         }
 
-        static void waitFor(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 300 && !condition(); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.True(condition(), what);
-        }
+        static void waitFor(Func<bool> condition, string what) => TestHome.waitUntil(condition, 30, what);
 
         static void waitForOutput(string text) => waitFor(() => { lock (output) return output.ToString().Contains(text); }, "output: " + text);
 

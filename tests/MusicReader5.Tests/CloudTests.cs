@@ -42,12 +42,7 @@ namespace MusicReader5.Tests
             return (string)t.GetMethod("callFunction").Invoke(Activator.CreateInstance(t), new object[] { call });
         }
 
-        static void waitFor(Func<bool> condition, int seconds = 60)
-        {
-            for (int i = 0; i < seconds * 10 && !condition(); i++)
-                Thread.Sleep(100);
-            Assert.True(condition(), "timed out");
-        }
+        static void waitFor(Func<bool> condition, int seconds = 60) => TestHome.waitUntil(condition, seconds, "timed out");
 
         /// <summary>SETUP opens the browser; the provider's answer comes back to the app as a VIEW intent of the redirect URI.</summary>
         static void link(string service, string redirect)

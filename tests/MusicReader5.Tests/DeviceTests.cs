@@ -20,12 +20,7 @@ namespace MusicReader5.Tests
             waitFor(() => MRActivity.instance is MRActivity);
         }
 
-        static void waitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 600 && !condition(); i++)
-                Thread.Sleep(100);
-            Assert.True(condition());
-        }
+        static void waitFor(Func<bool> condition) => TestHome.waitUntil(condition, 60, null);
 
         static string pdf(string path, int pages)
         {

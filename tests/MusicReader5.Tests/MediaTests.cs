@@ -28,12 +28,7 @@ namespace MusicReader5.Tests
         /// <summary>The main thread's pending actions (MainThreadScheduler's queue).</summary>
         static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        static void waitFor(Func<bool> condition, int seconds = 30)
-        {
-            for (int i = 0; i < seconds * 10 && !condition(); i++)
-                Thread.Sleep(100);
-            Assert.True(condition(), "timed out");
-        }
+        static void waitFor(Func<bool> condition, int seconds = 30) => TestHome.waitUntil(condition, seconds, "timed out");
 
         static short[] tone(double hz, double seconds) =>
             Enumerable.Range(0, (int)(44100 * seconds)).Select(i => (short)(12000 * Math.Sin(2 * Math.PI * hz * i / 44100))).ToArray();

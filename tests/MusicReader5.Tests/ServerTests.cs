@@ -26,14 +26,7 @@ namespace MusicReader5.Tests
 
         static string local(string path) => "http://127.0.0.1:" + ServerStarter.port + path;
 
-        static void waitFor(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 300 && !condition(); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.True(condition(), what);
-        }
+        static void waitFor(Func<bool> condition, string what) => TestHome.waitUntil(condition, 30, what);
 
         static HttpResponseMessage post(string path, byte[] body) => http.PostAsync(local(path), new ByteArrayContent(body)).Result;
 

@@ -30,14 +30,7 @@ namespace MusicReader5.Tests
 
         static string serviceUrl(string account) => servers.Value + "/www.sync-server.example/mrsync/sync.php?identityId=" + account;
 
-        static void waitFor(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 300 && !condition(); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.True(condition(), what);
-        }
+        static void waitFor(Func<bool> condition, string what) => TestHome.waitUntil(condition, 30, what);
 
         /// <summary>A device: its own database file with a few of the app's tables, and its sync client.</summary>
         class Device

@@ -20,5 +20,13 @@ namespace MusicReader5.Tests
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("HOME", Folder);
         }
+
+        /// <summary>Polls condition every 100 ms for up to seconds, then asserts it.</summary>
+        internal static void waitUntil(Func<bool> condition, int seconds, string what)
+        {
+            for (int i = 0; i < seconds * 10 && !condition(); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(condition(), what);
+        }
     }
 }
