@@ -55,12 +55,7 @@ namespace MusicReader5.Tests
             return (string)t.GetMethod("callFunction").Invoke(Activator.CreateInstance(t), new object[] { call });
         }
 
-        static void waitFor(Func<bool> condition, int seconds = 60)
-        {
-            for (int i = 0; i < seconds * 10 && !condition(); i++)
-                Thread.Sleep(100);
-            Assert.True(condition(), "timed out");
-        }
+        static void waitFor(Func<bool> condition, int seconds = 60) => TestHome.waitUntil(condition, seconds, "timed out");
 
         static string setting(string key) => Settings.getString(key, "");
 
@@ -70,6 +65,8 @@ namespace MusicReader5.Tests
         /// <summary>Signs out, then in through /STARTLOGIN/ (the sign-in stand-in signs in whoever asks).</summary>
         static void signIn(string email)
         {
+            // A person signs in once no other sign-in is under way.
+            waitFor(() => !(bool)appType("MusicReader5.AuthenticationHandler").GetMethod("authInProgress").Invoke(null, null));
             Assert.Equal("DONE", bridge("LOGOUT"));
             string start = "/STARTLOGIN/?page=PAGES/account_settings/screen.htm&action=signed_in&loginType=email&accountAction=create_account&email=" + Uri.EscapeDataString(email);
             Assert.Equal(200, get(start).status);
