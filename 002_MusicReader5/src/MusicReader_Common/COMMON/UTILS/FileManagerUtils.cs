@@ -12,7 +12,10 @@ namespace MusicReader_Common.COMMON.UTILS
     {
         static readonly object cacheLock = new object();
 
-        /// <summary>The bytes of the web asset a URL names ("/menu/menu.htm"), or null when there is none.</summary>
+        /// <summary>
+        /// The bytes of the web asset a URL names ("/menu/menu.htm"), else of the file the path names under the
+        /// documents folder ("/Temp/a.pdf"), or null when there is none.
+        /// </summary>
         public static byte[] getFileContent(string url)
         {
             if (url == null)
@@ -21,6 +24,12 @@ namespace MusicReader_Common.COMMON.UTILS
             }
             int end = url.IndexOfAny(new[] { '?', '#' });
             Stream content = openFileFromAssets(end >= 0 ? url.Substring(0, end) : url);
+            string root = Path.GetFullPath(FolderConfig.getRootDocumentFolder()) + Path.DirectorySeparatorChar;
+            string file = Path.GetFullPath(Path.Combine(root, convertToLocal(url).TrimStart(Path.DirectorySeparatorChar)));
+            if (content == null && file.StartsWith(root) && File.Exists(file))
+            {
+                content = File.OpenRead(file);
+            }
             return content == null ? null : ReadToEnd(content);
         }
 
