@@ -107,6 +107,9 @@ namespace MusicReader5.Tests
             string[] listed = http.GetStringAsync(local("/SYMBOLS/")).Result.Split('\n');
             Assert.Contains("Server Tests/mark", listed);
             Assert.Contains("Server Tests/twice", listed);
+            // The bundled symbols, copied and registered on the first start.
+            Assert.Contains("dynamics/forte", listed);
+            Assert.NotNull(FileRecord.getFile("Symbols/dynamics/forte.png"));
             Assert.Equal(png, http.GetByteArrayAsync(local("/GETSYMBOL/Server%20Tests/mark")).Result);
 
             Assert.Equal(HttpStatusCode.OK, http.GetAsync(local("/SELECTSYMBOL/Server%20Tests/mark")).Result.StatusCode);
