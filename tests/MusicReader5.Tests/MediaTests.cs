@@ -116,6 +116,54 @@ namespace MusicReader5.Tests
         }
 
         [Fact]
+        public void PlayerPlaysTheSongChosenAfterAMidiSongOrATake()
+        {
+            Host.Program.Start(null);
+            waitFor(() => MusicReaderGame.instance?.isInitialized() ?? false);
+            object bridge = Activator.CreateInstance(appType("COMMON.UI.Browser.JSAPPAccess"));
+            string player(string function) => (string)call(bridge, "callFunction", "MUSICPLAYER?function=" + function);
+            long song(string name, Action<string> write)
+            {
+                write(FolderConfig.getAbsolutePath("Music/" + name));
+                var file = new FileRecord { path = "Music/" + name, filename = name, file_type = name.Substring(name.Length - 3), lastupdate = DateTime.UtcNow, hash_md5 = "" };
+                lock (MusicReader5_DB.DatabaseActionScheduler.sqlLock())
+                    DatabaseAccess.database.Insert(file);
+                return file.id;
+            }
+            Directory.CreateDirectory(FolderConfig.getAbsolutePath("Music"));
+            // Three quarter notes at 120 bpm: 1500 ms.
+            long mid = song("song.mid", path => File.WriteAllBytes(path, Convert.FromHexString(
+                "4d546864000000060000000101e04d54726b0000002600ff510307a12000903c648360803c0000903e648360803e0000904064836080400000ff2f00")));
+            long wav = song("song.wav", path => writeWav(path, tone(440, 2)));
+
+            Assert.Equal("OK", player("SONG&value=" + mid));
+            Assert.Equal("1500", player("DURATION"));
+            // The player bound to the MIDI output replaces the first one in the background, before a user picks again.
+            Thread.Sleep(500);
+            Assert.Equal("OK", player("SONG&value=" + wav));
+            Assert.Equal("2000", player("DURATION"));
+            int before = Speaker.Played().Length;
+            Assert.Equal("called", call(bridge, "callFunction", "ACTION?name=Musicplayer%20Play-Pause"));
+            waitFor(() => Speaker.Played().Length > before);
+            Assert.EndsWith("song.wav", Speaker.Played().Last().Source);
+
+            string microphone = Path.Combine(TestHome.Folder, "microphone.wav");
+            writeWav(microphone, tone(440, 1));
+            Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
+            object recorder = call(appType("MusicReader_Common.MEDIA.SoundRecorder"), "getInstance");
+            ((Task)call(recorder, "Record")).Wait();
+            Thread.Sleep(700);
+            ((Task)call(recorder, "Stop")).Wait();
+            string take = player("DURATION");
+            MusicPlayer.getInstance().stop();
+            Assert.Equal(take, player("DURATION"));
+            Assert.Equal("OK", player("SONG&value=" + wav));
+            Assert.Equal("2000", player("DURATION"));
+            Assert.Equal(wav.ToString(), player("SONG"));
+            MusicPlayer.getInstance().unloadSong();
+        }
+
+        [Fact]
         public void MidiShortcutReachesItsAction()
         {
             // A learnt shortcut, as the settings page saves it.

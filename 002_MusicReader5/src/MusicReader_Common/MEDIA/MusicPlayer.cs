@@ -85,13 +85,13 @@ namespace MusicReader_Common.MEDIA
 
         private static long loaded_file__id_recorder = 5L;
         /// <summary>
-        /// When loaded_file_id equals the marker value 5, the path already held is reused instead
-        /// of looking up the file record.
+        /// When file_id is the marker value 5 (stop() reloading a recording that setFilePath
+        /// loaded), the path already held is reused instead of looking up the file record.
         /// </summary>
         public void setSong(long file_id)
         {
             string song = loaded_file_path;
-            if (loaded_file_id != loaded_file__id_recorder)
+            if (file_id != loaded_file__id_recorder)
             {
                 song = FolderConfig.getAbsolutePath(FileRecord.getFile(file_id).path);
             }
@@ -143,7 +143,7 @@ namespace MusicReader_Common.MEDIA
                 MidiMusic music = MidiMusic.Read(File.OpenRead(song));
                 midiPlayer = new MidiPlayer(music);
 
-                // Sets the marker id, so setSong afterwards reuses loaded_file_path. setSong then
+                // Sets the marker id, so stop() reloads loaded_file_path through setSong. setSong
                 // overwrites it with the real id.
                 loaded_file_id = loaded_file__id_recorder;
                 loaded_file_path = song;
@@ -169,6 +169,7 @@ namespace MusicReader_Common.MEDIA
             }
             else
             {
+                unloadSong();
                 loaded_file_id = loaded_file__id_recorder;
                 loaded_file_path = song;
                 _androidPlayer.Reset();
