@@ -359,7 +359,15 @@ namespace Cocos2D
             AnchorPoint = new CCPoint(0.5f, 0.5f);
         }
 
-        public CCTexture2D Texture { get; set; }
+        private CCTexture2D texture;
+
+        /// <summary>Set to null, the sprite keeps the texture it had (disposed, it is no longer defined).</summary>
+        public CCTexture2D Texture
+        {
+            get { return texture; }
+            set { texture = value ?? texture; }
+        }
+
         public CCColor3B Color { get; set; } = CCColor3B.White;
 
         public bool InitWithTexture(CCTexture2D texture)

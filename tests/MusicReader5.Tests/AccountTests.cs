@@ -1,4 +1,4 @@
-// Tests of the account jobs (issue 12) from the app's start, with the outside servers stand-in (stubs/Servers) on a free loopback port: sign-in, CHECKLOGIN, background login, MAIL_NAME, LOGOUT, module store, log and database upload.
+// Tests of the account jobs from the app's start, with the outside servers stand-in (stubs/Servers) on a free loopback port: sign-in, CHECKLOGIN, background login, MAIL_NAME, LOGOUT, module store, log and database upload.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -23,8 +23,6 @@ namespace MusicReader5.Tests
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
         static readonly Lazy<bool> started = new Lazy<bool>(() =>
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("MUSICREADER_SERVERS")))
-                Environment.SetEnvironmentVariable("MUSICREADER_SERVERS", OutsideServers.Start(0, uploads));
             Host.Program.Start(null);
             // Started once the homepage has come from the embedded server (on the port it settled on).
             waitFor(() =>

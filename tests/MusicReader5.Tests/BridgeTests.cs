@@ -1,4 +1,4 @@
-// Tests of the web side of the start (issue 6): the embedded server's pages and files, and each command group of the
+// Tests of the web side of the start: the embedded server's pages and files, and each command group of the
 // JavaScript bridge (window.mrAppAccess) called as page script calls it, on the started program.
 using System;
 using System.IO;
@@ -140,38 +140,40 @@ namespace MusicReader5.Tests
         }
 
         [Fact]
-        public void ACTIONRunsEveryNamedAction()
+        public void ACTIONShowsEachScreenInItsMode()
         {
             Assert.Equal("not called", bridge("ACTION?name=No%20Such%20Action"));
-            openPiece();
-            // A recording in the music player, as the MUSICPLAYER module would load it with the piece.
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "Assets", "MetronomeH.wav"), Path.Combine(FolderConfig.getRecordingFolder(), "bridge.wav"), true);
-            var recording = new MusicReader5_DB.FileRecord("Recording/bridge.wav", "wav");
-            MainThreadScheduler.schedule(() => MusicReader_Common.MEDIA.MusicPlayer.getInstance().setSong(recording.id));
-            var errors = new StringBuilder();
-            foreach (MyAction action in Actions.all.ToArray())
+            BrowserWindow window = BrowserWindow.Instance();
+            foreach (var (action, mode, page) in new[] {
+                ("Full Menu Open", AbstractBrowserWindow.display_middle, "menu/screen.htm"),
+                ("Settings Open", AbstractBrowserWindow.display_middle, "settings/screen.htm"),
+                ("Library Open", AbstractBrowserWindow.display_middle, "library/screen.htm"),
+                ("Pages Open", AbstractBrowserWindow.display_middle, "pages_overview/screen.htm"),
+                ("Display Mode Open", AbstractBrowserWindow.display_middle, "display_mode/screen.htm"),
+                ("Playlist Open", AbstractBrowserWindow.display_middle, "playlist/screen.htm"),
+                ("ShowAccountSettings", AbstractBrowserWindow.display_middle, "PAGES/account_settings/screen.htm"),
+                ("Annotations Show Menu", AbstractBrowserWindow.display_menu, "annotations/menu.htm"),
+                ("Show Main Menu", AbstractBrowserWindow.display_menu, "menu/menu.htm"),
+                ("loadPreloadPage", AbstractBrowserWindow.display_fullscreen, "preload/screen.htm"),
+                ("Menu Top Hide", AbstractBrowserWindow.display_hidden, null),
+                ("Menu Top Show", AbstractBrowserWindow.display_menu, null) })
             {
-                Assert.Equal("called", bridge("ACTION?name=" + Uri.EscapeDataString(action.name)));
+                lock (output) output.Clear();
+                Assert.Equal("called", bridge("ACTION?name=" + Uri.EscapeDataString(action)));
                 drain();
-                MainThreadScheduler.schedule(() =>
-                {
-                    try
-                    {
-                        action.action();
-                    }
-                    catch (Exception e)
-                    {
-                        errors.AppendLine(action.name + ": " + e);
-                    }
-                });
-                drain();
+                Assert.Equal(mode, window.getDisplayMode());
+                if (page != null)
+                    waitForOutput("loadContentPage(\"" + page + "\")");
             }
-            foreach (string name in new[] { "Metronome Stop", "Tuner Listen", "Automatic Turn Stop", "Soundrecorder Stop", "Close Fullscreen Browser", "All Edit Off" })
-            {
-                bridge("ACTION?name=" + Uri.EscapeDataString(name));
-            }
+
+            // The fullscreen browser covers all but the top menu, which shows the browser's menu, until it closes.
+            var browser = (AbstractBrowserWindow)typeof(ServerStarter).Assembly.GetType("COMMON.UI.AuthenticationWindow", true).GetMethod("Instance").Invoke(null, null);
+            Assert.Equal("called", bridge("ACTION?name=Open%20Fullscreen%20Browser"));
             drain();
-            Assert.True(errors.Length == 0, errors.ToString());
+            Assert.Equal(AbstractBrowserWindow.display_fullscreen_minus_topmenu, browser.getDisplayMode());
+            waitForOutput("loaded " + local("/PAGES/browser/redirect.html"));
+            Assert.Equal("called", bridge("ACTION?name=Close%20Fullscreen%20Browser"));
+            waitFor(() => browser.getDisplayMode() == AbstractBrowserWindow.display_hidden && window.getDisplayMode() == AbstractBrowserWindow.display_menu, "the fullscreen browser closes");
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Tests of the cloud drives (issue 14) through CloudStorage and the stand-ins (Dropbox.Api, Open.GoogleDrive, stubs/Servers) serving
+// Tests of the cloud drives through CloudStorage and the stand-ins (Dropbox.Api, Open.GoogleDrive, stubs/Servers) serving
 // local folders: link by the browser and the redirect, list, download, token refresh after expiry, unlink.
 using System;
 using System.IO;
@@ -26,8 +26,6 @@ namespace MusicReader5.Tests
                 File.WriteAllText(Path.Combine(content, "notes.txt"), "notes");
                 Environment.SetEnvironmentVariable("MUSICREADER_" + drive, root);
             }
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("MUSICREADER_SERVERS")))
-                Environment.SetEnvironmentVariable("MUSICREADER_SERVERS", OutsideServers.Start(0, Path.Combine(TestHome.Folder, "uploads")));
             Host.Program.Start(null);
             waitFor(() => MRActivity.instance != null);
             return true;

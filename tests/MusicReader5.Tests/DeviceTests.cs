@@ -1,4 +1,4 @@
-// Tests of what the app hands to other parts of the device (issue 15): a print job through PrintDocumentAdapter, and the
+// Tests of what the app hands to other parts of the device: a print job through PrintDocumentAdapter, and the
 // web file picker's result (MyWebChromeClient.OnShowFileChooser -> MRActivity.OnActivityResult) answered by the host.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Tests of the sheet-music display (issue 7): the program runs as the device host starts it, MainInterfaceScene
+// Tests of the sheet-music display: the program runs as the device host starts it, MainInterfaceScene
 // is driven with touches and keys through the engine stand-in, and each check reads the shown page numbers
 // and, from the shown page's texture, which page's ink it carries.
 using System;

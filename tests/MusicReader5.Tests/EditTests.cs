@@ -1,4 +1,4 @@
-// Tests of editing on the page (issue 8): strokes and the eraser, symbols, texts, bookmarks, setting touches and the
+// Tests of editing on the page: strokes and the eraser, symbols, texts, bookmarks, setting touches and the
 // pen, driven through MainInterfaceScene with the device host's touches and the bridge's actions, as the pages do; each
 // check reads the database and the page view's layers.
 using System;

@@ -1,4 +1,4 @@
-// Tests of the media jobs (issue 10) over the device stand-ins: the tuner's pitch tracker, a recording from the
+// Tests of the media jobs over the device stand-ins: the tuner's pitch tracker, a recording from the
 // microphone WAV saved as OGG and played, a MIDI shortcut from the virtual input, the metronome's beats.
 using System;
 using System.Collections.Generic;

@@ -34,6 +34,16 @@ namespace MusicReader5.Tests
         /// <summary>The main thread's pending actions (MainThreadScheduler's queue).</summary>
         static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
+        /// <summary>Reads on the main thread, where the pedal SDK reports what its scan finds.</summary>
+        static string onMain(Func<string> read)
+        {
+            string result = null;
+            var done = new ManualResetEventSlim();
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => { result = read(); done.Set(); });
+            Assert.True(done.Wait(10000), "the main thread runs");
+            return result;
+        }
+
         static string[] devices(string json) => JArray.Parse(json).Select(d => d["id"] + " " + d["name"] + " " + d["type"]).OrderBy(s => s).ToArray();
 
         /// <summary>Presses a pedal button and runs the main thread once: FootPedal queues the button's action.</summary>
@@ -46,11 +56,18 @@ namespace MusicReader5.Tests
         }
 
         [Fact]
-        public void ScanConnectPressDisconnect() => held(() =>
+        public void ScanConnectPressDisconnect()
         {
             AlteLorDirect altelor = AlteLorDirect.getInstance();
             altelor.startScan();
+            // Each type's scan starts before any finds a pedal, so none clears what another found.
+            TestHome.waitUntil(() => devices(onMain(altelor.getDiscoveredAlteLors)).Length == 2, 10, "the scan finds both pedals");
             Assert.Equal(new[] { PedalMac + " Test Pedal BT200", OtherMac + " Other PED" }, devices(altelor.getDiscoveredAlteLors()));
+            held(() => connectPressDisconnect(altelor));
+        }
+
+        static void connectPressDisconnect(AlteLorDirect altelor)
+        {
 
             altelor.connectToAlteLor(PedalMac, "Test Pedal");
             Assert.Equal(new[] { PedalMac + " Test Pedal BT200" }, devices(altelor.getConnectedAlteLors()));
@@ -72,20 +89,21 @@ namespace MusicReader5.Tests
             Assert.DoesNotContain("BT200=" + PedalMac, Settings.getStringArray(AlteLorDirect.pedals_saved_string_array, null));
             Assert.Equal(0, AlteLorSimulator.press(3));
             altelor.stopScan();
-        });
+        }
 
         [Fact]
-        public void SavedPedalConnectsAtStart() => held(() =>
+        public void SavedPedalConnectsAtStart()
         {
             Settings.setStringArray(AlteLorDirect.pedals_saved_string_array, new[] { "PED=" + OtherMac });
             AlteLorDirect.devicesList.Clear();
             AlteLorDirect.init();
             Assert.Equal(OtherMac, AlteLorDirect.devicesList["PED"]);
+            TestHome.waitUntil(() => onMain(AlteLorDirect.getInstance().getConnectedAlteLors) != "[]", 10, "the saved pedal connects");
             Assert.Equal(new[] { OtherMac + " Other PED" }, devices(AlteLorDirect.getInstance().getConnectedAlteLors()));
-            Assert.Same(Actions.PageNext.action, press(3));
+            held(() => Assert.Same(Actions.PageNext.action, press(3)));
             AlteLorDirect.getInstance().disconnectAlteLor(OtherMac, "Other");
             Assert.Equal("[]", AlteLorDirect.getInstance().getConnectedAlteLors());
-        });
+        }
 
         [Fact]
         public void KeyWithinBlockTimeIsIgnored()

@@ -1,4 +1,4 @@
-// Tests of the embedded server's endpoints (issue 9): plugins, uploads, symbols, captions and downloads, each sent over
+// Tests of the embedded server's endpoints: plugins, uploads, symbols, captions and downloads, each sent over
 // HTTP to EmbeddedServer + MyRequestHandler of the started program.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Tests of the start (issue 6): the device host launches LauncherActivity, which starts the embedded server and
+// Tests of the start: the device host launches LauncherActivity, which starts the embedded server and
 // MRActivity with its browser and scene; a second VIEW intent to the running launcher opens the new file.
 using System;
 using System.IO;

@@ -29,8 +29,7 @@ namespace EmbeddedWebServer
             return stopped;
         }
 
-        /// <summary>False when the port could not be listened on (another server may hold it).</summary>
-        public static bool createInstance(int serverPort, IPAddress address, HttpRequestHandler handler)
+        public static void createInstance(int serverPort, IPAddress address, HttpRequestHandler handler)
         {
             clientHandler = handler;
             try
@@ -54,12 +53,11 @@ namespace EmbeddedWebServer
                 }
                 long third = DatabaseAccess.currentTimeMillis();
                 DebugPrinter.printToConsole("Create Instance:"+(second-first).ToString()+"-"+(third-second).ToString());
-                return true;
+
             }
             catch (Exception e)
             {
                 DebugPrinter.printToConsole("An Exception Occurred while Listening :" + e);
-                return false;
             }
 
         }

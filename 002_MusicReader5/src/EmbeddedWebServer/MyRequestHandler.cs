@@ -179,7 +179,7 @@ namespace EmbeddedWebServer {
 
 									// Print progress
 									Console.WriteLine(totalBytes > 0 ? $"{totalRead} of {totalBytes} bytes downloaded." : $"{totalRead} bytes downloaded.");
-									int progressPercentage = totalBytes > 0 ? (int)Math.Floor((double)(100*totalRead / totalBytes)) : 0;
+									int progressPercentage = (int)Math.Floor((double)(100*totalRead / totalBytes));
 									if(previousProgressPercentage!=progressPercentage){
 										previousProgressPercentage = progressPercentage;
 										MusicReader5.MainThreadScheduler.schedule(()=>{

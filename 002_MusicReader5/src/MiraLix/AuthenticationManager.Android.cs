@@ -21,8 +21,7 @@ namespace MiraLix
             string suffix = "&";
             String intentUrl = this.Intent.Data.ToString();
             intentUrl = intentUrl.Substring(intentUrl.IndexOf(prefix) + prefix.Length);
-            // A code that is the last parameter has no '&' after it.
-            if (intentUrl.IndexOf(suffix) >= 0) intentUrl = intentUrl.Substring(0, intentUrl.IndexOf(suffix));
+            intentUrl = intentUrl.Substring(0, intentUrl.IndexOf(suffix));
 
             COMMON.UI.AuthenticationWindow.Instance().doJavascript("finishOAuth(\"" + intentUrl + "\");");
 

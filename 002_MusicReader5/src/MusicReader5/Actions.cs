@@ -367,8 +367,7 @@ namespace MusicReader5
                 string loginType = Settings.getString(Settings.login_type_string, "");
                 string loginTypeParams = Settings.getString(Settings.login_type_params_string, "");
 
-                // Without a stored expiry (not signed in) configureClient would throw here, on a task nothing awaits.
-                bool success = DateTime.TryParse(expiration, out _) && AWS.S3FileSync.configureClient();
+                bool success = AWS.S3FileSync.configureClient();
                 // The error flag is cleared before the run and checked after the database sync, so
                 // a failure reported during sync stops the run.
                 Settings.setInt(Settings.sync_finished_error_int, 0);

@@ -26,7 +26,6 @@ namespace MusicReader5
         private static bool backgroundAuth = false;
         private static bool inProgress = false;
         private static string accountAction_ = null;
-        private static int ending = 0;
 
         public static bool suspendAuthentication= false;
 
@@ -259,25 +258,13 @@ namespace MusicReader5
 
         public static async Task checkAuthEnding()
         {
-            // The page-finished callback and the frame loop both call this; only one at a time may complete a login.
-            if (System.Threading.Interlocked.Exchange(ref ending, 1) == 1)
+            if (!inProgress)
             {
                 return;
             }
-            try
-            {
-                if (!inProgress)
-                {
-                    return;
-                }
 
-                string current =AuthenticationWindow.Instance().getCurrentURL();
-                checkAuthURL(current);
-            }
-            finally
-            {
-                ending = 0;
-            }
+            string current =AuthenticationWindow.Instance().getCurrentURL();
+            checkAuthURL(current);
         }
 
         static void checkAuthURL(String current)

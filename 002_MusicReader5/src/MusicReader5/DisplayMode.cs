@@ -41,16 +41,12 @@ namespace MusicReader5
 
 			DisplayMode n = currentMode_();
 
-			// On a switch the views of the previous mode are emptied (blocking) before the new
-			// mode lays them out; under the frame's lock, as callers run on several threads.
-			lock (DatabaseActionScheduler.sqlLock())
+			// On a switch the new mode's views are emptied (blocking) before it lays them out.
+			if (lastDisplayMode != null && ! lastDisplayMode.Equals(n))
 			{
-				if (lastDisplayMode != null && ! lastDisplayMode.Equals(n))
-				{
-					lastDisplayMode.clean().Wait();
-				}
-				lastDisplayMode = n;
+				n.clean().Wait();
 			}
+			lastDisplayMode = n;
 
 			return n;
 		}

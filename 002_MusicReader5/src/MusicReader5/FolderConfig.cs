@@ -197,9 +197,9 @@ namespace MusicReader5
        }
 
         /// <summary>
-        /// Built from the same domain as the sign-in page.
+        /// Built when the class is first used, from the same domain as the sign-in page.
         /// </summary>
-        public static string auth_end_url => getWebsiteDomain() + "/session.php";
+        public static string auth_end_url = getWebsiteDomain() + "/session.php";
 
 
         /// <summary>

@@ -36,20 +36,19 @@ namespace MusicReader5
                 DebugPrinter.printToConsole("Start Server on " + ipAddress + ":" + port);
                 long started = DatabaseAccess.currentTimeMillis();
                 IPAddress ipAddress_p = IPAddress.Parse(ipAddress);
-                // The self-check below would also pass on another program's server holding the port.
-                bool listening = EmbeddedWebServer.EmbeddedServer.createInstance(port, ipAddress_p, _serverHandle);
+                EmbeddedWebServer.EmbeddedServer.createInstance(port, ipAddress_p, _serverHandle);
                 ipAddress = ipAddress_p.ToString();
                 long port_set = DatabaseAccess.currentTimeMillis();
                 DebugPrinter.printToConsole("Start Server:" + (started - start) + "-" + (port_set - started));
 
-                if (listening && await checkServerAvailability())
+                if (await checkServerAvailability())
                 {
                     DebugPrinter.printToConsole("Valid Server1");
                     return;
                 }
                 else
                 {
-                    if (listening && await checkServerAvailability())
+                    if (await checkServerAvailability())
                     {
                         DebugPrinter.printToConsole("Valid Server2");
                         return;

@@ -67,8 +67,9 @@ namespace MusicReader5
 
         public override void Draw()
         {
-            if(Children != null && Children.count > 0 && (Children[0] is CCSprite) && (((CCSprite)Children[0]).Texture == null || !((CCSprite)Children[0]).Texture.IsTextureDefined))
+            if(Children != null && Children.count > 0 && (Children[0] is CCSprite) && ((CCSprite)Children[0]).Texture != null && !((CCSprite)Children[0]).Texture.IsTextureDefined)
             {
+               // The page preparation on another thread may dispose this page while it is rebuilt here.
                try
                {
                    update();

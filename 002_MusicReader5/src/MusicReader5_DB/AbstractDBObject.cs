@@ -1,6 +1,8 @@
-// Base of every row class: writes itself through DatabaseAccess.database, keyed by its primary key.
 namespace MusicReader5_DB
 {
+    /// <summary>
+    /// Base of every row class: writes itself through DatabaseAccess.database, keyed by its primary key.
+    /// </summary>
     public abstract class AbstractDBObject
     {
         public virtual void update()

@@ -1,4 +1,3 @@
-// The app's database hub (issue 5) with its sync, backup and transfer members (issue 13).
 using System;
 using System.IO;
 using System.Net;
@@ -10,6 +9,9 @@ using MusicReader_Common.COMMON.UTILS;
 
 namespace MusicReader5_DB
 {
+    /// <summary>
+    /// The app's database hub with its sync, backup and transfer members.
+    /// </summary>
     public static class DatabaseAccess
     {
         public static Safe_SQLiteConnection database;

@@ -1,4 +1,3 @@
-// Runs the app's database work one action at a time on one thread, holding sqlLock() while an action runs.
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.ExceptionServices;
@@ -6,6 +5,9 @@ using System.Threading;
 
 namespace MusicReader5_DB
 {
+    /// <summary>
+    /// Runs the app's database work one action at a time on one thread, holding sqlLock() while an action runs.
+    /// </summary>
     public class DatabaseActionScheduler
     {
         private static readonly object lockObject = new object();

@@ -1,9 +1,9 @@
-// Pitch detection for the tuner: the cumulative mean normalised difference (YIN) over the latest samples.
 using System;
 
 namespace Pitch
 {
     /// <summary>
+    /// Pitch detection for the tuner: the cumulative mean normalised difference (YIN) over the latest samples.
     /// Keeps the latest samples in a window and, PitchRecordsPerSecond times per second of audio,
     /// finds the period of the sound in it (40 Hz to 2 kHz). The note is reckoned from tune_a_hz
     /// (MIDI note 69); a record with Pitch 0 means no clear pitch (silence or noise).

@@ -1,8 +1,10 @@
-// The complex number of FftAlgorithm (a struct: padded slots stay default).
 using System;
 
 namespace SoundAnalysis
 {
+    /// <summary>
+    /// The complex number of FftAlgorithm (a struct: padded slots stay default).
+    /// </summary>
     public struct ComplexNumber
     {
         public double Re;

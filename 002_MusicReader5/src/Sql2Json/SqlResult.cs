@@ -1,6 +1,8 @@
-// The outcome of one SQL statement: a table, or success, failure or an error message.
 namespace Sql2Json
 {
+    /// <summary>
+    /// The outcome of one SQL statement: a table, or success, failure or an error message.
+    /// </summary>
     public class SqlResult
     {
         public SqlResultType ResultType { get; set; }

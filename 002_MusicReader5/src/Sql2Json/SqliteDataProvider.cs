@@ -1,4 +1,3 @@
-// Raw SQL on one SQLite file through Mono.Data.Sqlite: every cell comes back as a string, a failure as ERROR.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -7,6 +6,9 @@ using Mono.Data.Sqlite;
 
 namespace Sql2Json
 {
+    /// <summary>
+    /// Raw SQL on one SQLite file through Mono.Data.Sqlite: every cell comes back as a string, a failure as ERROR.
+    /// </summary>
     public class SqliteDataProvider : IDataProvider
     {
         private readonly string connectionString;

@@ -1,4 +1,3 @@
-// The sync provider over the app's SQLite database: change tables and triggers, local changes as the sync request's param, the sync server's commands applied.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,19 +10,25 @@ using Sql2Json;
 namespace SqlSync
 {
     /// <summary>
+    /// The sync provider over the app's SQLite database: change tables and triggers, local changes as the sync
+    /// request's param, the sync server's commands applied.
     /// A command of the wire is a JSON text: {"put":{column:value,...}} (the whole row) or {"delete":{key column:value}}.
     /// Values travel as the text SQLite gives; the columns' affinity turns them back on the other device.
     /// </summary>
     public class SqliteDbSyncProvider : IDbSyncProvider
     {
-        // Kept on each device: its settings (credentials, sync progress) and the sync's own settings.
+        /// <summary>
+        /// Kept on each device: its settings (credentials, sync progress) and the sync's own settings.
+        /// </summary>
         static readonly string[] localTables = { "settings", "SyncSetting" };
 
         readonly SqliteDataProvider sqlite;
         readonly SqliteDbHelper helper;
         string errorMessage;
-        // The second at which the last sync request read the change log: it sends what was logged before it (the
-        // rest of that second waits for the next sync), and ClearLogAfterSync drops just that.
+        /// <summary>
+        /// The second at which the last sync request read the change log: it sends what was logged before it (the
+        /// rest of that second waits for the next sync), and ClearLogAfterSync drops just that.
+        /// </summary>
         long readLogAt = -1;
 
         public SqliteDbSyncProvider(SqliteDataProvider provider)

@@ -14,6 +14,8 @@ namespace JavaSdk.Altelor
         const int ErrorConnection = 3, ErrorBatteryLevel = 7, ErrorChargingState = 8;
         // A simulated pedal runs on a full battery and is not on its charger.
         const int BatteryPercent = 100;
+        // How long a scan takes to find the pedals around it.
+        const int ScanDelayMs = 300;
         static readonly Dictionary<string, string> namePreferences = new Dictionary<string, string>();
 
         readonly Context context;
@@ -42,17 +44,23 @@ namespace JavaSdk.Altelor
 
         public bool isConnected() => connected != null;
 
-        /// <summary>Reports each switched-on pedal of this API's type (see AlteLorSimulator) until stopScan.</summary>
+        /// <summary>
+        /// Reports that the scan started, then, as Android's Bluetooth scan does, each switched-on pedal of this API's
+        /// type (see AlteLorSimulator) a moment later on the main thread, until stopScan.
+        /// </summary>
         public void startScan()
         {
             scanning = true;
             call("scanning", "()V");
-            foreach (AlteLorDevice device in AlteLorSimulator.pedals(type))
+            System.Threading.Tasks.Task.Delay(ScanDelayMs).ContinueWith(_ => new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
             {
-                if (!scanning)
-                    break;
-                call("deviceFound", "(" + DeviceSig + "Z)V", device, true);
-            }
+                foreach (AlteLorDevice device in AlteLorSimulator.pedals(type))
+                {
+                    if (!scanning)
+                        break;
+                    call("deviceFound", "(" + DeviceSig + "Z)V", device, true);
+                }
+            }));
         }
 
         public void stopScan()

@@ -1,4 +1,3 @@
-// The Bluetooth foot-pedal manager over the pedal SDK: one AlteLorAPI per pedal type, the saved pedal of each type kept in Settings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +8,10 @@ using Newtonsoft.Json;
 
 namespace COMMON.FUNCTION
 {
+    /// <summary>
+    /// The Bluetooth foot-pedal manager over the pedal SDK: one AlteLorAPI per pedal type, the saved pedal of
+    /// each type kept in Settings.
+    /// </summary>
     public class AlteLorDirect
     {
         /// <summary>Settings key of the saved pedals, one "TYPE=MAC" entry per pedal type.</summary>

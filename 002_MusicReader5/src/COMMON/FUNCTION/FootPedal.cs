@@ -1,43 +1,47 @@
-// Acts on a foot-pedal button (1 to 6) by running a page-navigation action on the main thread. In the
-// global namespace, the one both callers see (MainInterfaceScene in MusicReader5, MyAlteLorCallback in COMMON.FUNCTION).
 using MusicReader_Common.COMMON.UTILS;
 using MusicReader5;
 
-public static class FootPedal
+namespace COMMON.FUNCTION
 {
     /// <summary>
-    /// Buttons as MainInterfaceScene.KeyPressed numbers the keys: 1 up, 2 left, 3 down, 4 right,
-    /// 5 space, 6 enter. With two pedals left and right turn back and forth like up and down;
-    /// with more they go to the first and the last page. Space turns like down, enter makes a
-    /// full turn (past a half turn).
+    /// Acts on a foot-pedal button (1 to 6) by running a page-navigation action on the main thread.
     /// </summary>
-    private static MyAction actionFor(int button)
+    public static class FootPedal
     {
-        bool twoPedals = Settings.getInt(Settings.pedals_count_int, 2) == 2;
-        switch (button)
+        /// <summary>
+        /// Buttons as MainInterfaceScene.KeyPressed numbers the keys: 1 up, 2 left, 3 down, 4 right,
+        /// 5 space, 6 enter. With two pedals left and right turn back and forth like up and down;
+        /// with more they go to the first and the last page. Space turns like down, enter makes a
+        /// full turn (past a half turn).
+        /// </summary>
+        private static MyAction actionFor(int button)
         {
-            case 1:
-                return Actions.PagePrevious;
-            case 2:
-                return twoPedals ? Actions.PagePrevious : Actions.PageFirst;
-            case 3:
-            case 5:
-                return Actions.PageNext;
-            case 4:
-                return twoPedals ? Actions.PageNext : Actions.PageLast;
-            case 6:
-                return Actions.PageNextFullTurn;
+            bool twoPedals = Settings.getInt(Settings.pedals_count_int, 2) == 2;
+            switch (button)
+            {
+                case 1:
+                    return Actions.PagePrevious;
+                case 2:
+                    return twoPedals ? Actions.PagePrevious : Actions.PageFirst;
+                case 3:
+                case 5:
+                    return Actions.PageNext;
+                case 4:
+                    return twoPedals ? Actions.PageNext : Actions.PageLast;
+                case 6:
+                    return Actions.PageNextFullTurn;
+            }
+            return null;
         }
-        return null;
-    }
 
-    public static void activateFootPedal(int button)
-    {
-        MyAction action = actionFor(button);
-        DebugPrinter.printToConsole("Foot Pedal " + button + ": " + (action == null ? "none" : action.name));
-        if (action != null)
+        public static void activateFootPedal(int button)
         {
-            MainThreadScheduler.schedule(action.action);
+            MyAction action = actionFor(button);
+            DebugPrinter.printToConsole("Foot Pedal " + button + ": " + (action == null ? "none" : action.name));
+            if (action != null)
+            {
+                MainThreadScheduler.schedule(action.action);
+            }
         }
     }
 }

@@ -137,13 +137,12 @@ namespace COMMON.FUNCTION
         }
 
         /// <summary>
-        /// Each new scan drops this type's entries; the other types sharing the map keep theirs.
+        /// Each new scan starts from an empty detected list, including entries of other types
+        /// sharing the map.
         /// </summary>
         public void Scanning()
         {
-            foreach (Altelor.Com.Altelorpublicsdk.Api.AlteLorDevice d in new List<Altelor.Com.Altelorpublicsdk.Api.AlteLorDevice>(detectedDevices.Keys))
-                if (detectedDevices[d].Equals(type))
-                    detectedDevices.Remove(d);
+            detectedDevices.Clear();
         }
 
         public void Error(int p0)

@@ -1,4 +1,3 @@
-// MIDI ports and the listener of the MIDI shortcuts.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,10 +1,12 @@
-// Reads the added streams one after another (a reply's headers, then its content stream).
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace COMMON.WEBSERVER
 {
+    /// <summary>
+    /// Reads the added streams one after another (a reply's headers, then its content stream).
+    /// </summary>
     public class CombinedStream : Stream
     {
         readonly List<Stream> streams = new List<Stream>();

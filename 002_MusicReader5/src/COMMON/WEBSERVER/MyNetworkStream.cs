@@ -1,4 +1,3 @@
-// The server's network stream that keeps the last raw block read, so a POST body the reader has already buffered is not lost.
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -7,6 +6,10 @@ using System.Threading.Tasks;
 
 namespace COMMON.WEBSERVER
 {
+    /// <summary>
+    /// The server's network stream that keeps the last raw block read, so a POST body the reader has already
+    /// buffered is not lost.
+    /// </summary>
     public class MyNetworkStream : Stream
     {
         readonly NetworkStream stream;

@@ -271,25 +271,17 @@ namespace MusicReader_Common.MEDIA
                         overtoneStep[h] = 2 * System.Math.PI * frequency * (h + 1) / 44100.0;
                     }
 
-                    // The partial sums of sin(kx)/k never exceed 1.852 (nor the sum of their
-                    // amplitudes), so scaling by that bound keeps the total within a short.
-                    double peak = 0;
-                    for (int h = 0; h <= overtones; h++)
-                    {
-                        peak += 1.0 / (h + 1);
-                    }
-                    peak = System.Math.Min(peak, 1.852);
-
                     for (int n = 0; n < N; n++)
                     {
                         double sample = 0;
                         for (int h = 0; h <= overtones; h++)
                         {
-                            // Overtone h has amplitude 1/(h+1) of full scale.
-                            sample += 32767 * System.Math.Sin(overtonePositions[h]) / (h + 1);
+                            // Overtone h has amplitude 1/(h+1) of full scale. The sum is
+                            // accumulated in a double and clamped to the short's range.
+                            sample += (short)(32767 * System.Math.Sin(overtonePositions[h]) / (h + 1));
                             overtonePositions[h] += overtoneStep[h];
                         }
-                        bw.Write((short)System.Math.Round(sample / peak));
+                        bw.Write((short)System.Math.Clamp(sample, short.MinValue, short.MaxValue));
                     }
 
                     // Finish writing the WAV header

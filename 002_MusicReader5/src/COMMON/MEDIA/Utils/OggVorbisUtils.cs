@@ -1,11 +1,12 @@
-// Converts the recorder's WAV files to OGG Vorbis with oggenc (Debian package vorbis-tools): no served
-// .NET package encodes Vorbis.
 using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
 
 namespace COMMON.MEDIA.Utils
 {
+    /// <summary>
+    /// Converts the recorder's WAV files to OGG Vorbis with oggenc (Debian package vorbis-tools).
+    /// </summary>
     public class OggVorbisUtils
     {
         public static readonly OggVorbisUtils instance = new OggVorbisUtils();

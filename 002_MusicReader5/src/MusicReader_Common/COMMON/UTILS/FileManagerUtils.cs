@@ -1,4 +1,3 @@
-// Web assets (the app's Assets, copied into the assets cache on first use) and path forms of the app's files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +7,9 @@ using MusicReader5;
 
 namespace MusicReader_Common.COMMON.UTILS
 {
+    /// <summary>
+    /// Web assets (the app's Assets, copied into the assets cache on first use) and path forms of the app's files.
+    /// </summary>
     public static class FileManagerUtils
     {
         static readonly object cacheLock = new object();

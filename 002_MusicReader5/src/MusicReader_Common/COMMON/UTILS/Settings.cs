@@ -1,4 +1,3 @@
-// The app's settings: rows of the table settings (SettingDBObject), one per key name.
 using System;
 using System.Collections.Generic;
 using MusicReader5_DB;
@@ -6,6 +5,9 @@ using Newtonsoft.Json;
 
 namespace MusicReader_Common.COMMON.UTILS
 {
+    /// <summary>
+    /// The app's settings: rows of the table settings (SettingDBObject), one per key name.
+    /// </summary>
     public static class Settings
     {
         public const string annotation_color_string_array = "annotation_color_string_array";
