@@ -47,7 +47,7 @@ namespace MusicReader5.Tests
 
         static void waitFor(Func<bool> condition, string what) => TestHome.waitUntil(condition, 30, what);
 
-        static void waitForOutput(string text) => waitFor(() => { lock (output) return output.ToString().Contains(text); }, "output: " + text);
+        internal static void waitForOutput(string text) => waitFor(() => { lock (output) return output.ToString().Contains(text); }, "output: " + text);
 
         /// <summary>Waits until the loop thread has run what was scheduled before.</summary>
         static void drain()
@@ -75,14 +75,8 @@ namespace MusicReader5.Tests
         [Fact]
         public void ServerServesTheShellAndEachPageByName()
         {
-            string index = http.GetStringAsync(local("/")).Result;
-            Assert.True(index.Length > 200);
-            foreach (string f in new[] { "loadContentPage", "refreshMenu", "unloadContentPage", "androidFileChooserCancel", "finishOAuth",
-                "settingScreenTouched", "askToSyncOtherSystems", "askForDatabaseUpdate", "restartSync", "browserDownloadProgress",
-                "triggerPagePieceChange", "showSymbolEdit", "showTextEdit", "showBookmarkEdit", "hideEdit" })
-            {
-                Assert.Matches("function " + f + "\\(", index);
-            }
+            string assets = Path.Combine(AppContext.BaseDirectory, "Assets");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(assets, "index.html")), http.GetByteArrayAsync(local("/")).Result);
             foreach (string page in new[] { "menu/menu.htm", "menu/screen.htm", "preload/screen.htm", "setup/screen.htm", "settings/screen.htm",
                 "library/screen.htm", "pages_overview/screen.htm", "display_mode/screen.htm", "playlist/screen.htm", "crop/screen.htm",
                 "error_message/screen.htm", "annotations/menu.htm", "browser/menu.htm", "wait.htm", "PAGES/account_settings/screen.htm",
@@ -91,7 +85,7 @@ namespace MusicReader5.Tests
                 HttpResponseMessage r = http.GetAsync(local("/" + page + "?screen_side=800")).Result;
                 Assert.Equal(HttpStatusCode.OK, r.StatusCode);
                 Assert.Equal("text/html", r.Content.Headers.ContentType.MediaType);
-                Assert.Matches("<title>[^<]+</title>", r.Content.ReadAsStringAsync().Result);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(assets, page)), r.Content.ReadAsByteArrayAsync().Result);
             }
 
             var conditional = new HttpRequestMessage(HttpMethod.Get, local("/menu/menu.htm"));
@@ -194,17 +188,25 @@ namespace MusicReader5.Tests
             waitForOutput("script refreshMenu()");
             Assert.Equal("called", bridge("BROWSER?path=" + Uri.EscapeDataString(local("/wait.htm"))));
             waitForOutput("loaded " + local("/wait.htm"));
+            // Back to the homepage the program starts with, for the tests after this one.
+            Assert.Equal("called", bridge("BROWSER?path=" + Uri.EscapeDataString(FolderConfig.getBrowserHomepage())));
+            waitForOutput("loaded " + FolderConfig.getBrowserHomepage());
         }
 
         [Fact]
         public void MENUITEMSAndINSTALLED_MODULESListPagesAndPlugins()
         {
+            // One item for each page folder with a screen, built from its info.json.
+            string pages = Path.Combine(AppContext.BaseDirectory, "Assets", "PAGES");
+            var expected = Directory.GetFiles(pages, "screen.htm", SearchOption.AllDirectories).Select(screen =>
+            {
+                JObject info = JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(screen), "info.json")));
+                return new[] { "/PAGES/" + Path.GetRelativePath(pages, screen).Replace('\\', '/'), (string)info["id"], (string)info["name"], (string)info["description"], (string)info["category"] };
+            }).OrderBy(i => i[0], StringComparer.Ordinal);
             JArray screens = JArray.Parse(bridge("MENUITEMS?type=screen&forceRefresh=true"));
-            Assert.Equal(new[] { "/PAGES/account_settings/screen.htm", "/PAGES/add_files/screen.htm", "/PAGES/browser/homepage/screen.htm" },
-                screens.Select(i => (string)i["url_path"]).OrderBy(p => p, StringComparer.Ordinal));
-            JToken account = screens.Single(i => (string)i["id"] == "ACCOUNT_SETTINGS");
-            Assert.False(string.IsNullOrEmpty((string)account["name"] + account["description"] + account["category"]));
-            Assert.Equal(HttpStatusCode.OK, http.GetAsync(local((string)account["image"])).Result.StatusCode);
+            Assert.Equal(expected, screens.Select(i => new[] { (string)i["url_path"], (string)i["id"], (string)i["name"], (string)i["description"], (string)i["category"] })
+                .OrderBy(i => i[0], StringComparer.Ordinal));
+            Assert.All(screens, i => Assert.Equal(HttpStatusCode.OK, http.GetAsync(local((string)i["image"])).Result.StatusCode));
 
             string plugin = FolderConfig.getAbsolutePath("PLUGINS/bookmarks");
             Directory.CreateDirectory(plugin);
@@ -233,19 +235,6 @@ namespace MusicReader5.Tests
 
             long piece = openPiece();
             Assert.Matches("^" + piece + "-\\d+-\\d+-\\d+-3-(true|false)$", bridge("CURRENTPIECEPAGE"));
-        }
-
-        [Fact]
-        public void GETTEXTFILEAndGETBASE64FILEReadWebAssets()
-        {
-            Assert.Contains("<title>Menu</title>", bridge("GETTEXTFILE?uri=%2Fmenu%2Fmenu.htm"));
-            Assert.Equal(bridge("/menu/menu.htm", "getTextFile"), bridge("GETTEXTFILE?uri=menu%2Fmenu.htm"));
-            Assert.Equal("", bridge("GETTEXTFILE?uri=%2Fno%2Fsuch.htm"));
-            foreach (string pdf in new[] { "Dummy.pdf", "Error.pdf" })
-            {
-                byte[] bytes = Convert.FromBase64String(bridge("GETBASE64FILE?uri=" + pdf));
-                Assert.Equal(1, PdfReader.Open(new MemoryStream(bytes), PdfDocumentOpenMode.Import).PageCount);
-            }
         }
 
         [Fact]

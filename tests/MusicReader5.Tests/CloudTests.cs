@@ -102,9 +102,10 @@ namespace MusicReader5.Tests
             cloud.GetMethod("setSetting").Invoke(storage, new object[] { "expiration", (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 1000).ToString() });
 
             Assert.Equal("REFRESH", bridge(service, "HASCONFIGURATION"));
-            waitFor(() => bridge(service, "HASCONFIGURATION") == "YES");
+            // Read without asking again: each question while the old expiry stands starts another refresh.
+            waitFor(() => long.Parse(settings["expiration"]) > DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3000000);
+            Assert.Equal("YES", bridge(service, "HASCONFIGURATION"));
             Assert.NotEqual(token, settings["token"]);
-            Assert.True(long.Parse(settings["expiration"]) > DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3000000);
             Assert.Equal(new[] { "Scores" }, names(list(service, ""), "folderNames"));
         }
     }

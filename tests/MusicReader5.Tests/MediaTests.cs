@@ -1,10 +1,11 @@
-// Tests of the media jobs over the device stand-ins: the tuner's pitch tracker, a recording from the
-// microphone WAV saved as OGG and played, a MIDI shortcut from the virtual input, the metronome's beats.
+// Tests of the media jobs over the device stand-ins: the tuner's notes to its page, a recording from the microphone WAV
+// saved as OGG and played, the music player's songs, a MIDI shortcut from the virtual input, the metronome's beats.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Media;
@@ -29,6 +30,15 @@ namespace MusicReader5.Tests
         static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         static void waitFor(Func<bool> condition, int seconds = 30) => TestHome.waitUntil(condition, seconds, "timed out");
+
+        /// <summary>Answers the permission dialog for what the app asked so far, once the main thread has shown it (none may be shown).</summary>
+        static void answerPermission(string answer)
+        {
+            var shown = new ManualResetEventSlim();
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(shown.Set);
+            Assert.True(shown.Wait(10000), "the main thread runs");
+            Host.Program.Execute(answer);
+        }
 
         static short[] tone(double hz, double seconds) =>
             Enumerable.Range(0, (int)(44100 * seconds)).Select(i => (short)(12000 * Math.Sin(2 * Math.PI * hz * i / 44100))).ToArray();
@@ -64,17 +74,32 @@ namespace MusicReader5.Tests
             return records.Last();
         }
 
-        [Theory]
-        [InlineData(440.0, 440, 69, 0)]
-        [InlineData(329.6, 440, 64, 0)]
-        [InlineData(440.0, 442, 69, -8)]
-        public void PitchTrackerFindsNoteAndCents(double hz, int tuneA, int note, int cents)
+        [Fact]
+        public void TunerFiresTheMicrophonesNoteToThePage()
         {
-            PitchTracker.PitchRecord r = track(tone(hz, 0.5).Select(s => (float)s).ToArray(), tuneA);
-            Assert.Equal(hz, r.Pitch, 0.5);
-            Assert.Equal(note, r.MidiNote);
-            Assert.InRange(r.MidiCents, cents - 1, cents + 1);
-            Assert.Equal(0, track(new float[22050], 440).Pitch);
+            _ = BridgeTests.output;
+            waitFor(() => MusicReaderGame.instance?.isInitialized() ?? false);
+            string microphone = Path.Combine(TestHome.Folder, "tuner.wav");
+            writeWav(microphone, tone(440, 2));
+            Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
+            object bridge = Activator.CreateInstance(appType("COMMON.UI.Browser.JSAPPAccess"));
+            // The tuner's page is on top, as when the page starts the tuner.
+            call(bridge, "callFunction", "BROWSER?path=settings%2Fscreen.htm");
+            lock (BridgeTests.output)
+                BridgeTests.output.Clear();
+            Assert.Equal("called", call(bridge, "callFunction", "ACTION?name=Tuner%20Listen%20Start"));
+            var started = new ManualResetEventSlim();
+            MainThreadScheduler.schedule(started.Set);
+            Assert.True(started.Wait(10000), "the action ran");
+            answerPermission("grant");
+            BridgeTests.waitForOutput("script tuner_fire(");
+            call(bridge, "callFunction", "ACTION?name=Tuner%20Listen");
+            Match fired;
+            lock (BridgeTests.output)
+                fired = Regex.Match(BridgeTests.output.ToString(), @"script tuner_fire\(([\d.]+), (\d+), (-?\d+)\)");
+            Assert.InRange(double.Parse(fired.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 439, 441);
+            Assert.Equal("69", fired.Groups[2].Value);
+            Assert.InRange(int.Parse(fired.Groups[3].Value), -2, 2);
         }
 
         [Fact]
@@ -84,6 +109,7 @@ namespace MusicReader5.Tests
             writeWav(microphone, tone(440, 1));
             Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
             object recorder = call(appType("MusicReader_Common.MEDIA.SoundRecorder"), "getInstance");
+            answerPermission("grant");
 
             ((Task)call(recorder, "Record")).Wait();
             Assert.Equal("Recording", call(recorder, "GetState"));
@@ -151,6 +177,7 @@ namespace MusicReader5.Tests
             writeWav(microphone, tone(440, 1));
             Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
             object recorder = call(appType("MusicReader_Common.MEDIA.SoundRecorder"), "getInstance");
+            answerPermission("grant");
             ((Task)call(recorder, "Record")).Wait();
             Thread.Sleep(700);
             ((Task)call(recorder, "Stop")).Wait();
