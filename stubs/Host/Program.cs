@@ -145,6 +145,10 @@ namespace Host
                             Mouse.disablePen?.Invoke();
                         });
                         break;
+                    case "wheel":
+                        int[] wheel = a.Select(int.Parse).ToArray();
+                        onMain(() => Mouse.Wheel(wheel[0], wheel[1], wheel[2]));
+                        break;
                     case "key":
                         Keys key = Enum.Parse<Keys>(a[0], true);
                         onMain(() =>

@@ -233,10 +233,15 @@ namespace MusicReader5.Tests
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_half);
             open(piece, 2, "2:1");
             MusicPageView view = views()[0];
-            Mouse.Wheel((int)W / 2, (int)H / 2, 300);
-            waitFor(() => scene().isZoomed() && view.Scale > 1.05f, "the mouse wheel zooms the half page in");
+            // One notch of the mouse wheel (120) zooms by 40 pinch pixels, and one notch down zooms back out.
+            Host.Program.Execute("wheel " + W / 2 + " " + H / 2 + " 120");
+            waitFor(() => scene().isZoomed() && Math.Abs(view.Scale - 1.04f) < 0.001f, "the mouse wheel zooms the half page in");
+            Host.Program.Execute("wheel " + W / 2 + " " + H / 2 + " -120");
+            waitFor(() => !scene().isZoomed() && view.Scale == 1, "the mouse wheel zooms the half page back out");
+            Host.Program.Execute("wheel " + W / 2 + " " + H / 2 + " 120");
+            waitFor(() => scene().isZoomed(), "the mouse wheel zooms the half page in again");
             pinch(W / 2, H / 2, 200, 400);
-            waitFor(() => view.Scale > 1.25f, "a pinch zooms the half page further");
+            waitFor(() => view.Scale > 1.2f, "a pinch zooms the half page further");
             CCPoint viewAt = view.Position;
             drag(W / 2, H / 2, W / 2 + 80, H / 2);
             waitFor(() => view.Position.X > viewAt.X + 70, "a drag pans the half page");

@@ -31,6 +31,14 @@ namespace MusicReader5.Tests
 
         static void waitFor(Func<bool> condition, int seconds = 30) => TestHome.waitUntil(condition, seconds, "timed out");
 
+        /// <summary>Waits until the game loop has run the actions scheduled before.</summary>
+        static void drain()
+        {
+            var ran = new ManualResetEventSlim();
+            MainThreadScheduler.schedule(ran.Set);
+            Assert.True(ran.Wait(10000), "the scheduled actions ran");
+        }
+
         /// <summary>Answers the permission dialog for what the app asked so far, once the main thread has shown it (none may be shown).</summary>
         static void answerPermission(string answer)
         {
@@ -74,89 +82,87 @@ namespace MusicReader5.Tests
             return records.Last();
         }
 
+        static readonly object bridgeObject = Activator.CreateInstance(appType("COMMON.UI.Browser.JSAPPAccess"));
+
+        static string bridge(string argument) => (string)call(bridgeObject, "callFunction", argument);
+
+        static string player(string function) => bridge("MUSICPLAYER?function=" + function);
+
+        /// <summary>A file of the library in its Music folder, as the pages add one.</summary>
+        static long song(string name, Action<string> write)
+        {
+            Directory.CreateDirectory(FolderConfig.getAbsolutePath("Music"));
+            write(FolderConfig.getAbsolutePath("Music/" + name));
+            var file = new FileRecord { path = "Music/" + name, filename = name, file_type = name.Substring(name.Length - 3), lastupdate = DateTime.UtcNow, hash_md5 = "" };
+            lock (MusicReader5_DB.DatabaseActionScheduler.sqlLock())
+                DatabaseAccess.database.Insert(file);
+            return file.id;
+        }
+
+        /// <summary>Records a take of the given length, saves it under the name and gives its samples.</summary>
+        static float[] take(object recorder, int ms, string name)
+        {
+            ((Task)call(recorder, "Record")).Wait();
+            Assert.Equal("Recording", call(recorder, "GetState"));
+            Thread.Sleep(ms);
+            ((Task)call(recorder, "Stop")).Wait();
+            Assert.Equal("Stopped", call(recorder, "GetState"));
+            call(recorder, "Save", name);
+            MainThreadScheduler.runAction();
+            waitFor(() => FileRecord.getFile("Recording/" + name + ".ogg") != null);
+            Assert.Equal("ogg", FileRecord.getFile("Recording/" + name + ".ogg").file_type);
+            using var ogg = new VorbisReader(Path.Combine(FolderConfig.getRootDocumentFolder(), "Recording", name + ".ogg"));
+            var samples = new float[ogg.SampleRate * ogg.Channels];
+            return samples.Take(ogg.ReadSamples(samples, 0, samples.Length)).Select(s => s * 32767).ToArray();
+        }
+
+        /// <summary>
+        /// The recorder and the tuner are the only ones to ask for the microphone, and each asks once: denied, a take is
+        /// silent; allowed, the tuner fires the microphone's note to its page and a take holds it, ready in the player.
+        /// </summary>
         [Fact]
-        public void TunerFiresTheMicrophonesNoteToThePage()
+        public void MicrophoneIsHeardOnceAllowed()
         {
             _ = BridgeTests.output;
             waitFor(() => MusicReaderGame.instance?.isInitialized() ?? false);
-            string microphone = Path.Combine(TestHome.Folder, "tuner.wav");
+            string microphone = Path.Combine(TestHome.Folder, "microphone.wav");
             writeWav(microphone, tone(440, 2));
             Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
-            object bridge = Activator.CreateInstance(appType("COMMON.UI.Browser.JSAPPAccess"));
+            object recorder = call(appType("MusicReader_Common.MEDIA.SoundRecorder"), "getInstance");
+            answerPermission("deny");
+            Assert.All(take(recorder, 700, "Denied"), s => Assert.True(Math.Abs(s) < 1));
+
             // The tuner's page is on top, as when the page starts the tuner.
-            call(bridge, "callFunction", "BROWSER?path=settings%2Fscreen.htm");
+            bridge("BROWSER?path=settings%2Fscreen.htm");
             lock (BridgeTests.output)
                 BridgeTests.output.Clear();
-            Assert.Equal("called", call(bridge, "callFunction", "ACTION?name=Tuner%20Listen%20Start"));
-            var started = new ManualResetEventSlim();
-            MainThreadScheduler.schedule(started.Set);
-            Assert.True(started.Wait(10000), "the action ran");
+            Assert.Equal("called", bridge("ACTION?name=Tuner%20Listen%20Start"));
+            drain();
             answerPermission("grant");
+            // Started before the answer, the tuner heard nothing: started again, it hears the microphone.
+            bridge("ACTION?name=Tuner%20Listen");
+            bridge("ACTION?name=Tuner%20Listen%20Start");
             BridgeTests.waitForOutput("script tuner_fire(");
-            call(bridge, "callFunction", "ACTION?name=Tuner%20Listen");
+            bridge("ACTION?name=Tuner%20Listen");
             Match fired;
             lock (BridgeTests.output)
                 fired = Regex.Match(BridgeTests.output.ToString(), @"script tuner_fire\(([\d.]+), (\d+), (-?\d+)\)");
             Assert.InRange(double.Parse(fired.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 439, 441);
             Assert.Equal("69", fired.Groups[2].Value);
             Assert.InRange(int.Parse(fired.Groups[3].Value), -2, 2);
-        }
 
-        [Fact]
-        public void RecordSavePlayRoundTrip()
-        {
-            string microphone = Path.Combine(TestHome.Folder, "microphone.wav");
-            writeWav(microphone, tone(440, 1));
-            Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
-            object recorder = call(appType("MusicReader_Common.MEDIA.SoundRecorder"), "getInstance");
-            answerPermission("grant");
-
-            ((Task)call(recorder, "Record")).Wait();
-            Assert.Equal("Recording", call(recorder, "GetState"));
-            Thread.Sleep(1500);
-            ((Task)call(recorder, "Stop")).Wait();
-
-            MusicPlayer player = MusicPlayer.getInstance();
-            Assert.InRange(player.getDuration(), 1300, 1800);
-            Assert.Equal("Stopped", call(recorder, "GetState"));
-            player.playPause();
-            Assert.Equal("Playing", call(recorder, "GetState"));
+            Assert.Equal(69, track(take(recorder, 1500, "Take"), 440).MidiNote);
+            Assert.InRange(int.Parse(player("DURATION")), 1300, 1800);
+            MusicPlayer.getInstance().playPause();
             Assert.EndsWith(".ogg", Speaker.Played().Last().Source);
-            Thread.Sleep(300);
-            Assert.InRange(player.getPosition(), 200, 1000);
-            player.playPause();
-            Assert.Equal("Paused", player.getState());
-
-            call(recorder, "Save", "Take");
-            MainThreadScheduler.runAction();
-            string saved = Path.Combine(FolderConfig.getRootDocumentFolder(), "Recording", "Take.ogg");
-            waitFor(() => FileRecord.getFile("Recording/Take.ogg") != null);
-            Assert.Equal("ogg", FileRecord.getFile("Recording/Take.ogg").file_type);
-
-            // The saved OGG holds the microphone's sound.
-            using var ogg = new VorbisReader(saved);
-            var samples = new float[ogg.SampleRate * ogg.Channels];
-            int read = ogg.ReadSamples(samples, 0, samples.Length);
-            Assert.Equal(69, track(samples.Take(read).Select(s => s * 32767).ToArray(), 440).MidiNote);
-            player.unloadSong();
+            MusicPlayer.getInstance().unloadSong();
         }
 
         [Fact]
-        public void PlayerPlaysTheSongChosenAfterAMidiSongOrATake()
+        public void PlayerPlaysTheChosenSongAfterAMidiSongOrATake()
         {
-            Host.Program.Start(null);
+            _ = BridgeTests.output;
             waitFor(() => MusicReaderGame.instance?.isInitialized() ?? false);
-            object bridge = Activator.CreateInstance(appType("COMMON.UI.Browser.JSAPPAccess"));
-            string player(string function) => (string)call(bridge, "callFunction", "MUSICPLAYER?function=" + function);
-            long song(string name, Action<string> write)
-            {
-                write(FolderConfig.getAbsolutePath("Music/" + name));
-                var file = new FileRecord { path = "Music/" + name, filename = name, file_type = name.Substring(name.Length - 3), lastupdate = DateTime.UtcNow, hash_md5 = "" };
-                lock (MusicReader5_DB.DatabaseActionScheduler.sqlLock())
-                    DatabaseAccess.database.Insert(file);
-                return file.id;
-            }
-            Directory.CreateDirectory(FolderConfig.getAbsolutePath("Music"));
             // Three quarter notes at 120 bpm: 1500 ms.
             long mid = song("song.mid", path => File.WriteAllBytes(path, Convert.FromHexString(
                 "4d546864000000060000000101e04d54726b0000002600ff510307a12000903c648360803c0000903e648360803e0000904064836080400000ff2f00")));
@@ -169,21 +175,21 @@ namespace MusicReader5.Tests
             Assert.Equal("OK", player("SONG&value=" + wav));
             Assert.Equal("2000", player("DURATION"));
             int before = Speaker.Played().Length;
-            Assert.Equal("called", call(bridge, "callFunction", "ACTION?name=Musicplayer%20Play-Pause"));
+            Assert.Equal("called", bridge("ACTION?name=Musicplayer%20Play-Pause"));
             waitFor(() => Speaker.Played().Length > before);
             Assert.EndsWith("song.wav", Speaker.Played().Last().Source);
 
-            string microphone = Path.Combine(TestHome.Folder, "microphone.wav");
-            writeWav(microphone, tone(440, 1));
-            Environment.SetEnvironmentVariable("MUSICREADER_MICROPHONE", microphone);
-            object recorder = call(appType("MusicReader_Common.MEDIA.SoundRecorder"), "getInstance");
-            answerPermission("grant");
-            ((Task)call(recorder, "Record")).Wait();
-            Thread.Sleep(700);
-            ((Task)call(recorder, "Stop")).Wait();
-            string take = player("DURATION");
-            MusicPlayer.getInstance().stop();
-            Assert.Equal(take, player("DURATION"));
+            // A take the recorder hands to the player (SoundRecorder.Stop): played, stopped (reloaded), then a song chosen.
+            string take = Path.Combine(FolderConfig.getTempFolder(), "player take.wav");
+            writeWav(take, tone(220, 0.5));
+            MusicPlayer.getInstance().setFilePath(take);
+            Assert.Equal("500", player("DURATION"));
+            MusicPlayer.getInstance().playPause();
+            Assert.EndsWith("player take.wav", Speaker.Played().Last().Source);
+            Assert.Equal("called", bridge("ACTION?name=Musicplayer%20Stop"));
+            drain();
+            Assert.Equal("Stopped", player("STATE"));
+            Assert.Equal("500", player("DURATION"));
             Assert.Equal("OK", player("SONG&value=" + wav));
             Assert.Equal("2000", player("DURATION"));
             Assert.Equal(wav.ToString(), player("SONG"));

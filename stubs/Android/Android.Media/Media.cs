@@ -129,11 +129,15 @@ namespace Android.Media
 
         public static int GetMinBufferSize(int sampleRateInHz, ChannelIn channelConfig, Encoding audioFormat) => sampleRateInHz / 10 * 2;
 
-        /// <summary>Loads the microphone: the WAV file MUSICREADER_MICROPHONE names (looped), or silence when unset.</summary>
+        /// <summary>
+        /// Loads the microphone: the WAV file MUSICREADER_MICROPHONE names (looped); silence when unset or when the app
+        /// does not hold the RECORD_AUDIO permission.
+        /// </summary>
         public void StartRecording()
         {
             string path = Environment.GetEnvironmentVariable("MUSICREADER_MICROPHONE");
-            samples = string.IsNullOrEmpty(path) ? new short[0] : AudioFiles.readMono16(path, sampleRate);
+            bool allowed = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(null, Android.Manifest.Permission.RecordAudio) == Android.Content.PM.Permission.Granted;
+            samples = string.IsNullOrEmpty(path) || !allowed ? new short[0] : AudioFiles.readMono16(path, sampleRate);
             delivered = 0;
             clock.Restart();
             recording = true;
