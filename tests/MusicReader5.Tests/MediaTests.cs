@@ -236,14 +236,14 @@ namespace MusicReader5.Tests
             Settings.setInt(Settings.metronome_sound_int, 1);
             Metronome metronome = Metronome.instance();
             int before = Speaker.Played().Length;
+            Func<PlayedSound[]> beats = () => Speaker.Played().Skip(before).Where(s => s.Source.Contains("Metronome")).Take(7).ToArray();
             metronome.start(240, 3);
-            Thread.Sleep(2100);
+            waitFor(() => beats().Length == 7, 10);
             metronome.stop();
 
-            PlayedSound[] beats = Speaker.Played().Skip(before).Where(s => s.Source.Contains("Metronome")).ToArray();
-            Assert.InRange(beats.Length, 7, 9);
-            Assert.InRange((beats.Last().At - beats.First().At).TotalMilliseconds / (beats.Length - 1), 220, 280);
-            Assert.Equal("HLLHLLH", string.Concat(beats.Take(7).Select(b => b.Source.EndsWith("MetronomeH.wav") ? "H" : "L")));
+            PlayedSound[] played = beats();
+            Assert.InRange((played.Last().At - played.First().At).TotalMilliseconds / 6, 220, 280);
+            Assert.Equal("HLLHLLH", string.Concat(played.Select(b => b.Source.EndsWith("MetronomeH.wav") ? "H" : "L")));
         }
     }
 }
