@@ -26,11 +26,14 @@ namespace MusicReader_Common.COMMON.UTILS
             }
             int end = url.IndexOfAny(new[] { '?', '#' });
             Stream content = openFileFromAssets(end >= 0 ? url.Substring(0, end) : url);
-            string root = Path.GetFullPath(FolderConfig.getRootDocumentFolder()) + Path.DirectorySeparatorChar;
-            string file = Path.GetFullPath(Path.Combine(root, convertToLocal(url).TrimStart(Path.DirectorySeparatorChar)));
-            if (content == null && file.StartsWith(root) && File.Exists(file))
+            if (content == null)
             {
-                content = File.OpenRead(file);
+                string root = Path.GetFullPath(FolderConfig.getRootDocumentFolder()) + Path.DirectorySeparatorChar;
+                string file = Path.GetFullPath(Path.Combine(root, convertToLocal(url).TrimStart(Path.DirectorySeparatorChar)));
+                if (file.StartsWith(root) && File.Exists(file))
+                {
+                    content = File.OpenRead(file);
+                }
             }
             return content == null ? null : ReadToEnd(content);
         }
