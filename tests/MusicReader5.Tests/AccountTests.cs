@@ -46,13 +46,6 @@ namespace MusicReader5.Tests
 
         static Type appType(string name) => typeof(ServerStarter).Assembly.GetType(name, true);
 
-        /// <summary>Calls the bridge (window.mrAppAccess.callFunction) as page script would.</summary>
-        static string bridge(string call)
-        {
-            Type t = appType("COMMON.UI.Browser.JSAPPAccess");
-            return (string)t.GetMethod("callFunction").Invoke(Activator.CreateInstance(t), new object[] { call });
-        }
-
         static void waitFor(Func<bool> condition, int seconds = 60) => TestHome.waitUntil(condition, seconds, "timed out");
 
         static string setting(string key) => Settings.getString(key, "");
@@ -61,11 +54,11 @@ namespace MusicReader5.Tests
         static JObject json(string text) => JObject.Load(new JsonTextReader(new StringReader(text)) { DateParseHandling = DateParseHandling.None });
 
         /// <summary>Signs out, then in through /STARTLOGIN/ (the sign-in stand-in signs in whoever asks).</summary>
-        static void signIn(string email)
+        internal static void signIn(string email)
         {
             // A person signs in once no other sign-in is under way.
             waitFor(() => !(bool)appType("MusicReader5.AuthenticationHandler").GetMethod("authInProgress").Invoke(null, null));
-            Assert.Equal("DONE", bridge("LOGOUT"));
+            Assert.Equal("DONE", BridgeTests.bridge("LOGOUT"));
             string start = "/STARTLOGIN/?page=PAGES/account_settings/screen.htm&action=signed_in&loginType=email&accountAction=create_account&email=" + Uri.EscapeDataString(email);
             Assert.Equal(200, get(start).status);
             waitFor(() => setting(Settings.website_session) != "");
@@ -88,7 +81,7 @@ namespace MusicReader5.Tests
             Assert.StartsWith("eu-west-1:", identity);
             Assert.True(DateTime.Parse(setting(Settings.aws_expireTime_string)) > DateTime.Now.AddMinutes(30));
 
-            JObject config = json(bridge("AUTH?function=AWS_CONFIG"));
+            JObject config = json(BridgeTests.bridge("AUTH?function=AWS_CONFIG"));
             Assert.Equal("testing", (string)config["awsAccessKeyId"]);
             Assert.Equal("testing", (string)config["awsSecretAccessKey"]);
             Assert.StartsWith("token-", (string)config["token"]);
@@ -103,7 +96,7 @@ namespace MusicReader5.Tests
         [Fact]
         public void CheckLoginStartsSignInThenAnswers200()
         {
-            Assert.Equal("DONE", bridge("LOGOUT"));
+            Assert.Equal("DONE", BridgeTests.bridge("LOGOUT"));
             Assert.Equal(404, get(Page).status);
             waitFor(() => setting(Settings.website_session) != "");
             Assert.Equal(200, get(Page).status);
@@ -142,7 +135,7 @@ namespace MusicReader5.Tests
         public void MailNameComesFromTheAccount()
         {
             signIn("cara@example.org");
-            JObject info = json(bridge("AUTH?function=MAIL_NAME"));
+            JObject info = json(BridgeTests.bridge("AUTH?function=MAIL_NAME"));
             Assert.Equal("cara@example.org", (string)info["email"]);
             Assert.Equal("cara", (string)info["name"]);
         }
@@ -151,12 +144,12 @@ namespace MusicReader5.Tests
         public void LogoutClearsCredentials()
         {
             signIn("dan@example.org");
-            Assert.Equal("DONE", bridge("LOGOUT"));
+            Assert.Equal("DONE", BridgeTests.bridge("LOGOUT"));
             foreach (string key in new[] { Settings.aws_accessKeyId_string, Settings.aws_secretAccessKey_string, Settings.aws_sessionToken_string,
                 Settings.aws_identityId_string, Settings.aws_expireTime_string, Settings.aws_loginCredentials_string,
                 Settings.user_email_string, Settings.user_name_string, Settings.website_session })
                 Assert.Equal("", setting(key));
-            JObject config = json(bridge("AUTH?function=AWS_CONFIG"));
+            JObject config = json(BridgeTests.bridge("AUTH?function=AWS_CONFIG"));
             Assert.True(string.IsNullOrEmpty((string)config["awsAccessKeyId"]));
             Assert.True(string.IsNullOrEmpty((string)config["user_id"]));
         }
@@ -180,7 +173,7 @@ namespace MusicReader5.Tests
         [Fact]
         public void SendLogFilesUploadsZipOfLogs()
         {
-            Assert.Equal("OK", bridge("SEND_LOG_FILES?identification=" + Uri.EscapeDataString("test device")));
+            Assert.Equal("OK", BridgeTests.bridge("SEND_LOG_FILES?identification=" + Uri.EscapeDataString("test device")));
             using (ZipArchive zip = ZipFile.OpenRead(newestUpload("Logs")))
                 Assert.Contains(zip.Entries, e => e.Name.EndsWith(".log") && text(e).Contains("LOG DATE:"));
         }
@@ -189,7 +182,7 @@ namespace MusicReader5.Tests
         public void SendDatabaseUploadsZipOfDatabase()
         {
             Settings.setString("upload probe", "in the database");
-            Assert.Equal("OK", bridge("SEND_DATABASE?identification=" + Uri.EscapeDataString("test device")));
+            Assert.Equal("OK", BridgeTests.bridge("SEND_DATABASE?identification=" + Uri.EscapeDataString("test device")));
             string db = Path.Combine(TestHome.Folder, "uploaded.db");
             using (ZipArchive zip = ZipFile.OpenRead(newestUpload("Database")))
                 zip.GetEntry("db_adonet2.db").ExtractToFile(db, true);

@@ -30,7 +30,7 @@ namespace MusicReader5.Tests
         }
 
         /// <summary>window.mrAppAccess.METHOD(argument), as page script calls it.</summary>
-        static string bridge(string argument, string method = "callFunction")
+        internal static string bridge(string argument, string method = "callFunction")
         {
             return (string)bridgeObject.GetType().GetMethod(method).Invoke(bridgeObject, new object[] { argument });
         }
@@ -50,7 +50,7 @@ namespace MusicReader5.Tests
         internal static void waitForOutput(string text) => waitFor(() => { lock (output) return output.ToString().Contains(text); }, "output: " + text);
 
         /// <summary>Waits until the loop thread has run what was scheduled before.</summary>
-        static void drain()
+        internal static void drain()
         {
             for (int i = 0; i < 2; i++)
             {

@@ -14,7 +14,6 @@ namespace MusicReader5.Tests
 {
     public class DeviceTests
     {
-        static readonly object bridgeObject = Activator.CreateInstance(typeof(ServerStarter).Assembly.GetType("COMMON.UI.Browser.JSAPPAccess", true));
         readonly string outbox = Path.Combine(TestHome.Folder, "outbox-" + Guid.NewGuid().ToString("N"));
 
         public DeviceTests()
@@ -26,8 +25,6 @@ namespace MusicReader5.Tests
         }
 
         static void waitFor(Func<bool> condition) => TestHome.waitUntil(condition, 60, null);
-
-        static string bridge(string call) => (string)bridgeObject.GetType().GetMethod("callFunction").Invoke(bridgeObject, new object[] { call });
 
         static string pdf(string path, int pages)
         {
@@ -76,7 +73,7 @@ namespace MusicReader5.Tests
         public void PrintUrlPrintsTheServedPdf()
         {
             var (file, url) = served("print.pdf", 4);
-            Assert.Equal("called", bridge("PRINT_URL?url=" + Uri.EscapeDataString(url)));
+            Assert.Equal("called", BridgeTests.bridge("PRINT_URL?url=" + Uri.EscapeDataString(url)));
             string[] printed = job("print");
             Assert.Equal("4", field(printed, "pages"));
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(field(printed, "file")));
@@ -105,15 +102,15 @@ namespace MusicReader5.Tests
         public void ShareMailBrowserAndCameraLeaveTheApp()
         {
             var (file, url) = served("share.pdf", 2);
-            Assert.Equal("called", bridge("SHARE_FILE?url=" + Uri.EscapeDataString(url)));
+            Assert.Equal("called", BridgeTests.bridge("SHARE_FILE?url=" + Uri.EscapeDataString(url)));
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(field(job("share"), "file")));
 
-            Assert.Equal("called", bridge("EMAIL_URL?url=" + Uri.EscapeDataString("https://files.example/score.pdf")));
+            Assert.Equal("called", BridgeTests.bridge("EMAIL_URL?url=" + Uri.EscapeDataString("https://files.example/score.pdf")));
             string[] mail = job("mail");
             Assert.Equal("PDF File from MusicReader", field(mail, "subject"));
             Assert.Equal("https://files.example/score.pdf", mail.Last().Trim());
 
-            Assert.Equal("called", bridge("BROWSER_EXTERNAL?path=" + Uri.EscapeDataString("https://www.example.org/help")));
+            Assert.Equal("called", BridgeTests.bridge("BROWSER_EXTERNAL?path=" + Uri.EscapeDataString("https://www.example.org/help")));
             BridgeTests.waitForOutput("Browser: opens https://www.example.org/help");
 
             // The page asks for the camera: the app asks the user, and the page gets the answer.

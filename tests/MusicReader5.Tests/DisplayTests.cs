@@ -375,18 +375,18 @@ namespace MusicReader5.Tests
             Assert.Equal("Loaded", get("/TOBOOKMARK/" + mark.id));
             waitShown("3:2");
 
-            Assert.Equal("300x400", bridge("PAGE?function=SIZE&piece=" + piece + "&page=2"));
-            byte[] image = Convert.FromBase64String(bridge("PAGE?function=IMAGE&piece=" + piece + "&page=2&width=150&height=300"));
+            Assert.Equal("300x400", BridgeTests.bridge("PAGE?function=SIZE&piece=" + piece + "&page=2"));
+            byte[] image = Convert.FromBase64String(BridgeTests.bridge("PAGE?function=IMAGE&piece=" + piece + "&page=2&width=150&height=300"));
             Assert.Equal(150 * 200 * 4, image.Length);
             Assert.Equal(0, image[(15 * 150 + 40) * 4]);
             Assert.Equal(255, image[(15 * 150 + 20) * 4]);
-            Assert.Equal("DONE", bridge("PAGE?function=ROTATE&rotation=90"));
-            Assert.Equal("400x300", bridge("PAGE?function=SIZE&piece=" + piece + "&page=3"));
+            Assert.Equal("DONE", BridgeTests.bridge("PAGE?function=ROTATE&rotation=90"));
+            Assert.Equal("400x300", BridgeTests.bridge("PAGE?function=SIZE&piece=" + piece + "&page=3"));
             waitFor(() => views()[0].getVirtualPage() == 3 && texture(views()[0])?.Width > texture(views()[0])?.Height, "the turned page shows");
-            Assert.Equal("DONE", bridge("RELOAD_FILE"));
-            Assert.Equal("1", bridge("DISPLAYMODE?function=PAGECOUNTSTEP"));
+            Assert.Equal("DONE", BridgeTests.bridge("RELOAD_FILE"));
+            Assert.Equal("1", BridgeTests.bridge("DISPLAYMODE?function=PAGECOUNTSTEP"));
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_two);
-            Assert.Equal("2", bridge("DISPLAYMODE?function=PAGECOUNTSTEP"));
+            Assert.Equal("2", BridgeTests.bridge("DISPLAYMODE?function=PAGECOUNTSTEP"));
         }
 
         [Fact]
@@ -570,13 +570,6 @@ namespace MusicReader5.Tests
         {
             using var http = new System.Net.Http.HttpClient();
             return http.GetStringAsync("http://127.0.0.1:" + ServerStarter.port + path).Result;
-        }
-
-        /// <summary>window.mrAppAccess.callFunction(argument), as page script calls it.</summary>
-        static string bridge(string argument)
-        {
-            object access = Activator.CreateInstance(typeof(ServerStarter).Assembly.GetType("COMMON.UI.Browser.JSAPPAccess", true));
-            return (string)access.GetType().GetMethod("callFunction").Invoke(access, new object[] { argument });
         }
 
         /// <summary>The window title the device last showed (the device log's "Window: title ..." lines).</summary>

@@ -31,14 +31,6 @@ namespace MusicReader5.Tests
 
         static void waitFor(Func<bool> condition, int seconds = 30) => TestHome.waitUntil(condition, seconds, "timed out");
 
-        /// <summary>Waits until the game loop has run the actions scheduled before.</summary>
-        static void drain()
-        {
-            var ran = new ManualResetEventSlim();
-            MainThreadScheduler.schedule(ran.Set);
-            Assert.True(ran.Wait(10000), "the scheduled actions ran");
-        }
-
         /// <summary>Answers the permission dialog for what the app asked so far, once the main thread has shown it (none may be shown).</summary>
         static void answerPermission(string answer)
         {
@@ -82,11 +74,7 @@ namespace MusicReader5.Tests
             return records.Last();
         }
 
-        static readonly object bridgeObject = Activator.CreateInstance(appType("COMMON.UI.Browser.JSAPPAccess"));
-
-        static string bridge(string argument) => (string)call(bridgeObject, "callFunction", argument);
-
-        static string player(string function) => bridge("MUSICPLAYER?function=" + function);
+        static string player(string function) => BridgeTests.bridge("MUSICPLAYER?function=" + function);
 
         /// <summary>A file of the library in its Music folder, as the pages add one.</summary>
         static long song(string name, Action<string> write)
@@ -133,17 +121,17 @@ namespace MusicReader5.Tests
             Assert.All(take(recorder, 700, "Denied"), s => Assert.True(Math.Abs(s) < 1));
 
             // The tuner's page is on top, as when the page starts the tuner.
-            bridge("BROWSER?path=settings%2Fscreen.htm");
+            BridgeTests.bridge("BROWSER?path=settings%2Fscreen.htm");
             lock (BridgeTests.output)
                 BridgeTests.output.Clear();
-            Assert.Equal("called", bridge("ACTION?name=Tuner%20Listen%20Start"));
-            drain();
+            Assert.Equal("called", BridgeTests.bridge("ACTION?name=Tuner%20Listen%20Start"));
+            BridgeTests.drain();
             answerPermission("grant");
             // Started before the answer, the tuner heard nothing: started again, it hears the microphone.
-            bridge("ACTION?name=Tuner%20Listen");
-            bridge("ACTION?name=Tuner%20Listen%20Start");
+            BridgeTests.bridge("ACTION?name=Tuner%20Listen");
+            BridgeTests.bridge("ACTION?name=Tuner%20Listen%20Start");
             BridgeTests.waitForOutput("script tuner_fire(");
-            bridge("ACTION?name=Tuner%20Listen");
+            BridgeTests.bridge("ACTION?name=Tuner%20Listen");
             Match fired;
             lock (BridgeTests.output)
                 fired = Regex.Match(BridgeTests.output.ToString(), @"script tuner_fire\(([\d.]+), (\d+), (-?\d+)\)");
@@ -175,7 +163,7 @@ namespace MusicReader5.Tests
             Assert.Equal("OK", player("SONG&value=" + wav));
             Assert.Equal("2000", player("DURATION"));
             int before = Speaker.Played().Length;
-            Assert.Equal("called", bridge("ACTION?name=Musicplayer%20Play-Pause"));
+            Assert.Equal("called", BridgeTests.bridge("ACTION?name=Musicplayer%20Play-Pause"));
             waitFor(() => Speaker.Played().Length > before);
             Assert.EndsWith("song.wav", Speaker.Played().Last().Source);
 
@@ -186,8 +174,8 @@ namespace MusicReader5.Tests
             Assert.Equal("500", player("DURATION"));
             MusicPlayer.getInstance().playPause();
             Assert.EndsWith("player take.wav", Speaker.Played().Last().Source);
-            Assert.Equal("called", bridge("ACTION?name=Musicplayer%20Stop"));
-            drain();
+            Assert.Equal("called", BridgeTests.bridge("ACTION?name=Musicplayer%20Stop"));
+            BridgeTests.drain();
             Assert.Equal("Stopped", player("STATE"));
             Assert.Equal("500", player("DURATION"));
             Assert.Equal("OK", player("SONG&value=" + wav));

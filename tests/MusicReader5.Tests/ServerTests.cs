@@ -78,21 +78,19 @@ namespace MusicReader5.Tests
         [Fact]
         public void GetFileAndTheBridgeReadTheDocumentsFolderAndTheAssets()
         {
-            object bridge = Activator.CreateInstance(typeof(ServerStarter).Assembly.GetType("COMMON.UI.Browser.JSAPPAccess", true));
-            string call(string argument, string method = "callFunction") => (string)bridge.GetType().GetMethod(method).Invoke(bridge, new object[] { argument });
             byte[] pdf = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Assets", "Dummy.pdf"));
             Assert.Equal(HttpStatusCode.OK, post("/UPLOAD/Sheet%20Music/server%20get.pdf", pdf).StatusCode);
             Assert.Equal(pdf, http.GetByteArrayAsync(local("/GET_FILE/Sheet%20Music/server%20get.pdf")).Result);
-            Assert.Equal(Convert.ToBase64String(pdf), call("GETBASE64FILE?uri=" + Uri.EscapeDataString("/Sheet Music/server get.pdf")));
+            Assert.Equal(Convert.ToBase64String(pdf), BridgeTests.bridge("GETBASE64FILE?uri=" + Uri.EscapeDataString("/Sheet Music/server get.pdf")));
             File.WriteAllText(FolderConfig.getAbsolutePath("Temp/server get.txt"), "a text file");
-            Assert.Equal("a text file", call("/Temp/server get.txt", "getTextFile"));
+            Assert.Equal("a text file", BridgeTests.bridge("/Temp/server get.txt", "getTextFile"));
             Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Assets", "menu", "menu.htm")), http.GetByteArrayAsync(local("/menu/menu.htm")).Result);
 
             Assert.Equal(HttpStatusCode.NotFound, http.GetAsync(local("/GET_FILE/Temp/none.pdf")).Result.StatusCode);
             File.WriteAllText(Path.Combine(FolderConfig.getRootDocumentFolder(), "..", "server-test-outside"), "outside");
             Assert.Equal(HttpStatusCode.NotFound, http.GetAsync(local("/GET_FILE/..%2Fserver-test-outside")).Result.StatusCode);
-            Assert.Null(call("GETBASE64FILE?uri=/Temp/none.pdf"));
-            Assert.Equal("", call("/Temp/none.txt", "getTextFile"));
+            Assert.Null(BridgeTests.bridge("GETBASE64FILE?uri=/Temp/none.pdf"));
+            Assert.Equal("", BridgeTests.bridge("/Temp/none.txt", "getTextFile"));
         }
 
         [Fact]

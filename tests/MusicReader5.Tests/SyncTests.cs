@@ -22,7 +22,6 @@ namespace MusicReader5.Tests
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         static readonly Type clientType = typeof(SqliteDbSyncProvider).Assembly.GetType("SqlSync.SyncClient", true);
         static readonly string s3 = Environment.GetEnvironmentVariable("MUSICREADER_S3");
-        static readonly object bridgeObject = Activator.CreateInstance(typeof(ServerStarter).Assembly.GetType("COMMON.UI.Browser.JSAPPAccess", true));
 
         public SyncTests()
         {
@@ -31,8 +30,6 @@ namespace MusicReader5.Tests
             // The sync's bucket, as its owner made it on Amazon's S3.
             http.PutAsync(s3 + "/musicreader-sync-eu1", null).Wait();
         }
-
-        static string bridge(string argument, string method = "callFunction") => (string)bridgeObject.GetType().GetMethod(method).Invoke(bridgeObject, new object[] { argument });
 
         static string serviceUrl(string account) => FolderConfig.getOutsideURL("https://www.sync-server.example/mrsync/sync.php?identityId=" + account);
 
@@ -76,13 +73,10 @@ namespace MusicReader5.Tests
             }
         }
 
-        /// <summary>Signs the app in through /STARTLOGIN/ (the sign-in stand-in signs in whoever asks); gives the account.</summary>
+        /// <summary>Signs the app in as the account tests do; gives the account.</summary>
         static string signIn(string email)
         {
-            waitFor(() => !(bool)typeof(ServerStarter).Assembly.GetType("MusicReader5.AuthenticationHandler", true).GetMethod("authInProgress").Invoke(null, null), "no other sign-in");
-            Assert.Equal("DONE", bridge("LOGOUT"));
-            http.GetAsync("http://127.0.0.1:" + ServerStarter.port + "/STARTLOGIN/?page=PAGES/account_settings/screen.htm&action=signed_in&loginType=email&accountAction=create_account&email=" + Uri.EscapeDataString(email)).Wait();
-            waitFor(() => Settings.getString(Settings.user_email_string, "") == email && Settings.getString(Settings.aws_identityId_string, "") != "", "signed in");
+            AccountTests.signIn(email);
             return Settings.getString(Settings.aws_identityId_string, "");
         }
 
@@ -91,7 +85,7 @@ namespace MusicReader5.Tests
         {
             Thread.Sleep(1100);
             Settings.setString(Settings.sync_progress_string, "");
-            Assert.Equal("called", bridge("ACTION?name=Sync%20Library"));
+            Assert.Equal("called", BridgeTests.bridge("ACTION?name=Sync%20Library"));
             waitFor(() => Settings.getString(Settings.sync_progress_string, "").Contains("Synchronization Completed"), "Sync Library completes");
         }
 
@@ -102,8 +96,8 @@ namespace MusicReader5.Tests
         {
             string account = signIn("sync-" + Guid.NewGuid().ToString("N") + "@example.org");
             long piece = DatabaseAccess.generateUniqueID(), first = DatabaseAccess.generateUniqueID(), second = DatabaseAccess.generateUniqueID();
-            bridge("INSERT INTO bookmark (id, name, piece_id, page, x) VALUES (" + first + ", 'Sonata ''Pathétique''', " + piece + ", 3, 0.25)", "sqlQuery");
-            bridge("INSERT INTO bookmark (id, name, piece_id, page, x) VALUES (" + second + ", 'Coda', " + piece + ", 9, 0.5)", "sqlQuery");
+            BridgeTests.bridge("INSERT INTO bookmark (id, name, piece_id, page, x) VALUES (" + first + ", 'Sonata ''Pathétique''', " + piece + ", 3, 0.25)", "sqlQuery");
+            BridgeTests.bridge("INSERT INTO bookmark (id, name, piece_id, page, x) VALUES (" + second + ", 'Coda', " + piece + ", 9, 0.5)", "sqlQuery");
             syncApp();
 
             Device b = new Device(account);
