@@ -9,7 +9,6 @@ using Cocos2D;
 using COMMON.VIEW.DisplayMode.Controllers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Input.Touch;
 using MusicReader5_DB;
 using MusicReader_Common.COMMON.UTILS;
 using PdfSharp.Drawing;
@@ -515,23 +514,7 @@ namespace MusicReader5.Tests
         /// <summary>Two fingers around (x, y), d1 apart at first and d2 apart at last, in ten steps.</summary>
         static void pinch(float x, float y, float d1, float d2)
         {
-            touch(TouchLocationState.Pressed, (1, x - d1 / 2, y), (2, x + d1 / 2, y));
-            float d = d1;
-            for (int i = 1; i <= 10; i++)
-            {
-                d = d1 + (d2 - d1) * i / 10;
-                touch(TouchLocationState.Moved, (1, x - d / 2, y), (2, x + d / 2, y));
-            }
-            touch(TouchLocationState.Released, (1, x - d / 2, y), (2, x + d / 2, y));
-        }
-
-        static void touch(TouchLocationState state, params (int id, float x, float y)[] fingers)
-        {
-            foreach (var f in fingers)
-            {
-                TouchPanel.AddEvent(100 + f.id, state, new Vector2(f.x, f.y));
-            }
-            Thread.Sleep(30);
+            Host.Program.Execute(FormattableString.Invariant($"pinch {x} {y} {d1} {d2}"));
         }
 
         static MainInterfaceScene scene()
