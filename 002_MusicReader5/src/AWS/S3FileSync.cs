@@ -41,6 +41,7 @@ namespace AWS
         static DateTime expirationTime = DateTime.Now;
 
         static List<string> processed_paths = new List<string>();
+        static readonly object processed_paths_lock = new object();
         static string processed_paths_log_file = Path.Combine(FolderConfig.getTempFolder(), "processed_paths_log_file");
 
         static List<Task<bool>> tasks_upload_small = new List<Task<bool>>();
@@ -236,7 +237,7 @@ namespace AWS
             tasks_large.Clear();
             tasks_small.Clear();
 
-            processed_paths.Sort();
+            lock (processed_paths_lock) { processed_paths.Sort(); }
             List<string> localKeys = localFiles.Keys.ToList();
             localKeys.Sort();
 
@@ -291,7 +292,7 @@ namespace AWS
                                 {
                                     doDownload = true;
                                 }
-                                else if(!processed_paths.Contains(path))
+                                else if(!isProcessed(path))
                                 {
                                     // do extra request to confirm DB entry is really newer or of different size
                                     GetObjectRequest request = new GetObjectRequest();
@@ -329,7 +330,7 @@ namespace AWS
                     }
                     
                     // make sure first check if file has already been processed
-                    if((doDownload || doUpload) && processed_paths.Contains(path))
+                    if((doDownload || doUpload) && isProcessed(path))
                     {
                         doDownload = false;
                         doUpload = false;
@@ -482,7 +483,8 @@ namespace AWS
         {
             try
             {
-                string json = JsonConvert.SerializeObject(processed_paths);
+                string json;
+                lock (processed_paths_lock) { json = JsonConvert.SerializeObject(processed_paths); }
                 if (json != null && json.Length > 0)
                 {
                     Stream processed_paths_file = File.Open(processed_paths_log_file, FileMode.Create, FileAccess.Write);
@@ -498,6 +500,11 @@ namespace AWS
             {
 
             }
+        }
+
+        private static bool isProcessed(string path)
+        {
+            lock (processed_paths_lock) { return processed_paths.Contains(path); }
         }
 
         private static void retrieveRemoteFiles(List<FileRecord> remoteObjects)
@@ -666,7 +673,10 @@ namespace AWS
                 // Only start upload of multipart sequential if all small files are uploaded
                 await waitTaskQueue(tasks_upload_large, 0);
                 await waitTaskQueue(tasks_upload_small, 0);
-                await task;
+                if (!await task)
+                {
+                    return false;
+                }
             }
             else if(filesize > 100000) // more than 100KB
             { 
@@ -755,7 +765,7 @@ namespace AWS
                 // exception.
                 if ((int)StatusCode == 200)
                 {
-                    processed_paths.Add(key);
+                    lock (processed_paths_lock) { processed_paths.Add(key); }
 
                     disposeRequest(r);
                     resp = null;
@@ -933,7 +943,7 @@ namespace AWS
             bool success = t.Result;
             t.Dispose();
 
-            processed_paths.Add(key);
+            lock (processed_paths_lock) { processed_paths.Add(key); }
 
             return success;
         }
