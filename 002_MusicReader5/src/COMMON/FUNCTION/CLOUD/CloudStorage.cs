@@ -265,10 +265,12 @@ namespace COMMON.FUNCTION.CLOUD
     }
 
     public String hasConfiguration() {
+        settings.TryGetValue("token", out String staleToken);
         if (settings.ContainsKey("expiration")&&refreshTokenNeeded()) {
-            // The token is cleared while a refresh is running, so the caller sees REFRESH rather
-            // than a stale YES.
-            settings["token"] = null;
+            // The old token is cleared while a refresh is running, so the caller sees REFRESH rather
+            // than a stale YES. A token already replaced by the refresh is kept.
+            if (settings.TryGetValue("token", out String currentToken) && currentToken == staleToken)
+                settings["token"] = null;
             return "REFRESH";
         }
         if (settings.ContainsKey("token")&& settings["token"] != null)
