@@ -124,7 +124,14 @@ namespace COMMON.FUNCTION.CLOUD
         };
 
             // Send the token exchange request
-            await sendExchangeRequestAsync(formData);
+            try
+            {
+                await sendExchangeRequestAsync(formData);
+            }
+            catch (Exception e)
+            {
+                DebugPrinter.printToConsole("OneDrive - Authorization code exchange failed - " + e.Message);
+            }
         }
 
         private async System.Threading.Tasks.Task sendExchangeRequestAsync(Dictionary<string, string> formData)
@@ -259,7 +266,14 @@ namespace COMMON.FUNCTION.CLOUD
             };
 
             // Send the token exchange request
-            await sendExchangeRequestAsync(formData);
+            try
+            {
+                await sendExchangeRequestAsync(formData);
+            }
+            catch (Exception e)
+            {
+                DebugPrinter.printToConsole("OneDrive - Authorization code exchange failed - " + e.Message);
+            }
         }
 
     }

@@ -100,9 +100,8 @@ protected override async Task<FileFolderList> getFileFolderList(string path)
             }
 
                 nextPageToken = result.NextPageToken;
-            // Stops on a short page even when a next-page token is present, which assumes full
-            // pages of 1000.
-            flag2 = filesA.Length >= 1000 && nextPageToken != null;
+            // Continues while the service returns a next-page token, whatever the page size.
+            flag2 = nextPageToken != null;
             }
 
         return new FileFolderList(
@@ -206,10 +205,11 @@ protected override async Task<FileFolderList> getFileFolderList(string path)
         }
 
         /// <summary>
-        /// async void: exceptions are not seen by the caller, and it returns before the tokens are
-        /// stored.
+        /// async void: it returns before the tokens are stored, and a failed exchange is only
+        /// logged.
         /// </summary>
         private async void performCodeExchangeAsync(String code) {
+            try {
 
                 // Request the token exchange at Google Authorization Server.
             String code_verifier = settings["code_verifier"];
@@ -227,6 +227,9 @@ protected override async Task<FileFolderList> getFileFolderList(string path)
                 );
 
                 await sendExchangeRequestAsync(tokenRequestBody);
+            } catch (Exception e) {
+                MusicReader5.DebugPrinter.printToConsole("Google Drive - Authorization code exchange failed - " + e.Message);
+            }
             }
 
         private async Task sendExchangeRequestAsync(string tokenRequestBody)
