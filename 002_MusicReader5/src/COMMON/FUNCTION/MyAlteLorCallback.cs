@@ -53,9 +53,9 @@ namespace COMMON.FUNCTION
                 }
             }
 
-            // Once the saved pedal for this type is connected, searching stops. The indexer throws
-            // if no pedal is saved for this type, unlike the ContainsKey checks used elsewhere.
-            if (AlteLorDirect.devicesList[type.Name()].Equals(p0.MacAddress))
+            // Once the saved pedal for this type is connected, searching stops. Nothing is done
+            // if no pedal is saved for this type, as with the ContainsKey checks used elsewhere.
+            if (AlteLorDirect.devicesList.ContainsKey(type.Name()) && AlteLorDirect.devicesList[type.Name()].Equals(p0.MacAddress))
             {
                 AlteLorDirect.stopSearchForPedal(type);
             }
