@@ -102,10 +102,17 @@ namespace COMMON.UI
 			}
 			else if (mode == display_fullscreen)
 			{
-				CCSize size = calculateScreenSize(true);
+				CCSize size = calculateScreenSize(scale);
 				if (ScreenUtils.usesTwoScreens()) size.Width = size.Width / 2;
 
 				rect = new CCRect(0, 0, size.Width, size.Height);
+			}
+			else if (mode == display_fullscreen_minus_topmenu)
+			{
+				rect = browser.calculateMenuLocation(scale);
+				CCSize size = calculateScreenSize(scale);
+				if (ScreenUtils.usesTwoScreens()) size.Width = size.Width / 2;
+				rect = new CCRect(0, rect.Size.Height, size.Width, size.Height - rect.Size.Height);
 			}
 
 			return rect;
@@ -241,7 +248,7 @@ namespace COMMON.UI
 			float height = ((float)bottomMenuHeight * minSize) / 800f;
 
 
-			float y = size.Height - bottomMenuHeight;
+			float y = size.Height - height;
 
 			return new CCRect(0, (float)y, (float)width, (float)height);
 		}
