@@ -172,21 +172,29 @@ namespace COMMON.UI.Browser
 			{
 				if (mediaType == null)
 				{			
-					Task<HttpResponseMessage> t = (new HttpClient(new IgnoreInvalidSSLCertificatesHandler())).GetAsync(new System.Uri(url), HttpCompletionOption.ResponseHeadersRead);
-					t.Wait();
-					String content_type = t.Result.Content.Headers.ContentType.ToString();
-					if ((!content_type.Contains("pdf")) && (!content_type.Contains("mp3")) && (!content_type.Contains("mpeg")) && (!content_type.Contains("audio")))
+					String content_type;
+					try
+					{
+						Task<HttpResponseMessage> t = (new HttpClient(new IgnoreInvalidSSLCertificatesHandler())).GetAsync(new System.Uri(url), HttpCompletionOption.ResponseHeadersRead);
+						t.Wait();
+						content_type = t.Result.Content.Headers.ContentType?.ToString();
+					}
+					catch (Exception)
+					{
+						return false;
+					}
+					if ((content_type == null) || ((!content_type.Contains("pdf")) && (!content_type.Contains("mp3")) && (!content_type.Contains("mpeg")) && (!content_type.Contains("audio"))))
 					{						
 						return false;
 					}
 				}
 				if (isPDF)
 				{
-					BrowserWindow.Instance().doJavascript("downloadDetected(\"" + url + "\",\"pdf\")");
+					BrowserWindow.Instance().doJavascript("downloadDetected(" + InternalWebViewClient.ToJsStringLiteral(url) + ",\"pdf\")");
 				}
 				else  if (isMp3)
 				{
-					BrowserWindow.Instance().doJavascript("downloadDetected(\"" + url + "\",\"mp3\")");
+					BrowserWindow.Instance().doJavascript("downloadDetected(" + InternalWebViewClient.ToJsStringLiteral(url) + ",\"mp3\")");
 				}
 				return true;
 			}

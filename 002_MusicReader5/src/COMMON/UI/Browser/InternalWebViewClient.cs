@@ -39,7 +39,7 @@ namespace COMMON.UI.Browser
 			}
 		}
 
-		private static string ToJsStringLiteral(string value)
+		internal static string ToJsStringLiteral(string value)
 		{
 			value = value ?? "";
 			var sb = new System.Text.StringBuilder(value.Length + 2);
