@@ -270,13 +270,13 @@ namespace MusicReader5 {
         }
              
 
-        // Only the camera request is handled here; it grants the resources the web page asked for,
-        // or denies them when the result is empty or refused. Every other request code goes to
-        // Xamarin.Essentials.
+        // Only the camera request is handled here; it grants the camera when the web page asked
+        // for it, or denies the request when the result is empty or refused. Every other request
+        // code goes to Xamarin.Essentials.
         public override async void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults) {
              if (requestCode == MY_PERMISSION_REQUEST_CAMERA) {
-                 if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted) {
-                     camera_request.Grant(camera_request.GetResources());
+                 if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted && Array.IndexOf(camera_request.GetResources(), PermissionRequest.ResourceVideoCapture) > -1) {
+                     camera_request.Grant(new string[] { PermissionRequest.ResourceVideoCapture });
                  }
                  else {
                      camera_request.Deny();

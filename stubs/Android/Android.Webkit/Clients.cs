@@ -55,6 +55,8 @@ namespace Android.Webkit
     [Register("android/webkit/PermissionRequest", DoNotGenerateAcw = true)]
     public class PermissionRequest : Java.Lang.Object
     {
+        public const string ResourceVideoCapture = "android.webkit.resource.VIDEO_CAPTURE";
+
         readonly string[] resources;
 
         internal PermissionRequest(string[] resources)

@@ -148,7 +148,7 @@ namespace Android.Webkit
             if (view == null)
                 throw new InvalidOperationException("no page is shown");
             if (what == "camera")
-                view.webChromeClient.OnPermissionRequest(new PermissionRequest(new[] { "android.webkit.resource.VIDEO_CAPTURE" }));
+                view.webChromeClient.OnPermissionRequest(new PermissionRequest(new[] { PermissionRequest.ResourceVideoCapture }));
             else if (what != "file")
                 throw new ArgumentException("page file or page camera");
             else if (!view.webChromeClient.OnShowFileChooser(view, new PageFileInput(), new PageFileChooserParams()))

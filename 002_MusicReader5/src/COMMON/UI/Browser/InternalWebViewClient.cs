@@ -124,7 +124,14 @@ namespace COMMON.UI.Browser
 				AndroidX.Core.App.ActivityCompat.RequestPermissions(MusicReader5.MRActivity.instance, new string[] { global::Android.Manifest.Permission.Camera }, MusicReader5.MRActivity.MY_PERMISSION_REQUEST_CAMERA);
 			}
 			else {
-				request.Grant(request.GetResources());
+				if (Array.IndexOf(request.GetResources(), PermissionRequest.ResourceVideoCapture) > -1)
+				{
+					request.Grant(new string[] { PermissionRequest.ResourceVideoCapture });
+				}
+				else
+				{
+					request.Deny();
+				}
 			}
 		}
 
