@@ -201,7 +201,7 @@ namespace COMMON.UI.Browser
                 else if (function_type == "PRINT_URL")
                 {
 
-                    MainThreadScheduler.schedule(() =>
+                    MainThreadScheduler.schedule(async () =>
                     {
                         String url = variables["url"];
 
@@ -223,8 +223,8 @@ namespace COMMON.UI.Browser
                         {
                             Console.WriteLine("Error Retrieve 301 Redirect: "+e.Message);
                         }
+                        await ((MRActivity)MRActivity.instance).printPDFURL(url);
                     });
-                    ((MRActivity)MRActivity.instance).printPDFURL(variables["url"]).Wait();
                     return "called";
 
                 }
