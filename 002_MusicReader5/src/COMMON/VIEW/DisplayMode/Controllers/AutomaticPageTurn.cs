@@ -180,9 +180,12 @@ namespace COMMON.VIEW.DisplayMode.Controllers
 			if (paused)
 			{
                 paused = false;
-                timer = new Timer(TimerEnded, null, (currentPageDelay - timerElapsed) * 1000, -1);
-                timerStarted = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeSeconds() - timerElapsed;
-                return true;
+                if (currentPageDelay > 0)
+                {
+                    timer = new Timer(TimerEnded, null, (currentPageDelay - timerElapsed) * 1000, -1);
+                    timerStarted = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeSeconds() - timerElapsed;
+                    return true;
+                }
             }
 			if (currentPageDelay == 0)
 			{
