@@ -213,9 +213,16 @@ namespace EmbeddedWebServer
                         }
                         if (line.StartsWith("Cookie: "))
                         {
-                            String[] split = line.Substring(8).Split('=');
-                            cookies.Remove(split[0]);
-                            cookies.Add(split[0], split[1]);
+                            foreach (String cookie in line.Substring(8).Split(';'))
+                            {
+                                String[] split = cookie.Trim().Split(new char[] { '=' }, 2);
+                                if (split[0].Length == 0)
+                                {
+                                    continue;
+                                }
+                                cookies.Remove(split[0]);
+                                cookies.Add(split[0], split.Length > 1 ? split[1] : "");
+                            }
                         }
                         else if (line.StartsWith("Content-Type: "))
                         {
