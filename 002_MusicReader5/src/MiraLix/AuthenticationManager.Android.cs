@@ -21,9 +21,11 @@ namespace MiraLix
             string suffix = "&";
             String intentUrl = this.Intent.Data.ToString();
             intentUrl = intentUrl.Substring(intentUrl.IndexOf(prefix) + prefix.Length);
-            intentUrl = intentUrl.Substring(0, intentUrl.IndexOf(suffix));
+            int suffixIndex = intentUrl.IndexOf(suffix);
+            if (suffixIndex >= 0)
+                intentUrl = intentUrl.Substring(0, suffixIndex);
 
-            COMMON.UI.AuthenticationWindow.Instance().doJavascript("finishOAuth(\"" + intentUrl + "\");");
+            COMMON.UI.AuthenticationWindow.Instance().doJavascript("finishOAuth(" + COMMON.UI.Browser.InternalWebViewClient.ToJsStringLiteral(intentUrl) + ");");
 
             var intel = new Intent(this, typeof(MusicReader5.MRActivity));
             intel.SetFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
