@@ -343,6 +343,7 @@ namespace MusicReader5
             if (newImage != null)
             {
                 selected = newImage;
+                newImage = null;
             }
             if (selected != null)
             {
