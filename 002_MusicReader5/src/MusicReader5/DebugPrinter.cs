@@ -98,7 +98,14 @@ namespace MusicReader5
                     text_lines = line_queue.ToArray();
                     line_queue.Clear();
                 }
-                await writeToLog(text_lines);
+                try
+                {
+                    await writeToLog(text_lines);
+                }
+                catch (System.Exception)
+                {
+                    writingInProgress = false;
+                }
 
             }
             catch (System.Exception exc)
@@ -137,7 +144,7 @@ namespace MusicReader5
 
 
                 }
-                writeToLog(text_lines);
+                await writeToLog(text_lines);
             }
             else
             {
