@@ -1126,9 +1126,9 @@ namespace MusicReader5
                 long last_stroke_millis = DatabaseAccess.currentTimeMillis() - last_touch_down;
                 List<CCPoint> points = currentStroke.getPoints();
 
-                // The rate divides by the stroke duration in ms. This divides by zero if the touch
-                // lasted under 1 ms.
-                DebugPrinter.printToConsole("Point Rate:" + points.Count + "/" + last_stroke_millis + " =" + ((1000 * points.Count) / last_stroke_millis));
+                // The rate divides by the stroke duration in ms. A touch under 1 ms is counted as
+                // 1 ms.
+                DebugPrinter.printToConsole("Point Rate:" + points.Count + "/" + last_stroke_millis + " =" + ((1000 * points.Count) / Math.Max(1L, last_stroke_millis)));
                 this.endStroke();
             }
 
