@@ -88,6 +88,10 @@ namespace MusicReader5
         {
             DebugPrinter.printToConsole("GET PAGE::" + vpage);
             PageContent pageContent = preparePage(vpage, width, height, cache, enlargeForCrop);
+            if (pageContent == null)
+            {
+                return null;
+            }
             if (!cache)
             {
                 // A page requested without caching is dropped from the cache after it is built, so

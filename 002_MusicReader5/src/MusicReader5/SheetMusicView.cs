@@ -42,7 +42,7 @@ namespace MusicReader5
             int width = (int)ContentSize.Width;
             int height = (int)ContentSize.Height;
             PageContent content = file.getPage(vpage, width, height, true, false);
-            if (content.pageSprite == null)
+            if (content == null || content.pageSprite == null)
             {
                 DebugPrinter.printToConsole("Couldn't load page sprite.");
                 return;
