@@ -291,7 +291,7 @@ namespace MusicReader5 {
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent intent) {
             // The browser's file-chooser callback must receive exactly one value and then be
             // cleared, or later file inputs will not open; every path below either returns before
-            // using it or reaches the final reset.
+            // using it or clears it after use.
             if (requestCode == MyWebChromeClient.FILECHOOSER_RESULTCODE) {
                 if (null == MyWebChromeClient.mUploadMessage)
                     return;
@@ -303,6 +303,7 @@ namespace MusicReader5 {
                     if (result == null && (intent == null || intent.ClipData == null)) {
                         MyWebChromeClient.mUploadMessage.OnReceiveValue(result);
                         BrowserWindow.Instance().doJavascript("androidFileChooserCancel()");
+                        MyWebChromeClient.mUploadMessage = null;
                         return;
                     }
                     Uri[] uris = { };
