@@ -670,8 +670,8 @@ namespace MusicReader5
                     {
                         DebugPrinter.printToConsole("Touch Ended2:" + touches[0].Location.X.ToString() + "-" + this.ContentSize.ToString() + "-" + this.ContentSizeInPixels.ToString());
                         // A tap on the left half goes back a page and the right half goes forward.
-                        // The comparison uses the pixel width, not the point width.
-                        if (touches[0].Location.X < this.ContentSizeInPixels.Width / 2)
+                        // The comparison uses the point width, not the pixel width.
+                        if (touches[0].Location.X < this.ContentSize.Width / 2)
                             DisplayMode.currentMode().previousPage();
                         else
                             DisplayMode.currentMode().nextPage();
