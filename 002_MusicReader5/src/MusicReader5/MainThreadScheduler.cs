@@ -13,14 +13,15 @@ namespace MusicReader5
 
         public static void schedule(Action a)
         {
-            t.Add(a);
+            lock (t) t.Add(a);
             AppControl.resumeFor(AppControl.resumeTime);
         }
 
         public static void runAction()
         {
             // Iterates over a snapshot, so actions scheduled while running wait for a later frame.
-            Action[] cp = t.ToArray();
+            Action[] cp;
+            lock (t) cp = t.ToArray();
             long start = DateTimeOffset.Now.ToUnixTimeMilliseconds();
             foreach (Action a in cp)
             {
@@ -33,8 +34,9 @@ namespace MusicReader5
                     DebugPrinter.printToConsole(e.Message + " - " + e.StackTrace);
                 }
                 // Each action is removed even if it threw, so a failing action is not retried.
-                t.Remove(a);
-                if (t.Count > 0)
+                bool more;
+                lock (t) { t.Remove(a); more = t.Count > 0; }
+                if (more)
                 {
                     // After about 150 ms the rest is left for later frames, and the loop is kept
                     // awake to run them.
