@@ -462,7 +462,7 @@ namespace MusicReader5
             float xnew = 0; if (x < 0) xnew = (float)Math.Abs(x) / currRect.Size.Width;
             // BoundingBox y is from the bottom, while crop fractions are from the top, so the
             // clipped amount above the visible part is converted into a top offset.
-            float ynew = 0; if (y < 0) ynew = (float)Math.Abs(h + y - intRect.Height) / currRect.Size.Height;
+            float ynew = (float)Math.Abs(h + y - Math.Max(y, 0f) - intRect.Height) / currRect.Size.Height;
 
             //Determine the scale of the width and height that did not get clipped
             float wnew = intRect.Width / currRect.Size.Width;
