@@ -528,19 +528,24 @@ namespace MusicReader5
         }
 
         int waited = 0;
+        System.Collections.Generic.List<System.Threading.Tasks.Task> pendingPenCallbacks = new System.Collections.Generic.List<System.Threading.Tasks.Task>();
         /// <summary>
         /// Ends pen mode after a delay on a background task. It waits up to 2 s, or 10 s if the
         /// menu is to be restored, checking every 50 ms.
         /// </summary>
         public void deactivatePen(System.Threading.Tasks.Task callback)
         {
-            if (endPenActivation)
+            lock (pendingPenCallbacks)
             {
-                // A second call while waiting resets the counter and extends the wait.
-                waited = 0;
-                return;
+                if (endPenActivation)
+                {
+                    // A second call while waiting resets the counter and extends the wait.
+                    waited = 0;
+                    if (callback != null) pendingPenCallbacks.Add(callback);
+                    return;
+                }
+                endPenActivation = true;
             }
-            endPenActivation = true;
             System.Threading.Tasks.Task wait = new System.Threading.Tasks.Task(() => {
  
                 int maxTimeToWait = 2000;
@@ -574,9 +579,17 @@ namespace MusicReader5
                     toolForPieceID = PlayListManager.getCurrentFile().piece_id;
 
                     penActive = false;
-                    endPenActivation = false;
                     // callback must be an unstarted Task; it is started here.
                     if (callback != null) callback.Start();
+                    lock (pendingPenCallbacks)
+                    {
+                        endPenActivation = false;
+                        foreach (System.Threading.Tasks.Task pending in pendingPenCallbacks)
+                        {
+                            pending.Start();
+                        }
+                        pendingPenCallbacks.Clear();
+                    }
                 }
             });
             wait.Start();
