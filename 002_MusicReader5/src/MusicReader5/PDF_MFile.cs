@@ -86,9 +86,9 @@ namespace MusicReader5
             {
                 d = new Document(); //from Document.cs in LormevikPDFCore
 
-                // GetBuffer may be longer than the data; OpenMem returns 0 on success and any
+                // ToArray holds exactly the data; OpenMem returns 0 on success and any
                 // other value is an error code.
-                int num = d.OpenMem(memoryStream.GetBuffer(), null);
+                int num = d.OpenMem(memoryStream.ToArray(), null);
                 if (num == 0)
                 {
                     DebugPrinter.printToConsole("Load Stream - PDF Pages Count:" + d.PageCount);
@@ -259,6 +259,7 @@ namespace MusicReader5
 			// edit.
 			string newPath = path.Replace(".pdf", "_new.pdf", StringComparison.InvariantCultureIgnoreCase);
             string backupPath = path.Replace(".pdf", "_original.pdf", StringComparison.InvariantCultureIgnoreCase);
+            bool hadBackup = File.Exists(backupPath);
 
 			try
 			{
@@ -280,9 +281,7 @@ namespace MusicReader5
             }
             catch (Exception e)
             {
-                // Restores the backup over the current file on any failure, including failures
-                // after a successful swap.
-                returnToBackup(backupPath, path);
+                returnToBackup(backupPath, path, hadBackup);
                 DebugPrinter.printToConsole("Error rotatePage:" + e.ToString());
                 return false;
             }
@@ -295,6 +294,7 @@ namespace MusicReader5
             string path = System.IO.Path.Combine(FolderConfig.getRootDocumentFolder(), this.loadedFilePath);
             string newPath = path.Replace(".pdf", "_new.pdf", StringComparison.InvariantCultureIgnoreCase);
             string backupPath = path.Replace(".pdf", "_original.pdf", StringComparison.InvariantCultureIgnoreCase);
+            bool hadBackup = File.Exists(backupPath);
 
             int pages_added = 0;
 
@@ -335,7 +335,7 @@ namespace MusicReader5
                 reloadFile();
             }
             catch (Exception e) {
-                returnToBackup(backupPath, path);
+                returnToBackup(backupPath, path, hadBackup);
                 DebugPrinter.printToConsole("Error Append File:" + e.ToString());
                 return false;
             }
@@ -351,6 +351,7 @@ namespace MusicReader5
             string newPath = path.Replace(".pdf", "_new.pdf", StringComparison.InvariantCultureIgnoreCase);
             string tmpPath = path.Replace(".pdf", "_tmp.pdf", StringComparison.InvariantCultureIgnoreCase);
             string backupPath = path.Replace(".pdf", "_original.pdf", StringComparison.InvariantCultureIgnoreCase);
+            bool hadBackup = File.Exists(backupPath);
 
             try
             {
@@ -416,7 +417,7 @@ namespace MusicReader5
             }
             catch (Exception e)
             {
-                returnToBackup(backupPath, path);
+                returnToBackup(backupPath, path, hadBackup);
                 DebugPrinter.printToConsole("Error Append File:" + e.ToString());
                 return false;
             }
@@ -463,8 +464,10 @@ namespace MusicReader5
             f.update();
         }
 
-        void returnToBackup(string backupPath, string path) {
-            if (File.Exists(backupPath))
+        // Restores the backup over the current file on failure when this edit made the backup or
+        // the current file is missing; an older backup would discard the edits made since.
+        void returnToBackup(string backupPath, string path, bool hadBackup) {
+            if (File.Exists(backupPath) && (!hadBackup || !File.Exists(path)))
             {
                 if (File.Exists(path))
                 {
