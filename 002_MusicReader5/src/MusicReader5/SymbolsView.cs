@@ -222,7 +222,7 @@ namespace MusicReader5
 					if (t.Result != null)
 					{
 						CCRect intersectRect = rLayerRelative.Intersection(rImgRelative);
-						Microsoft.Xna.Framework.Rectangle rIntersectTexture = new Microsoft.Xna.Framework.Rectangle((int)intersectRect.MinX - (int)rImgRelative.MinX, (int)intersectRect.MaxY - (int)rImgRelative.MaxY,
+						Microsoft.Xna.Framework.Rectangle rIntersectTexture = new Microsoft.Xna.Framework.Rectangle((int)intersectRect.MinX - (int)rImgRelative.MinX, (int)rImgRelative.MaxY - (int)intersectRect.MaxY,
 							(int)intersectRect.Size.Width, (int)intersectRect.Size.Height);
 						// Scales the clipped layer-space region to texel coordinates; for example,
 						// a 100 px wide image with a 400 px texture makes a 25 px offset into a
@@ -271,6 +271,7 @@ namespace MusicReader5
 			}
 
 			sb.End();
+			sb.Dispose();
 			graphicsDevice.BlendState = oldBlendState;
 			graphicsDevice.DepthStencilState = oldDepthStencilState;
 			graphicsDevice.RasterizerState = oldRasterizerState;
