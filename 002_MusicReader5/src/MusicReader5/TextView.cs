@@ -152,7 +152,8 @@ namespace MusicReader5
 			newAdded = false;
 			foreach (AnnText text in texts)
 			{
-				if (text.getObject (this.ContentSize.Width, this.ContentSize.Height).BoundingBox.ContainsPoint (startPoint))
+				CCLabel textObj = text.getObject (this.ContentSize.Width, this.ContentSize.Height);
+				if (textObj != null && textObj.BoundingBox.ContainsPoint (startPoint))
 				{
 					clearSelection ();
 					selected = text;
@@ -201,7 +202,8 @@ namespace MusicReader5
 			// A text that was just created is not dragged by the same touch that made it.
 			if (selected != null && !newAdded)
 			{
-				if (selected.getObject (this.ContentSize.Width, this.ContentSize.Height).BoundingBox.ContainsPoint (lastPoint))
+				CCLabel selectedObj = selected.getObject (this.ContentSize.Width, this.ContentSize.Height);
+				if (selectedObj != null && selectedObj.BoundingBox.ContainsPoint (lastPoint))
 				{
 					selected.x += (endPoint.X - lastPoint.X) / this.ContentSize.Width;
 					selected.y += (endPoint.Y - lastPoint.Y) / this.ContentSize.Height;
