@@ -447,8 +447,8 @@ namespace MusicReader5_DB
         /// </summary>
         public static int updateStrokeFormat(int limit)
         {
-            Object[] argsOLD = { likeStringOldFormat, limit };
-            SQLiteCommand command = DatabaseAccess.database.CreateCommand("SELECT * FROM `annotation_stroke` WHERE points_json LIKE ? LIMIT ?;", argsOLD);
+            Object[] argsOLD = { likeStringOldFormat, likeStringOldFormatEnd, limit };
+            SQLiteCommand command = DatabaseAccess.database.CreateCommand("SELECT * FROM `annotation_stroke` WHERE points_json LIKE ? AND points_json LIKE ? LIMIT ?;", argsOLD);
             List<AnnStroke> list = command.ExecuteQuery<AnnStroke>();
             int cnt = list.Count;
             foreach (AnnStroke stroke in list)
@@ -539,9 +539,11 @@ namespace MusicReader5_DB
                 long timems = DatabaseAccess.currentTimeMillis();
                 int new_revision = actual_revision + 1;
 
-                if (cleanUpRevisions)
+                String pageKey = piece_id + ":" + page;
+                if (cleanUpRevisions || pendingCleanUpPages.Contains(pageKey))
                 {
                     cleanUpRevisions = false;
+                    pendingCleanUpPages.Remove(pageKey);
                     cleanUpRevisionsOutsideRange(piece_id, page, actual_revision);
                 }
                 long ts = DatabaseAccess.currentTimeMillis();
@@ -574,6 +576,7 @@ namespace MusicReader5_DB
 
         private static object lock_revision = new object();
         public static bool cleanUpRevisions = false;
+        private static HashSet<String> pendingCleanUpPages = new HashSet<String>();
 
         /// <summary>
         /// The rows are copied raw through Mono.Data.Sqlite so every column is carried over
@@ -778,15 +781,20 @@ namespace MusicReader5_DB
             {
                 //There was no revisions. Make a dummy revision to handle
                 AnnStroke str = new AnnStroke(piece_id, page, new_revision, true);
+                str.revision = new_revision;
                 str.addPoint(-1, -1);
                 str.addPoint(-1, -1);
-                str.insert();
+                str.update();
             }
 
             makeRevisionCurrent(piece_id, page, new_revision);
 
             // Pruning is deferred to the next createNewRevision, so redo keeps working until a new
             // edit is made.
+            lock (lock_revision)
+            {
+                pendingCleanUpPages.Add(piece_id + ":" + page);
+            }
             cleanUpRevisions = true;
         }
 
