@@ -56,6 +56,11 @@ namespace Android.Content.Res
         public long StartOffset => 0;
 
         public long Length { get; }
+
+        /// <summary>Nothing is held open: the descriptor names the asset's file.</summary>
+        public void Close()
+        {
+        }
     }
 
     [Register("android/content/res/Resources", DoNotGenerateAcw = true)]

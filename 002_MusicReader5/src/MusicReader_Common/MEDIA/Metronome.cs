@@ -110,6 +110,7 @@ namespace MusicReader_Common.MEDIA
 
             Android.Content.Res.AssetFileDescriptor afd = MusicReader5.MRActivity.instance.Assets.OpenFd(@file);
             mp.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
+            afd.Close();
             mp.PrepareAsync();
             return mp;
         }
