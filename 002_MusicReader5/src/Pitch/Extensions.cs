@@ -27,9 +27,9 @@ namespace Pitch
             }
 
             int fromp1 = fromStart;
-            int fromp2 = fromStart + length ;
+            int fromp2 = fromStart + length - 1;
             int top1 = toStart;
-            int top2 = toStart + length ;
+            int top2 = toStart + length - 1;
 
             if (fromp1 < 0)
             {
