@@ -138,19 +138,10 @@ namespace SqlSync
                 str_pk += " ";
                 str_pk += type;
 
-                string strNewColParam = "";
-
                 // strNew and strNewFullParam use the same expression, so the log insert and the
-                // WHERE of the following UPDATE refer to the same key values.
-                if (type == "INTEGER" && colname != "_sync_node_id_")
-                {
-                    strNewColParam = "NEW.rowid";
-                }
-                else
-                {
-                    strNewColParam = "NEW.";
-                    strNewColParam += colname;
-                }
+                // WHERE of the following UPDATE refer to the same key values. With the node id in
+                // the key, rowid is no alias of an INTEGER key column, so the column itself is used.
+                string strNewColParam = "NEW." + colname;
                 strNew += strNewColParam;
                 strNewFullParam += colname;
                 strNewFullParam += "=";
@@ -181,13 +172,13 @@ namespace SqlSync
             }
 
             // Carries old log rows into the new log. The SELECT names an id column plus the three
-            // timestamps in that order, so the old table must have those. The results of these two
-            // statements are not checked.
+            // timestamps in that order, so the old table must have those. The old table is dropped
+            // only when the copy succeeds.
             if (sqlite.ExecQuery("SELECT name FROM sqlite_master WHERE type='table' AND name='" + table + "_changes_old';").TableResult.Rows.Count > 0)
             {
                 // Sync table dump
-                sqlite.ExecNonQuery("INSERT INTO '" + table + "_changes' SELECT id, createdTime,modifiedTime,deletedTime  FROM '" + table + "_changes_old';");
-                sqlite.ExecNonQuery("DROP TABLE IF EXISTS '" + table + "_changes_old';");
+                if (sqlite.ExecNonQuery("INSERT INTO '" + table + "_changes' SELECT id, createdTime,modifiedTime,deletedTime  FROM '" + table + "_changes_old';"))
+                    sqlite.ExecNonQuery("DROP TABLE IF EXISTS '" + table + "_changes_old';");
             }
 
             // Insert

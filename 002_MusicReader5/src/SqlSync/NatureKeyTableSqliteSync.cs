@@ -95,12 +95,12 @@ namespace SqlSync
 
 
             // The old log must have an id column followed by the three timestamps, in the new
-            // log's column order. Failures of these two statements are ignored.
+            // log's column order. The old table is dropped only when the copy succeeds.
             if (sqlite.ExecQuery("SELECT name FROM sqlite_master WHERE type='table' AND name='" + table + "_changes_old';").TableResult.Rows.Count > 0)
             {
                 // Sync table dump
-                sqlite.ExecNonQuery("INSERT INTO '" + table + "_changes' SELECT id, createdTime,modifiedTime,deletedTime  FROM '" + table + "_changes_old';");
-                sqlite.ExecNonQuery("DROP TABLE IF EXISTS '" + table + "_changes_old';");
+                if (sqlite.ExecNonQuery("INSERT INTO '" + table + "_changes' SELECT id, createdTime,modifiedTime,deletedTime  FROM '" + table + "_changes_old';"))
+                    sqlite.ExecNonQuery("DROP TABLE IF EXISTS '" + table + "_changes_old';");
             }
 
 
