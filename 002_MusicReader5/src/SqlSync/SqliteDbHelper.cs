@@ -23,11 +23,11 @@ namespace SqlSync
 
         /// <summary>
         /// Used as a RemoveAll predicate: it returns true for rows to drop, keeping only rows whose
-        /// last column equals 1.
+        /// last column is non-zero.
         /// </summary>
         public static bool CheckPk(DataRow row)
         {
-            bool isPk = (Convert.ToInt16(row[row.Count - 1]) == 1);
+            bool isPk = (Convert.ToInt16(row[row.Count - 1]) != 0);
             return !isPk;
         }
 
