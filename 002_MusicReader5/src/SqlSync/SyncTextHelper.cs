@@ -143,7 +143,7 @@ namespace SqlSync
                     string assignment = "";
                     for (int i = 2; i < tokens2.Length; i++)
                     {
-                        assignment = assignment + tokens2[i];
+                        assignment = assignment + (i > 2 ? " " : "") + tokens2[i];
                     }
                     client.OnlineInsert(tablename, assignment);
                 }
