@@ -13,6 +13,7 @@ using MusicReader5_DB;
 using MusicReader_Common.COMMON.UTILS;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 using Xunit;
 
 namespace MusicReader5.Tests
@@ -229,6 +230,16 @@ namespace MusicReader5.Tests
             // The saved crop leaves out both ink squares, near the top and the bottom of the page.
             waitShown("1:-1");
 
+            // Panned up until its bottom edge shows, the zoomed page's clipped top stays out of the crop.
+            long panned = addPiece("cropup", new[] { 0, 1 });
+            open(panned, 1, "1:0");
+            pinch(W / 2, H / 2, 200, 600);
+            waitFor(() => scene().isZoomed(), "a pinch zooms the other page");
+            drag(W / 2, H / 2, W / 2, H / 2 - 250);
+            tap(742, 42);
+            waitFor(() => !scene().isZoomed() && crop(panned).crop_h < 0.9, "save keeps the crop of the panned page");
+            Assert.InRange(crop(panned).crop_y, 0.3, 0.45);
+
             setMode(Settings.displaymode_landscape_int, Settings.displaymode_half);
             open(piece, 2, "2:1");
             MusicPageView view = views()[0];
@@ -352,6 +363,15 @@ namespace MusicReader5.Tests
             waitShown("1:5");
             get("/TOPAGE/2");
             waitShown("2:1");
+
+            // An append that fails keeps the pages of the earlier edits, not the first backup.
+            string notPdf = Path.Combine(TestHome.Folder, "notpdf.pdf");
+            File.WriteAllText(notPdf, "not a pdf");
+            using (var http = new System.Net.Http.HttpClient())
+            {
+                Assert.False(http.PostAsync("http://127.0.0.1:" + ServerStarter.port + "/CHANGE_FILE/?piece_id=" + piece + "&action=append", new System.Net.Http.ByteArrayContent(File.ReadAllBytes(notPdf))).Result.IsSuccessStatusCode);
+            }
+            Assert.Equal(4, PdfReader.Open(Path.Combine(FolderConfig.getRootDocumentFolder(), "display/changed.pdf"), PdfDocumentOpenMode.Import).PageCount);
         }
 
         [Fact]
