@@ -27,7 +27,7 @@ namespace MusicReader5.Tests
         static object call(object target, string method, params object[] args) => (target as Type ?? target.GetType()).GetMethod(method).Invoke(target is Type ? null : target, args);
 
         /// <summary>The main thread's pending actions (MainThreadScheduler's queue).</summary>
-        static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("pendingActions", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         static void waitFor(Func<bool> condition, int seconds = 30) => TestHome.waitUntil(condition, seconds, "timed out");
 

@@ -32,7 +32,7 @@ namespace MusicReader5.Tests
         }
 
         /// <summary>The main thread's pending actions (MainThreadScheduler's queue).</summary>
-        static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        static List<Action> queue() => (List<Action>)typeof(MainThreadScheduler).GetField("pendingActions", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         /// <summary>Reads on the main thread, where the pedal SDK reports what its scan finds.</summary>
         static string onMain(Func<string> read)

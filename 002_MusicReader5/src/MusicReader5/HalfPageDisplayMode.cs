@@ -86,10 +86,10 @@ namespace MusicReader5
 			try
 			{
 				MFile f = PlayListManager.getCurrentFile();
-				long nano_1 = DatabaseAccess.currentTimeMillis();
+				long ms_1 = DatabaseAccess.currentTimeMillis();
 				PageOrder page_order = PageOrder.getPageOrder(f.piece_id, getPageNumber()-1 , true);
 				PageTurn pageTurn = page_order.getPageTurn(PageTurn.view_half);
-				long nano_2 = DatabaseAccess.currentTimeMillis();
+				long ms_2 = DatabaseAccess.currentTimeMillis();
 				
 				
 				CCRect screenArea = MainInterfaceScene.sharedInstance.contentArea(); //getScreenSize
@@ -113,9 +113,9 @@ namespace MusicReader5
 				// Maps the split point from whole-page coordinates into the cropped area. With
 				// split 0.5, crop_y 0.1 and crop_h 0.8, the result is 0.5.
 				halfPageHeight = (halfPageHeight - page_order.crop_y)/page_order.crop_h;
-				long nano_3 = DatabaseAccess.currentTimeMillis();
+				long ms_3 = DatabaseAccess.currentTimeMillis();
 				f.preparePage(getPageNumber(), (int)imageSize.Width, (int)imageSize.Height, true, true); 
-				long nano_4 = DatabaseAccess.currentTimeMillis();
+				long ms_4 = DatabaseAccess.currentTimeMillis();
 				//PAGE ANPASSEN:
 				foreach(MusicPageView mpv in MainInterfaceScene.sharedInstance.views)
 				{
@@ -148,7 +148,7 @@ namespace MusicReader5
 				//changes sizes
 				display_page.align = MusicPageView.align_center;
 				
-				long nano_5 = DatabaseAccess.currentTimeMillis();
+				long ms_5 = DatabaseAccess.currentTimeMillis();
                 await display_page.setData(getPageNumber(), f, true);
 				
 				//fill background
@@ -231,7 +231,7 @@ namespace MusicReader5
 				//arrange views array
 				MainInterfaceScene.sharedInstance.views[1] = display_page_old;
 				MainInterfaceScene.sharedInstance.views[0] = display_page;
-				long nano_6 = DatabaseAccess.currentTimeMillis();
+				long ms_6 = DatabaseAccess.currentTimeMillis();
 				
 				
 				CancellationToken cancelled = cancelPreviousPreparePages();	
@@ -271,9 +271,9 @@ namespace MusicReader5
 				
 				t.Start();
 				
-				long nano_10 = DatabaseAccess.currentTimeMillis();
+				long ms_10 = DatabaseAccess.currentTimeMillis();
 				
-				DebugPrinter.printToConsole("HalfPageDisplayMode update():" + (nano_2 - nano_1) + "-" + (nano_3 - nano_2) + "-" + (nano_4-nano_3) + "-" + (nano_5-nano_4) + "-" + (nano_6-nano_5) + "-" + (nano_10-nano_6));
+				DebugPrinter.printToConsole("HalfPageDisplayMode update():" + (ms_2 - ms_1) + "-" + (ms_3 - ms_2) + "-" + (ms_4-ms_3) + "-" + (ms_5-ms_4) + "-" + (ms_6-ms_5) + "-" + (ms_10-ms_6));
 				
 				
 			}

@@ -399,9 +399,9 @@ namespace MusicReader5
             }
             var starttime = DrawingsView.GetCurrentMilli();
             DebugPrinter.printToConsole(starttime + "-Start Prepare Pages");
-            int num = this.getNumberOfPages();
+            int pageCount = this.getNumberOfPages();
             DisplayMode dm = DisplayMode.currentMode();
-            for (int i = 1; i <= num; i++)
+            for (int i = 1; i <= pageCount; i++)
             {
                 // Keeps a window from vpage - step to vpage + 2*step - 1, which leans forward for
                 // page turns. For example, vpage 5 with step 2 keeps pages 3 through 8. Pages that
@@ -420,7 +420,7 @@ namespace MusicReader5
             {
                 return;
             }
-            for (int j = 1; j <= num; j++)
+            for (int j = 1; j <= pageCount; j++)
             {
                 if (vpage - step <= j && j <= vpage + step + (step - 1))
                 {

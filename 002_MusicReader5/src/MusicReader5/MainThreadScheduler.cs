@@ -9,11 +9,11 @@ namespace MusicReader5
     /// </summary>
     public class MainThreadScheduler
     {
-        static List<Action> t = new List<Action>();
+        static List<Action> pendingActions = new List<Action>();
 
         public static void schedule(Action a)
         {
-            lock (t) t.Add(a);
+            lock (pendingActions) pendingActions.Add(a);
             AppControl.resumeFor(AppControl.resumeTime);
         }
 
@@ -21,7 +21,7 @@ namespace MusicReader5
         {
             // Iterates over a snapshot, so actions scheduled while running wait for a later frame.
             Action[] cp;
-            lock (t) cp = t.ToArray();
+            lock (pendingActions) cp = pendingActions.ToArray();
             long start = DateTimeOffset.Now.ToUnixTimeMilliseconds();
             foreach (Action a in cp)
             {
@@ -35,7 +35,7 @@ namespace MusicReader5
                 }
                 // Each action is removed even if it threw, so a failing action is not retried.
                 bool more;
-                lock (t) { t.Remove(a); more = t.Count > 0; }
+                lock (pendingActions) { pendingActions.Remove(a); more = pendingActions.Count > 0; }
                 if (more)
                 {
                     // After about 150 ms the rest is left for later frames, and the loop is kept

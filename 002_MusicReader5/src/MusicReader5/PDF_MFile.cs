@@ -88,13 +88,13 @@ namespace MusicReader5
 
                 // ToArray holds exactly the data; OpenMem returns 0 on success and any
                 // other value is an error code.
-                int num = d.OpenMem(memoryStream.ToArray(), null);
-                if (num == 0)
+                int errorCode = d.OpenMem(memoryStream.ToArray(), null);
+                if (errorCode == 0)
                 {
                     DebugPrinter.printToConsole("Load Stream - PDF Pages Count:" + d.PageCount);
                     return true;
                 }
-                DebugPrinter.printToConsole("PDF File - Load Error Number: " + num + " - " + path);
+                DebugPrinter.printToConsole("PDF File - Load Error Number: " + errorCode + " - " + path);
                 this.loadError(path);
                 return false;
             }

@@ -280,19 +280,19 @@ namespace SqlSync
             public string url;
             public string json_file;
             public string json_text;
-            public object flag;
+            public object userState;
 
             public string response;
         }
 
-        private async void PostJsonAsync(Object flag)
+        private async void PostJsonAsync(Object state)
         {
-            JsonRequestContext jrc = (JsonRequestContext)flag;
+            JsonRequestContext jrc = (JsonRequestContext)state;
             FileStream stream_reader = null;
 
             var url = jrc.url + "&gzip=yes";
 
-            var jrc_flag = jrc.flag;
+            var userState = jrc.userState;
 
             WebApiContrib.Content.CompressedContent content = null;
 
@@ -405,16 +405,16 @@ namespace SqlSync
             {
                 AWS.S3FileSync.setProgress("{{Response from server received}}...", 7, false);
 
-                ProcessResponse(reader_text, jrc_flag);
+                ProcessResponse(reader_text, userState);
             }
             File.Delete(full_temp_path);
             DebugPrinter.printToConsole("Disposing HttpClient...");
         }
 
-        private bool PostJsonFile(string filepath, string url, object flag)
+        private bool PostJsonFile(string filepath, string url, object userState)
         {
             JsonRequestContext jrc = new JsonRequestContext();
-            jrc.flag = flag;
+            jrc.userState = userState;
             jrc.json_file = filepath;
             jrc.url = url;
 
@@ -424,10 +424,10 @@ namespace SqlSync
             return true;
         }
 
-        private bool PostJson(string json, string url, object flag)
+        private bool PostJson(string json, string url, object userState)
         {
             JsonRequestContext jrc = new JsonRequestContext();
-            jrc.flag = flag;
+            jrc.userState = userState;
             jrc.json_text = json;
             jrc.url = url;
 

@@ -84,17 +84,17 @@ namespace MusicReader_Common.MEDIA
         }
 
         /// <summary>
-        /// Re-prepares the player that playSound1 has just moved the index j onto, ready for a
-        /// later first-beat click.
+        /// Re-prepares the player that playSound1 has just moved the index sound1Index onto, ready
+        /// for a later first-beat click.
         /// </summary>
         public static async System.Threading.Tasks.Task prepareSound1()
         {
-            sound1[j] = await prepareMediaPlayer(sound1[j], firstBeatFile);
+            sound1[sound1Index] = await prepareMediaPlayer(sound1[sound1Index], firstBeatFile);
         }
 
         public static async System.Threading.Tasks.Task prepareSound2()
         {
-            sound2[k] = await prepareMediaPlayer(sound2[k], otherBeatFile);
+            sound2[sound2Index] = await prepareMediaPlayer(sound2[sound2Index], otherBeatFile);
         }
 
         /// <summary>
@@ -227,21 +227,21 @@ namespace MusicReader_Common.MEDIA
             return ticks;
         }
 
-        static int j = 0;
+        static int sound1Index = 0;
         private static System.Threading.Tasks.Task sound1Task = null;
         static void playSound1()
         {
-			if (sound1[j] != null)
-				sound1[j].Start();
-            j = (j + 1) % sound1.Length;
+			if (sound1[sound1Index] != null)
+				sound1[sound1Index].Start();
+            sound1Index = (sound1Index + 1) % sound1.Length;
         }
 
-        static int k = 0;
+        static int sound2Index = 0;
         private static System.Threading.Tasks.Task sound2Task = null;
         static void playSound2()
         {
-			sound2[k].Start();
-            k = (k + 1) % sound2.Length;
+			sound2[sound2Index].Start();
+            sound2Index = (sound2Index + 1) % sound2.Length;
         }
     }
 

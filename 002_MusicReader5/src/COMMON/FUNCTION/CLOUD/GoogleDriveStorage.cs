@@ -67,9 +67,9 @@ protected override async Task<FileFolderList> getFileFolderList(string path)
 
         var files = new List<CloudFileInfo>();
         var folders = new List<String>();
-        bool flag2 = true;
+        bool hasMorePages = true;
         string nextPageToken = null;
-        while (flag2) {
+        while (hasMorePages) {
             var result = await client.GetFilesAsync(q, "nextPageToken, files(id , name , modifiedTime, size, mimeType)", 1000, nextPageToken);
             var filesA = result.Items;
             foreach (var file in filesA)
@@ -101,7 +101,7 @@ protected override async Task<FileFolderList> getFileFolderList(string path)
 
                 nextPageToken = result.NextPageToken;
             // Continues while the service returns a next-page token, whatever the page size.
-            flag2 = nextPageToken != null;
+            hasMorePages = nextPageToken != null;
             }
 
         return new FileFolderList(
