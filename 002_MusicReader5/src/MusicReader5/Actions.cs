@@ -626,7 +626,6 @@ namespace MusicReader5
             COMMON.COMMON.ActionListener.reload();
         });
 
-        private static bool test2 = false;
         public static readonly MyAction browserTest = new MyAction("Browser Test", () =>
         {
         });

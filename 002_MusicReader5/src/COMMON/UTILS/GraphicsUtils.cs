@@ -38,7 +38,6 @@ namespace COMMON.UTILS
                 texture2DData[(4 * i) + 3] = (byte)((value >> 24) & 0xFF); // A
             }
 
-            var xx = DatabaseAccess.currentTimeMillis();
             if (changeForegroundColor)
             {
                 byte grayAsByte = foregroundColor.R;
@@ -104,7 +103,6 @@ namespace COMMON.UTILS
                    );
 
             texture.SetData(texture2DData);
-            xx = DatabaseAccess.currentTimeMillis();
             return texture;
         }
 

@@ -50,8 +50,7 @@ namespace MusicReader_Common.MEDIA
         Metronome()
         {
             s = new MetronomeStateState();
-            TimerCallback tcb = performTick;
-            tmr = new Timer(tcb, s, Timeout.Infinite, Timeout.Infinite);
+            tmr = new Timer(performTick, s, Timeout.Infinite, Timeout.Infinite);
             initBeatSounds();
 
             initialized = true;
@@ -123,7 +122,6 @@ namespace MusicReader_Common.MEDIA
 		{
 			if (!initialized)
 				return;
-            MetronomeStateState state = (MetronomeStateState)s;
 			int newCounter = counter + 1;
 
 			if (newCounter > ticks)
