@@ -977,11 +977,11 @@ namespace MusicReader5
                 this.last_touch_down = DatabaseAccess.currentTimeMillis();
 
 
-                // 2 is erase. 3 and 4 neither draw nor erase here. Any other mode starts a pen
+                // 3 and 4 neither draw nor erase here. Any mode but the eraser's starts a pen
                 // stroke.
-                this.mode = MusicReader_Common.COMMON.UTILS.Settings.getInt(MusicReader_Common.COMMON.UTILS.Settings.annotation_mode_int, 0);
+                this.mode = MusicReader_Common.COMMON.UTILS.Settings.getInt(MusicReader_Common.COMMON.UTILS.Settings.annotation_mode_int, MusicReader_Common.COMMON.UTILS.Settings.annotation_mode_pencil);
 
-                if(this.mode == 2){
+                if(this.mode == MusicReader_Common.COMMON.UTILS.Settings.annotation_mode_eraser){
                     
                     double thickness = MusicReader_Common.COMMON.UTILS.Settings.getDouble(MusicReader_Common.COMMON.UTILS.Settings.annotation_thickness_double + mode, 0.016);
 
@@ -1046,7 +1046,7 @@ namespace MusicReader5
                     return;
                 }
 
-                if (this.mode == 2) //Erase Mode
+                if (this.mode == MusicReader_Common.COMMON.UTILS.Settings.annotation_mode_eraser) //Erase Mode
                 {
                     eraseLine(lastPoint, p);
                     textView.eraseLine(lastPoint, p);
@@ -1106,7 +1106,7 @@ namespace MusicReader5
             }
 
             long ms = DatabaseAccess.currentTimeMillis();
-            if (mode != 2 && this.mode != 3 && mode != 4)
+            if (mode != MusicReader_Common.COMMON.UTILS.Settings.annotation_mode_eraser && this.mode != 3 && mode != 4)
             {
                 if (currentStroke == null)
                 {

@@ -430,7 +430,7 @@ namespace MusicReader5
 			CCRect r  = resizeNewImage(endPoint);
 
 
-			int annMode = Settings.getInt(Settings.annotation_mode_int, 0);
+			int annMode = Settings.getInt(Settings.annotation_mode_int, Settings.annotation_mode_pencil);
 			// A quick tap (up to 1 second) or a drag under 5 units gives a symbol sized from the
 			// annotation thickness for the current mode instead of from the drag.
 			if ( (DatabaseAccess.currentTimeMillis() - startTime <= 1000) || !(r.Size.Height + r.Size.Width > 5))  // Make one size image based on file annotation thickness

@@ -230,7 +230,7 @@ namespace MusicReader5_DB
         private void standardColorSize()
         {
             // Uses the colour saved for the current annotation mode, defaulting to opaque blue.
-            int mode = Settings.getInt(Settings.annotation_mode_int, 0);
+            int mode = Settings.getInt(Settings.annotation_mode_int, Settings.annotation_mode_pencil);
             String[] colorText = new String[] { "0", "0",  "255",  "255" };
             String[] colorT = Settings.getStringArray(Settings.annotation_color_string_array + mode, colorText);
             color = new CCColor4B(int.Parse(colorT[0]), int.Parse(colorT[1]), int.Parse(colorT[2]), int.Parse(colorT[3])).ToString();

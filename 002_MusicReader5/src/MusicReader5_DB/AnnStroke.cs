@@ -170,7 +170,7 @@ namespace MusicReader5_DB
         private void standardColorThickness()
         {
 
-            int mode = Settings.getInt(Settings.annotation_mode_int, 0);
+            int mode = Settings.getInt(Settings.annotation_mode_int, Settings.annotation_mode_pencil);
             int alpha = 255;
             if (mode == Settings.annotation_mode_marker)
             {

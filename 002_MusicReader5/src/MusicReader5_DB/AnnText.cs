@@ -145,7 +145,7 @@ namespace MusicReader5_DB
         */
         private void standardColorSize()
         {
-            int effectiveMode = Settings.getInt(Settings.annotation_mode_int, 0); ;
+            int effectiveMode = Settings.getInt(Settings.annotation_mode_int, Settings.annotation_mode_pencil);
             String[] blueString = { "0", "0", "255", "255" };
             String[] standard = Settings.getStringArray(Settings.annotation_color_string_array + effectiveMode.ToString(), blueString);
             // Each colour part must be an integer string, or int.Parse throws.

@@ -200,9 +200,8 @@ namespace MusicReader_Common.MEDIA
 		public void stop()
 		{
 			running = false;
-			// Timer period -1 is Timeout.Infinite, which halts ticking without disposing the
-			// timer.
-			tmr.Change(-1, -1);
+			// Timeout.Infinite halts ticking without disposing the timer.
+			tmr.Change(Timeout.Infinite, Timeout.Infinite);
 		}
 
         public bool isRunning()

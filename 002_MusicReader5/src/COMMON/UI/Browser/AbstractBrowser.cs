@@ -128,7 +128,7 @@ namespace COMMON.UI.Browser
 
 		protected void startShowNowTimerOut()
 		{
-			showNowTimerOut = new System.Threading.Timer(processTimeout, new Object(), 2000, -1);
+			showNowTimerOut = new System.Threading.Timer(processTimeout, new Object(), 2000, Timeout.Infinite);
 		}
 
 		protected void stopShowNowTimerOut()

@@ -182,7 +182,7 @@ namespace COMMON.VIEW.DisplayMode.Controllers
                 paused = false;
                 if (currentPageDelay > 0)
                 {
-                    timer = new Timer(TimerEnded, null, (currentPageDelay - timerElapsed) * 1000, -1);
+                    timer = new Timer(TimerEnded, null, (currentPageDelay - timerElapsed) * 1000, Timeout.Infinite);
                     timerStarted = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeSeconds() - timerElapsed;
                     return true;
                 }
@@ -200,10 +200,10 @@ namespace COMMON.VIEW.DisplayMode.Controllers
 			{
                 if(timer == null)
 				{
-					timer = new Timer(TimerEnded, null, 1000 * currentPageDelay, -1);
+					timer = new Timer(TimerEnded, null, 1000 * currentPageDelay, Timeout.Infinite);
                 } else
                 {
-					timer.Change(1000 * currentPageDelay, -1);
+					timer.Change(1000 * currentPageDelay, Timeout.Infinite);
                 }
                 timerStarted = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeSeconds();
                 timerElapsed = 0;
