@@ -884,7 +884,7 @@ namespace MusicReader5
                     //vertex_per_drawing
                     if (i < line1.Count)
                     {
-                        verticesList_tmp.Add(new VertexPositionColor((Vector3)line1[i], color));
+                        verticesList_tmp.Add(new VertexPositionColor(line1[i], color));
                     }
                     else
                     {
@@ -892,7 +892,7 @@ namespace MusicReader5
                     }
                     if (i < line2.Count)
                     {
-                        verticesList_tmp.Add(new VertexPositionColor((Vector3)line2[i], color));
+                        verticesList_tmp.Add(new VertexPositionColor(line2[i], color));
                     }
                     else
                     {

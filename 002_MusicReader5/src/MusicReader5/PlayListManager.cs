@@ -126,7 +126,7 @@ namespace MusicReader5
 			{
 				return current;
 			}
-			PlayList_Piece plp = playlist.getCurrentPiece(); ;
+			PlayList_Piece plp = playlist.getCurrentPiece();
 
 			if (plp != null)
 			{

@@ -46,7 +46,7 @@ namespace SqlSync
             SqlResult ret = sqlite.ExecQuery(query);
             if (ret.ResultType == SqlResultType.TABLE)
             {
-                result = (DataTable)ret.TableResult;
+                result = ret.TableResult;
                 
                 result.Rows.RemoveAll(CheckPk);
 
@@ -128,7 +128,7 @@ namespace SqlSync
             DataTable columns = null;
             if (ret.ResultType == SqlResultType.TABLE)
             {
-                columns = (DataTable)ret.TableResult;
+                columns = ret.TableResult;
             }
             return columns;
         }

@@ -372,11 +372,11 @@ namespace COMMON.UI.Browser
 			{
 				try
 				{
-					((Android.Views.ViewGroup)w.Parent).RemoveView((Android.Views.View)w);
+					((Android.Views.ViewGroup)w.Parent).RemoveView(w);
 				}
 				catch (System.Exception)
 				{
-					((Android.Views.ViewGroup)((MRActivity)MRActivity.instance).windowLayout).RemoveView(w);
+					((MRActivity)MRActivity.instance).windowLayout.RemoveView(w);
 				}
 			}
 
@@ -394,7 +394,7 @@ namespace COMMON.UI.Browser
 				p_window.Height = (int)location.Size.Height;
 				p_window.Width = (int)location.Size.Width;
 				w.LayoutParameters = p_window;
-				((Android.Views.ViewGroup)((MRActivity)MRActivity.instance).windowLayout).AddView(w);
+				((MRActivity)MRActivity.instance).windowLayout.AddView(w);
 			}
 			else if (p_dialog.Height != (int)location.Size.Height || p_dialog.Width != (int)location.Size.Width
 					|| p_dialog.Y != (int)location.Origin.Y || p_dialog.X != (int)location.Origin.X || !dialog.IsShowing )
@@ -452,7 +452,7 @@ namespace COMMON.UI.Browser
 				dialog.DismissProgrammatic();
 				try
 				{
-					if(w.Parent != null) ((Android.Views.ViewGroup)((MRActivity)MRActivity.instance).windowLayout).RemoveView(w);
+					if(w.Parent != null) ((MRActivity)MRActivity.instance).windowLayout.RemoveView(w);
 
 
 				}
@@ -525,8 +525,8 @@ namespace COMMON.UI.Browser
 					DebugPrinter.printToConsole("Show a0");
 					w.ClipBounds = new Rect(0, 0, (int)last_location.Size.Width, (int)last_location.Size.Height);
 					DebugPrinter.printToConsole("Show a1");
-					((Android.Views.ViewGroup)((MRActivity)MRActivity.instance).windowLayout).RemoveView(w);
-					((Android.Views.ViewGroup)((MRActivity)MRActivity.instance).windowLayout).AddView(w, p_window);
+					((MRActivity)MRActivity.instance).windowLayout.RemoveView(w);
+					((MRActivity)MRActivity.instance).windowLayout.AddView(w, p_window);
 					DebugPrinter.printToConsole("Show a2");
 				}
 				w.RequestFocus();

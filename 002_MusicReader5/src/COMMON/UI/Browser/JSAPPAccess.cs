@@ -243,7 +243,7 @@ namespace COMMON.UI.Browser
                             System.IO.FileMode.Create, System.IO.FileAccess.Write))
                             {
                                 await response.Content.CopyToAsync(fs);
-                                ((System.IO.Stream)fs).Close();
+                                fs.Close();
                             }
                             DebugPrinter.printToConsole("File Extists:" + System.IO.File.Exists(file_path));
                             var file = new Xamarin.Essentials.ShareFileRequest
