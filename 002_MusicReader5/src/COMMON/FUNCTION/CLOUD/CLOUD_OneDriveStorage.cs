@@ -266,14 +266,7 @@ namespace COMMON.FUNCTION.CLOUD
             };
 
             // Send the token exchange request
-            try
-            {
-                await sendExchangeRequestAsync(formData);
-            }
-            catch (Exception e)
-            {
-                DebugPrinter.printToConsole("OneDrive - Authorization code exchange failed - " + e.Message);
-            }
+            await sendExchangeRequestAsync(formData);
         }
 
     }
