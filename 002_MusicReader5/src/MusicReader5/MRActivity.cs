@@ -275,8 +275,8 @@ namespace MusicReader5 {
         // code goes to Xamarin.Essentials.
         public override async void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults) {
              if (requestCode == MY_PERMISSION_REQUEST_CAMERA) {
-                 if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted && Array.IndexOf(camera_request.GetResources(), PermissionRequest.ResourceVideoCapture) > -1) {
-                     camera_request.Grant(new string[] { PermissionRequest.ResourceVideoCapture });
+                 if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted) {
+                     MyWebChromeClient.grantCamera(camera_request);
                  }
                  else {
                      camera_request.Deny();

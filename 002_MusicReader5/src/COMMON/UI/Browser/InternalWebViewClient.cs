@@ -124,14 +124,20 @@ namespace COMMON.UI.Browser
 				AndroidX.Core.App.ActivityCompat.RequestPermissions(MusicReader5.MRActivity.instance, new string[] { global::Android.Manifest.Permission.Camera }, MusicReader5.MRActivity.MY_PERMISSION_REQUEST_CAMERA);
 			}
 			else {
-				if (Array.IndexOf(request.GetResources(), PermissionRequest.ResourceVideoCapture) > -1)
-				{
-					request.Grant(new string[] { PermissionRequest.ResourceVideoCapture });
-				}
-				else
-				{
-					request.Deny();
-				}
+				grantCamera(request);
+			}
+		}
+
+		/// <summary>Grants the page the camera alone, and only when it asked for it.</summary>
+		public static void grantCamera(PermissionRequest request)
+		{
+			if (Array.IndexOf(request.GetResources(), PermissionRequest.ResourceVideoCapture) > -1)
+			{
+				request.Grant(new string[] { PermissionRequest.ResourceVideoCapture });
+			}
+			else
+			{
+				request.Deny();
 			}
 		}
 
