@@ -149,7 +149,9 @@ namespace MusicReader5.Tests
                 {
                     HttpListenerContext context = remote.GetContext();
                     context.Response.ContentType = "application/pdf";
-                    context.Response.AddHeader("Content-Disposition", "attachment; filename=\"server test.pdf\"");
+                    // A name with a folder part is saved under its file name alone.
+                    string name = context.Request.Url.LocalPath.EndsWith("/in folder.pdf") ? "scores/in folder.pdf" : "server test.pdf";
+                    context.Response.AddHeader("Content-Disposition", "attachment; filename=\"" + name + "\"");
                     context.Response.ContentLength64 = file.Length;
                     context.Response.OutputStream.Write(file);
                     context.Response.Close();
@@ -169,6 +171,9 @@ namespace MusicReader5.Tests
                 Assert.Equal(HttpStatusCode.OK, http.GetAsync(local("/BROWSER_DOWNLOAD_URL/" + url)).Result.StatusCode);
                 waitFor(() => Settings.getStringArray(Settings.open_file_list_command, new string[0]).Contains(saved), "the saved file is listed for opening");
                 Assert.Equal(file, File.ReadAllBytes(saved));
+                saved = Path.Combine(FolderConfig.getTempFolder(), "in folder.pdf");
+                Assert.Equal(HttpStatusCode.OK, http.GetAsync(local("/BROWSER_DOWNLOAD_URL/" + Uri.EscapeDataString("http://127.0.0.1:" + port + "/files/in folder.pdf"))).Result.StatusCode);
+                waitFor(() => Settings.getStringArray(Settings.open_file_list_command, new string[0]).Contains(saved), "the file is saved in the temp folder");
             }
             finally
             {

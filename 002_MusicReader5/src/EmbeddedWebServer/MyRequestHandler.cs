@@ -157,7 +157,7 @@ namespace EmbeddedWebServer {
 						if(strs[strs.Length-1].Contains(".")){
 							filename = strs[strs.Length-1];
 						}
-						filename = response.Content.Headers.ContentDisposition?.FileName?.Trim('"') ?? filename;
+						filename = Path.GetFileName(response.Content.Headers.ContentDisposition?.FileName?.Trim('"') ?? filename);
 
 						// Get the file path for the downloaded file
 						var filePath = System.IO.Path.Combine(MusicReader5.FolderConfig.getTempFolder(), filename);
@@ -210,8 +210,11 @@ namespace EmbeddedWebServer {
 				});
 				return response.responseOk(false);
 			} else if (url.StartsWith("/PLUGINS/")) {
-				string local_path = MusicReader5.FolderConfig.getAbsolutePath(url.Substring(1));
-				local_path = System.Net.WebUtility.UrlDecode(local_path);
+				string local_path = MusicReader5.FolderConfig.getAbsolutePath(System.Net.WebUtility.UrlDecode(url.Substring(1)));
+				local_path = Path.GetFullPath(local_path);
+				if (!local_path.StartsWith(Path.GetFullPath(MusicReader5.FolderConfig.getAbsolutePath(MusicReader_Common_UWP.COMMON.MenuConfig.plugin_pathname)) + Path.DirectorySeparatorChar)) {
+					return response.responseNotFound(url);
+				}
 				if (parameters.ContainsKey("If-Modified-Since") || parameters.ContainsKey("If-None-Match")) {
 					MusicReader5.DebugPrinter.printToConsole("Not Modified:" + url);
 					return response.responseNotModified();
