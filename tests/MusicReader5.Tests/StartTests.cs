@@ -61,6 +61,19 @@ namespace MusicReader5.Tests
                 Assert.NotEqual(0, resources.GetIdentifier(name, type, package));
         }
 
+        /// <summary>The debug export copies the documents folder into the app's own folder, not into shared storage.</summary>
+        [Fact]
+        public void DebugExportCopiesTheDocumentsToTheAppsOwnFolder()
+        {
+            waitFor("MRActivity runs", () => MRActivity.instance is MRActivity);
+            string own = MRActivity.instance.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments).AbsolutePath;
+            string shared = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDocuments).AbsolutePath;
+            Assert.True(Host.Program.Execute("url mr.debug.app:/command?action=export"));
+            waitFor("the export is made", () => Directory.GetDirectories(own, "MusicReader Export *").Length == 1);
+            Assert.True(File.Exists(Path.Combine(Directory.GetDirectories(own)[0], "db_adonet2.db")));
+            Assert.Empty(Directory.GetDirectories(shared, "MusicReader Export *"));
+        }
+
         [Fact]
         public void SecondViewIntentOpensTheNewFile()
         {

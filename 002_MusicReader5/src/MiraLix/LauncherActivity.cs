@@ -166,7 +166,7 @@ namespace MiraLix
                 if (action == "export")
                 {
                     string sourceDirectory = FolderConfig.getRootDocumentFolder();
-                    string destDirectory = Path.Combine(global::Android.OS.Environment.GetExternalStoragePublicDirectory(global::Android.OS.Environment.DirectoryDocuments).AbsolutePath, "MusicReader Export " + DatabaseAccess.currentTimeMillis() );
+                    string destDirectory = Path.Combine(GetExternalFilesDir(global::Android.OS.Environment.DirectoryDocuments).AbsolutePath, "MusicReader Export " + DatabaseAccess.currentTimeMillis() );
                     try
                     {
                         if (!Directory.Exists(destDirectory))

@@ -49,6 +49,14 @@ namespace Android.Content
             }
         }
 
+        /// <summary>The app's own folder of that type on the device's storage: $HOME/Android/data/PACKAGE/files/TYPE.</summary>
+        public virtual Java.IO.File GetExternalFilesDir(string type)
+        {
+            var dir = new Java.IO.File(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), "Android", "data", PackageName, "files", type));
+            dir.Mkdirs();
+            return dir;
+        }
+
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
         public virtual Java.Lang.Object GetSystemService(string name)
