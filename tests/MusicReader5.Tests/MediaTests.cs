@@ -181,6 +181,10 @@ namespace MusicReader5.Tests
             Assert.Equal("OK", player("SONG&value=" + wav));
             Assert.Equal("2000", player("DURATION"));
             Assert.Equal(wav.ToString(), player("SONG"));
+            // A song of the same file name in another folder is played, not the copy of the first.
+            long other = song("Other/song.wav", path => { Directory.CreateDirectory(Path.GetDirectoryName(path)); writeWav(path, tone(440, 1)); });
+            Assert.Equal("OK", player("SONG&value=" + other));
+            Assert.Equal("1000", player("DURATION"));
             MusicPlayer.getInstance().unloadSong();
         }
 

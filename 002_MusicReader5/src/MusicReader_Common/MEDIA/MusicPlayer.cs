@@ -97,11 +97,11 @@ namespace MusicReader_Common.MEDIA
             }
             //copy file to a temporary dir to access from java
             string currentFile = Path.Combine(FolderConfig.getTempFolder(), Path.GetFileName(song));
-            //Only update if not existing
-            if (!File.Exists(currentFile))
+            //Copied again for each song, as files of the same name in other folders share the copy's name
+            if (song != currentFile)
             {
                 //In case we port this for IOS, the player sometimes need to get a copy of the file without the file being locked.
-                File.Copy(song, currentFile);
+                File.Copy(song, currentFile, true);
             }
             setFilePath(currentFile);
 
@@ -147,23 +147,37 @@ namespace MusicReader_Common.MEDIA
                 // overwrites it with the real id.
                 loaded_file_id = loaded_file__id_recorder;
                 loaded_file_path = song;
+                MidiPlayer first = midiPlayer;
                 Task tsk = new Task(async () => {
-                    midiPlayer.Dispose();
-                    var access = MidiAccessManager.Default;
-                    var output = global::COMMON.MEDIA.MIDIFunctions.getOutput();
+                    try
+                    {
+                        var access = MidiAccessManager.Default;
+                        var output = global::COMMON.MEDIA.MIDIFunctions.getOutput();
+                        MidiPlayer player;
 
-                    if (output != null)
-                    {
-                        var portId = output.Id;
-                        var outme = await access.OpenOutputAsync(portId);
-                        midiPlayer = new MidiPlayer(music, outme);
+                        if (output != null)
+                        {
+                            var portId = output.Id;
+                            var outme = await access.OpenOutputAsync(portId);
+                            player = new MidiPlayer(music, outme);
+                        }
+                        else
+                        {
+                            player = new MidiPlayer(music);
+                        }
+                        // On reaching the end, playback rewinds to the start, ready for a replay.
+                        player.PlaybackCompletedToEnd += () => { midiPlayer.SeekAsync(0); };
+                        // The first player is replaced only while it is still the loaded one; a
+                        // song loaded meanwhile keeps its own player.
+                        if (System.Threading.Interlocked.CompareExchange(ref midiPlayer, player, first) == first)
+                            first.Dispose();
+                        else
+                            player.Dispose();
                     }
-                    else
+                    catch (Exception e)
                     {
-                        midiPlayer = new MidiPlayer(music);
+                        DebugPrinter.printToConsole("MIDI output:" + e.Message);
                     }
-                    // On reaching the end, playback rewinds to the start, ready for a replay.
-                    midiPlayer.PlaybackCompletedToEnd += () => { midiPlayer.SeekAsync(0); };
                 });
                 tsk.Start();
             }
