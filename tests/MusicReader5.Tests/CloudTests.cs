@@ -78,10 +78,13 @@ namespace MusicReader5.Tests
             Assert.Equal(new FileInfo(pdf).Length, (long)scores["files"].Single()["size"]);
 
             string file = folder + "/Song one.pdf";
+            // A file no longer on the drive is not handed on as downloaded.
+            Assert.Equal("started", bridge(service, "DOWNLOAD_REQUEST", folder + "/Gone.pdf"));
             Assert.Equal("started", bridge(service, "DOWNLOAD_REQUEST", file));
             string local = null;
             waitFor(() => (local = bridge(service, "DOWNLOAD_RESPONSE", file)) != "");
             Assert.Equal("/Temp/Song one.pdf", local);
+            Assert.Equal("", bridge(service, "DOWNLOAD_RESPONSE", folder + "/Gone.pdf"));
             Assert.Equal(File.ReadAllBytes(pdf), File.ReadAllBytes(FolderConfig.getAbsolutePath(local.Substring(1))));
 
             Assert.Equal("done", bridge(service, "UNLINK"));

@@ -219,10 +219,15 @@ namespace COMMON.FUNCTION.CLOUD
                     fileStream.Dispose();
 
                 }
+                else
+                {
+                    throw new HttpRequestException("OneDrive download failed - " + response.StatusCode);
+                }
             }
             catch(Exception e)
             {
                 Console.WriteLine("Exception: " + e.Message);
+                throw;
             }
             
         }
