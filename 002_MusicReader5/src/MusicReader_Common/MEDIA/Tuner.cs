@@ -36,7 +36,7 @@ namespace MusicReader_Common.MEDIA
         static Tuner instance_;
 
         AudioRecord audioRecorder;
-        bool running;
+        volatile bool running;
 
         public static Tuner instance()
 		{
@@ -79,6 +79,8 @@ namespace MusicReader_Common.MEDIA
 
         public void Start()
         {
+            if (running)
+                return;
             running = true;
             try
             {
@@ -91,13 +93,16 @@ namespace MusicReader_Common.MEDIA
             catch (System.Exception e)
             {
                 DebugPrinter.printToConsole(e.Message);
+                running = false;
+                return;
             }
             // The loop checks running before each Read, so Stop lets the thread finish after its
-            // current read.
-            recordingThread = new Thread(() => {
+            // current read. A thread of an earlier Start, still in its last read, ends there too.
+            Thread thread = null;
+            recordingThread = thread = new Thread(() => {
 
                 // It runs in a different thread, so it can keep reading the mic, while processing the data read earlier.
-                while (running)
+                while (running && recordingThread == thread)
                 {
                     // Here we read the mic input
                     audioRecorder.Read(data, 0, data.Length);
