@@ -74,9 +74,9 @@ namespace MusicReader5
         if (halfPageChange)
         {
           halfPageChange = false;
-          Task update = view2.update();
           if (set2 != null)
             await set2;
+          Task update = view2.update();
           await update;
         }
         else
