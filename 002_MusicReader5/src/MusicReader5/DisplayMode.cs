@@ -366,7 +366,7 @@ namespace MusicReader5
 
 		/// <summary>
 		/// Also acts as a short throttle (5 ms) between steps. On cancel it starts the queued task,
-		/// so a chain of tasks never stalls. It clears the running flag when not cancelled.
+		/// so a chain of tasks never stalls.
 		/// </summary>
 		public static bool isCancelled(CancellationToken cancelled)
 		{
@@ -384,7 +384,6 @@ namespace MusicReader5
 				return true;
 			}
 
-			preparePageStillRunning = false;
 			return false;
 		}
 		
